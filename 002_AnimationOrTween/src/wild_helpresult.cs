@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class wild_helpresult : MonoBehaviour {
+	
+	void CloseResult(){
+		this.GetComponent<PlayMakerFSM>().Fsm.Event("next");
+	}
+}

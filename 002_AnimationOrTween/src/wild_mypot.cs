@@ -1,0 +1,11 @@
+using UnityEngine;
+using OwlDataAssetComponent;
+
+/// <summary>
+/// Holds no state, and ShowMyInfo does nothing.
+/// </summary>
+public class wild_mypot : MonoBehaviour {
+	
+	public void ShowMyInfo(){
+	}
+}
