@@ -243,8 +243,7 @@ namespace UnityEngine
 		public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public void Rotate(Vector3 euler) { eulerAngles += euler; }
-		public void Rotate(float x, float y, float z) { eulerAngles += new Vector3(x, y, z); }
+		public void Rotate(Vector3 axis, float angle) { eulerAngles += axis * angle; }
 
 		public Transform Find(string path) { return FindChild(path); }
 		/// <summary>The child at that path, else a blank child of that name, as the scene would have held it.</summary>

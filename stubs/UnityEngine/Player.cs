@@ -110,3 +110,9 @@ namespace UnityEngine
 		}
 	}
 }
+
+namespace UnityEngine.SocialPlatforms
+{
+	// The namespace is imported by the game; nothing in it is used.
+	public interface ILocalUser { }
+}

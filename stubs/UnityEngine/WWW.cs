@@ -50,6 +50,7 @@ namespace UnityEngine
 		public AssetBundle assetBundle { get { return new AssetBundle(bytes); } }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+		public static string EscapeURL(string s, Encoding e) { return Uri.EscapeDataString(s); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace('+', ' ')); }
 
 		public void Dispose() { }
