@@ -34,6 +34,7 @@ namespace UnityEngine
 		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static string pendingLevel;
+		static readonly List<Action> later = new List<Action>();
 
 		/// <summary>Builds a scene by name; the player program installs its scene table here.</summary>
 		public static Action<string> SceneBuilder;
@@ -49,7 +50,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject g in roots.ToArray()) foreach (GameObject d in g.SelfAndDescendants()) Kill(d);
-			roots.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); Errors.Clear();
+			roots.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); later.Clear(); Errors.Clear();
 			pendingLevel = null; LoadedLevel = null;
 			Time.time = 0; Time.frameCount = 0;
 			PlayerPrefs.cache = null;
@@ -59,8 +60,16 @@ namespace UnityEngine
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
+		/// <summary>Runs an action at the start of the next frame, as a PlayMaker state entered on an event does.</summary>
+		public static void Later(Action action) { later.Add(action); }
+
 		public static void Frame()
 		{
+			foreach (Action a in later.ToArray())
+			{
+				later.Remove(a);
+				try { a(); } catch (Exception e) { Log(e is TargetInvocationException t ? t.InnerException : e); }
+			}
 			List<MonoBehaviour> live = new List<MonoBehaviour>();
 			foreach (GameObject g in roots.ToArray())
 				foreach (GameObject d in g.SelfAndDescendants())
@@ -159,7 +168,8 @@ namespace UnityEngine
 			foreach (Component c in g.components) c.destroyed = true;
 		}
 
-		internal static GameObject FindByName(string name)
+		/// <summary>The object of that name or path, or null; unlike GameObject.Find it creates nothing.</summary>
+		public static GameObject FindByName(string name)
 		{
 			if (name.Contains("/"))
 			{

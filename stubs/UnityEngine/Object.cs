@@ -106,6 +106,7 @@ namespace UnityEngine
 			foreach (Transform child in transform.children) { T t = child.gameObject.GetComponentInChildren<T>(); if (t != null) return t; }
 			return null;
 		}
+		public Component[] GetComponents() { return components.Where(c => !c.destroyed).ToArray(); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{

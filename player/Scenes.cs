@@ -1,0 +1,61 @@
+// The player's two tables: the scenes (root objects and scripts that start each scene the code loads, and what a scene sets) and the PlayMaker steps (events whose FSM state continues a job by calling a method).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+	/// <summary>The scene that app_start's FSM loads at install_end; the code never names it.</summary>
+	public const string Title = "title";
+
+	static GameObject Root(string name, params Type[] scripts)
+	{
+		GameObject go = new GameObject(name);
+		foreach (Type t in scripts) go.AddComponent(t);
+		return go;
+	}
+
+	public static void Build(string scene)
+	{
+		switch (scene)
+		{
+			case "0_logo":
+				Root("logo", typeof(logo));
+				// The logo scene moves on to the download scene once shown.
+				Application.LoadLevel("update");
+				break;
+			case "update":
+				Root("soundControl", typeof(soundControl));
+				GameObject update = Root("update", typeof(app_start), typeof(PlayMakerFSM));
+				update.GetComponent<app_start>().ServerDown.GetComponent<serverdown>().main = update;
+				break;
+			case Title:
+				Root("soundControl", typeof(soundControl));
+				GameObject title = Root("title", typeof(title_main), typeof(title_gamestart), typeof(titlescene), typeof(PlayMakerFSM));
+				Root("nickname", typeof(titl_nickname)).GetComponent<titl_nickname>().mainPanel = title;
+				Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>().mainPanel = title;
+				Root("Facebook_Result", typeof(Handler_Facebook_title));
+				break;
+		}
+	}
+
+	/// <summary>Events whose FSM state calls a method or loads a scene, each with the code line that sends it.</summary>
+	static readonly Dictionary<string, Action<PlayMakerFSM>> steps = new Dictionary<string, Action<PlayMakerFSM>>
+	{
+		// app_start.cs:432-461: each panel load sends the event of the next.
+		{ "load_friend", f => f.SendMessage("LoadFriendPanel") },
+		{ "load_house", f => f.SendMessage("LoadHousePanel") },
+		{ "load_option", f => f.SendMessage("LoadOptionPanel") },
+		{ "load_mail", f => f.SendMessage("LoadMailPanel") },
+		// app_start.cs:459: the last panel is loaded; the FSM loads the title scene.
+		{ "install_end", f => Application.LoadLevel(Title) },
+		// title_gamestart.cs:563: the login chain is done.
+		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+	};
+
+	public static void OnEvent(PlayMakerFSM fsm, string eventName)
+	{
+		Action<PlayMakerFSM> step;
+		if (steps.TryGetValue(eventName, out step)) Engine.Later(() => step(fsm));
+	}
+}
