@@ -625,4 +625,5 @@ public enum ItemType : int {
     STAR = 2,
     HEART = 8,
     WATERINGCAN = 140,
+    NONE = -1,
 };

@@ -318,7 +318,7 @@ public class ingame : MonoBehaviour
 	}
 	
 	//코인, 에루 획득시 표시 <획득이면 true>
-	public void ChangeUserData(int coin, bool plus, int type, bool fake) {
+	public void ChangeUserData(int coin, bool plus, int type, bool fake = false) {
 		int[]	getval	=	msystem.LoadUserData();
 		
 		if(plus==true) {

@@ -597,7 +597,7 @@ public static class msystem
         return Memory.Instance.LoadShopItem.Get(shopItemId);
     }
     //구입한거나 획득한 상점아이템 리스트에 추가
-    public static void SetShopItem(int shopItemID, bool buy, int count)
+    public static void SetShopItem(int shopItemID, bool buy, int count = 1)
     {
         if(buy)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine; 
 using OwlCodeExtensions;
-using SimpleJSON;
 
 
 public class optionmain : MonoBehaviour
