@@ -1,0 +1,7 @@
+/// <summary>
+/// Status of a purchase answer (PurchaseInfo.m_Result); 0 is success, as ErrorNumber.Success.
+/// </summary>
+public enum E_STATUS_TYPE
+{
+	SUCCESS = 0,
+}
