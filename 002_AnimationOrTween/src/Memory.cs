@@ -22,7 +22,7 @@ public class Memory {
 		instance = new Memory();
 	}
 
-	public Memory(){
+	Memory(){
 		serverUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8080/";
 		serverUrl_Resource = Environment.GetEnvironmentVariable("GAME_RESOURCE_URL") ?? serverUrl;
 	}
