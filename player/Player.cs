@@ -15,6 +15,7 @@ public static class Player
 	public static void Start(string serverUrl, string dataDir)
 	{
 		Engine.Reset();
+		Memory.Reset();
 		Engine.DataPath = dataDir;
 		Directory.CreateDirectory(dataDir);
 		Memory.Instance.serverUrl = serverUrl;

@@ -36,6 +36,45 @@ public static class Scenes
 				Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>().mainPanel = title;
 				Root("Facebook_Result", typeof(Handler_Facebook_title));
 				break;
+			case "tutorial":
+				Root("soundControl", typeof(soundControl));
+				Root("main", typeof(tutorial_scene), typeof(PlayMakerFSM));
+				break;
+			case "main":
+				Root("soundControl", typeof(soundControl));
+				Root("Camera");
+				GameObject[] flowers = new GameObject[16];
+				for (int p = 1; p <= 4; p++)
+				{
+					GameObject potObj = new GameObject("pot" + p);
+					for (int i = 1; i <= 4; i++)
+					{
+						GameObject slot = new GameObject(i.ToString());
+						slot.transform.parent = potObj.transform;
+						GameObject f = new GameObject("flower");
+						f.transform.parent = slot.transform;
+						f.AddComponent<flower_seed>();
+						f.AddComponent<flower>().flowerID = (p - 1) * 4 + i;
+						flowers[(p - 1) * 4 + i - 1] = f;
+					}
+					potObj.AddComponent<PlayMakerFSM>();
+					pot pt = potObj.AddComponent<pot>();
+					pt.potId = p;
+					pt.potAttribute = p;
+				}
+				GameObject main = Root("main", typeof(PlayMakerFSM));
+				main.AddComponent<ingame>().flowers = flowers;
+				main.AddComponent<ini_main>();
+				main.AddComponent<main_reduceflowertime>();
+				Root("main_btn", typeof(mainmenu));
+				Root("bottom_UI", typeof(mainmenu_bottomUI));
+				Root("wildmain", typeof(wild_main));
+				Root("weather", typeof(main_weather));
+				Root("wild_btn", typeof(main_wild_btn));
+				Root("RainBtn", typeof(main_rainSystem));
+				Root("HeartLight", typeof(main_heartLight));
+				Root("EscMenu", typeof(android_backkey));
+				break;
 		}
 	}
 
