@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the player clean (scene, Memory, its own data folder) against the server stand-in, started in-process once.</summary>
+public abstract class GameTest : IDisposable
+{
+	protected static readonly GameServer.Server Server = new GameServer.Server();
+	protected static readonly string Url = Server.Start(0);
+	protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "mandrake-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Debug.Output = s => { };
+		Player.Start(Url, DataDir);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		try { Directory.Delete(DataDir, true); } catch (IOException) { }
+	}
+
+	/// <summary>Runs frames until the condition holds (false after max frames).</summary>
+	protected static bool RunUntil(Func<bool> done, int max = 600)
+	{
+		for (int i = 0; i < max; i++)
+		{
+			if (done()) return true;
+			Engine.Frame();
+		}
+		return done();
+	}
+
+	protected static void Tap(string obj, string method, string arg = null)
+	{
+		Player.Tap(obj, method, arg);
+		Engine.Frames(Player.FramesPerCommand);
+	}
+
+	protected static GameObject Find(string name) { return Engine.FindByName(name); }
+	protected static string Text(string name) { return Find(name).GetComponent<UISysFontLabel>().Text; }
+	protected static string Label(string name) { return Find(name).GetComponent<UILabel>().text; }
+
+	/// <summary>The launch of a new phone up to the title scene: logo, version check, download consent, download, data install.</summary>
+	protected static void LaunchToTitle()
+	{
+		Assert.True(RunUntil(() => Find("agreeddownload(Clone)") != null || Engine.LoadedLevel == Scenes.Title));
+		if (Find("agreeddownload(Clone)") != null) Tap("agreeddownload(Clone)", "Continue");
+		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
+		Engine.Frames(5);
+	}
+
+	/// <summary>A new account from the title (nickname), through the tutorial scene load; returns its uuid.</summary>
+	protected static string NewAccount(string nick)
+	{
+		LaunchToTitle();
+		Tap("title", "UserGameStart");
+		Tap("nickname", "TypeNickName", nick);
+		Tap("nickname", "ConfirmNickName");
+		Assert.True(RunUntil(() => Engine.LoadedLevel == "tutorial"));
+		return Memory.Instance.uuid;
+	}
+
+	/// <summary>A new account, then the phone started again and the continue chain to the garden.</summary>
+	protected void NewAccountInGarden(string nick)
+	{
+		NewAccount(nick);
+		Player.Start(Url, DataDir);
+		LaunchToTitle();
+		Tap("title", "UserGameStart");
+		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
+		Engine.Frames(20);
+	}
+}
