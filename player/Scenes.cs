@@ -61,9 +61,22 @@ public static class Scenes
 					pot pt = potObj.AddComponent<pot>();
 					pt.potId = p;
 					pt.potAttribute = p;
+					potObj.AddComponent<potUpgradebtn>().potID = p;
 				}
 				GameObject main = Root("main", typeof(PlayMakerFSM));
-				main.AddComponent<ingame>().flowers = flowers;
+				ingame game = main.AddComponent<ingame>();
+				game.flowers = flowers;
+				// The flower info window (a prefab child of main, cloned by flower.ViewFlowerInfo) holds the seed list prefab, which
+				// flower_seed.cs:137 and setseedinvenBtn.cs:27 find by its clone name "seedList(Clone)"; the list has its seed slots.
+				flowergrowcomplete info = game.flowerInfoWin.AddComponent<flowergrowcomplete>();
+				game.flowerInfoWin.AddComponent<PlayMakerFSM>();
+				info.seedInvenWin.name = "seedList";
+				info.seedInvenWin.AddComponent<PlayMakerFSM>();
+				GameObject seedSlots = info.seedInvenWin.AddComponent<setseedinvenWin>().ListPanel;
+				for (int i = 1; i <= 6; i++) new GameObject("slot" + i).transform.parent = seedSlots.transform;
+				// The daily reward window's grid holds the seven day cells (daily_reward_main.cs:18).
+				GameObject days = game.DailyRewardWindow.AddComponent<daily_reward_main>().grid;
+				for (int i = 1; i <= 7; i++) new GameObject("day" + i).transform.parent = days.transform;
 				main.AddComponent<ini_main>();
 				main.AddComponent<main_reduceflowertime>();
 				Root("main_btn", typeof(mainmenu));
@@ -90,6 +103,23 @@ public static class Scenes
 		{ "install_end", f => Application.LoadLevel(Title) },
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+		// flowergrowcomplete.cs:101/:128: the info window closes.
+		{ "closeWin", f => f.SendMessage("CloseWindow") },
+		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
+		{ "water", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("WaterFx"); m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } },
+		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } } },
+		// flowergrowcomplete.cs:376: the seed list opens and loads the seeds of the pot in "select_attr".
+		{ "showWin", f => { if (f.FsmVariables.GetFsmGameObject("flowerInfoPanel").Value != null) f.SendMessage("LoadSeedItem", f.FsmVariables.GetFsmInt("select_attr").Value); } },
+		// setseedinvenBtn.cs:58/:65: the confirm (text 29/30) answered yes: the flower in "sel_mand" plants seed "shopItemID", bought or from the bag.
+		{ "buySeed", f => f.FsmVariables.GetFsmGameObject("sel_mand").Value.SendMessage("SeedFlowerBuy", f.FsmVariables.GetFsmInt("shopItemID").Value) },
+		{ "install", f => f.FsmVariables.GetFsmGameObject("sel_mand").Value.SendMessage("SeedFlowerItem", f.FsmVariables.GetFsmInt("shopItemID").Value) },
+		// flower_seed.cs:137: planted: the flower shows its new plant, the list and the info window close.
+		{ "seedcomplete", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("SeedFx"); m.SendMessage("LoadFlower"); f.SendMessage("SeedEnd"); } },
+		// potUpgradebtn.cs:51 (collect all: each flower marked in check1..4 is harvested) and daily_reward_main.cs:53 (today's cell ticked: the window takes the reward).
+		{ "get", f => {
+			if (f.FsmVariables.GetFsmGameObject("flower1").Value == null) { f.transform.root.gameObject.SendMessage("SetDailyReward"); return; }
+			for (int i = 1; i <= 4; i++) if (f.FsmVariables.GetFsmInt("check" + i).Value == 1) f.FsmVariables.GetFsmGameObject("flower" + i).Value.SendMessage("GetMandrakeAll");
+		} },
 	};
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
