@@ -1,0 +1,97 @@
+// Stand-in for the game's resource server: Version.cfg, Con_Version.cfg, PatchList.txt, the .unity3d bundles and the notice images.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		/// <summary>The bundles AssetBundleLoader downloads at start: the ones app_start opens.</summary>
+		public List<string> PatchList = new List<string>();
+
+		byte[] databaseZip;
+		static readonly byte[] emptyZip = Zip(new Dictionary<string, byte[]>());
+		static readonly byte[] blankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
+
+		static string DatabaseFolder
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources", "Database"); }
+		}
+
+		/// <summary>Zips the shipped tables into Database.unity3d (one entry "table.txt" each) and fills the defaults read from them.</summary>
+		void LoadResources()
+		{
+			Dictionary<string, byte[]> tables = new Dictionary<string, byte[]>();
+			if (Directory.Exists(DatabaseFolder))
+				foreach (string file in Directory.GetFiles(DatabaseFolder, "*.txt"))
+					tables[Path.GetFileName(file)] = File.ReadAllBytes(file);
+			databaseZip = Zip(tables);
+
+			if (ConVersionValue == null)
+			{
+				foreach (Dictionary<string, string> row in ReadTable("setting"))
+					if (row["name"] == "Version") ConVersionValue = row["value"];
+				if (ConVersionValue == null) ConVersionValue = VersionValue;
+			}
+
+			if (PatchList.Count == 0)
+			{
+				PatchList.Add("Database.unity3d");
+				PatchList.Add("Voice.unity3d");
+				PatchList.Add("Illust_0.unity3d");
+				foreach (Dictionary<string, string> row in ReadTable("illustInfo"))
+					if (!PatchList.Contains("Illust_" + row["id"] + ".unity3d")) PatchList.Add("Illust_" + row["id"] + ".unity3d");
+				PatchList.Add("Mandrake_icon.unity3d");
+				PatchList.Add("Illust_icon.unity3d");
+			}
+		}
+
+		/// <summary>A shipped table as rows of column name to value (tab-separated, header row first).</summary>
+		static List<Dictionary<string, string>> ReadTable(string table)
+		{
+			List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
+			string file = Path.Combine(DatabaseFolder, table + ".txt");
+			if (!File.Exists(file)) return rows;
+			string[] lines = File.ReadAllText(file, Encoding.UTF8).Replace("\r", "").Split('\n');
+			string[] header = lines[0].Split('\t');
+			for (int i = 1; i < lines.Length; i++)
+			{
+				if (lines[i].Length == 0) continue;
+				string[] cells = lines[i].Split('\t');
+				Dictionary<string, string> row = new Dictionary<string, string>();
+				for (int c = 0; c < header.Length; c++) row[header[c]] = c < cells.Length ? cells[c] : "";
+				rows.Add(row);
+			}
+			return rows;
+		}
+
+		static byte[] Zip(Dictionary<string, byte[]> entries)
+		{
+			MemoryStream m = new MemoryStream();
+			using (ZipArchive zip = new ZipArchive(m, ZipArchiveMode.Create, true))
+				foreach (KeyValuePair<string, byte[]> e in entries)
+					using (Stream s = zip.CreateEntry(e.Key).Open()) s.Write(e.Value, 0, e.Value.Length);
+			return m.ToArray();
+		}
+
+		/// <summary>GET under /AssetBundles/: answered by file name.</summary>
+		Reply ResourceFile(string file)
+		{
+			if (file == "Version.cfg") return Text("<version value=\"" + VersionValue + "\"/>");
+			if (file == "Con_Version.cfg") return Text("<version value=\"" + ConVersionValue + "\"/>");
+			if (file == "PatchList.txt") return Text(string.Join("\n", PatchList) + "\n");
+			if (file == "Database.unity3d") return new Reply { Type = "application/octet-stream", Body = databaseZip };
+			if (file.EndsWith(".unity3d")) return new Reply { Type = "application/octet-stream", Body = emptyZip };
+			if (file.EndsWith(".png")) return new Reply { Type = "image/png", Body = blankPng };
+			return new Reply { Status = 404, Type = "text/plain", Body = utf8.GetBytes("not found: " + file) };
+		}
+
+		static Reply Text(string text)
+		{
+			return new Reply { Type = "text/plain; charset=utf-8", Body = utf8.GetBytes(text) };
+		}
+	}
+}
