@@ -20,7 +20,7 @@ namespace GameServer
 		public string FacebookId;
 		/// <summary>Nickname and comment are kept URL-escaped, as the client sends them and reads them back.</summary>
 		public string Nickname = "", Comment = "";
-		public int Avata, AvataIllust, CntMandrake, CntIllust;
+		public int Avata = 1, AvataIllust, CntMandrake, CntIllust;
 		public string Push = "Enable", PushToken;
 		public int DeviceType;
 		public bool Blocked;

@@ -8,9 +8,9 @@ namespace GameServer
 	public partial class Server
 	{
 		/// <summary>
-		/// TEST ONLY: records that the player paid in the store for iapId (amount in the shop's
-		/// price_android unit). ajax_CheckUsedPayment counts these; ajax_Purchase of a cash item
-		/// needs one that is not used yet.
+		/// TEST ONLY: records that the player paid in the store for the product iapId (amount in the
+		/// shop's price_android unit). ajax_CheckUsedPayment answers paid for a recorded product;
+		/// ajax_Purchase of a store item needs a record of it not used yet.
 		/// </summary>
 		public void RecordPaidPurchase(string uuid, string iapId, int amount)
 		{
@@ -134,22 +134,17 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// title_gamestart.CheckAd, shopmain.CheckAD: payment = the ad-removal threshold. Unpaid (4)
-		/// unless a paid purchase was recorded; then the threshold compared with the paid total:
-		/// 2 lower, 3 equal, 4 higher.
+		/// title_gamestart.CheckAd, shopmain.CheckAD: payment = the setting delete_AD_overall, the
+		/// store product that removes ads. 3 (paid, ads off) when a paid purchase of that product
+		/// was recorded, else 4 (ads stay).
 		/// </summary>
 		Reply ajax_CheckUsedPayment(Form f)
 		{
 			Account a = Find(f["uuid"]);
 			if (a == null) return NoAccount();
 			CheckUsedPayment r = new CheckUsedPayment { result = (int)CheckUsedPayment.Result.Upper };
-			if (a.Paid.Count > 0)
-			{
-				int paid = 0;
-				foreach (PaidPurchase p in a.Paid) paid += p.Amount;
-				int payment = f.Int("payment");
-				r.result = (int)(payment < paid ? CheckUsedPayment.Result.Lower : payment == paid ? CheckUsedPayment.Result.Equal : CheckUsedPayment.Result.Upper);
-			}
+			foreach (PaidPurchase p in a.Paid)
+				if (p.IapId == f["payment"]) r.result = (int)CheckUsedPayment.Result.Equal;
 			return Structured(r);
 		}
 
