@@ -9,7 +9,7 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		/// <summary>The bundles AssetBundleLoader downloads at start: the ones app_start opens.</summary>
+		/// <summary>The bundles AssetBundleLoader downloads at start: every bundle the game opens.</summary>
 		public List<string> PatchList = new List<string>();
 
 		byte[] databaseZip;
@@ -39,14 +39,32 @@ namespace GameServer
 
 			if (PatchList.Count == 0)
 			{
+				// app_start's bundles, then every bundle a later screen opens (AssetBundleLoader
+				// opens only downloaded ones).
 				PatchList.Add("Database.unity3d");
 				PatchList.Add("Voice.unity3d");
-				PatchList.Add("Illust_0.unity3d");
-				foreach (Dictionary<string, string> row in ReadTable("illustInfo"))
-					if (!PatchList.Contains("Illust_" + row["id"] + ".unity3d")) PatchList.Add("Illust_" + row["id"] + ".unity3d");
+				AddBundle("Illust_0.unity3d");
+				foreach (Dictionary<string, string> row in ReadTable("illustInfo")) AddBundle("Illust_" + row["id"] + ".unity3d");
 				PatchList.Add("Mandrake_icon.unity3d");
 				PatchList.Add("Illust_icon.unity3d");
+				PatchList.Add("Illust_friend.unity3d");
+				PatchList.Add("House_room.unity3d");
+				PatchList.Add("House_chara.unity3d");
+				PatchList.Add("Wild_Flower_v2.unity3d");
+				PatchList.Add("Mandrake_Fx.unity3d");
+				PatchList.Add("Ci_banner.unity3d");
+				foreach (Dictionary<string, string> row in ReadTable("eventdetail")) AddBundle("Story_Group_" + row["gid"] + ".unity3d");
+				foreach (Dictionary<string, string> row in ReadTable("mandrakeList"))
+				{
+					AddBundle("Mandrake" + row["id"] + "0.unity3d");
+					AddBundle("Mandrake" + row["id"] + "1.unity3d");
+				}
 			}
+		}
+
+		void AddBundle(string file)
+		{
+			if (!PatchList.Contains(file)) PatchList.Add(file);
 		}
 
 		/// <summary>A shipped table as rows of column name to value (tab-separated, header row first).</summary>
