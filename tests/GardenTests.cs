@@ -138,14 +138,31 @@ public class GardenTests : GameTest
 	}
 
 	[Fact]
-	public void LockedSeedSays27()
+	public void PlantSeedFromTheBag()
 	{
-		Garden(Growing);
+		Account a = Garden(x => { Growing(x); x.Items.Set(2, 1); });
+		Tap("pot1/1/flower", "TouchFlower");
+		Tap("flowerInfoWin(Clone)", "seedInvenShow");
+		Tap("seedList(Clone)/ListPanel/slot2", "UseSeedItem");
+		Assert.Equal(0, a.Items.Get(2));
+		Assert.Equal(0, msystem.GetShopItemCount(2));
+		Assert.Equal(46, a.Pods[1].Mandrake);
+		Assert.Equal(1, a.Pods[1].Rare);
+		Assert.Equal(50, a.Money);
+	}
+
+	[Fact]
+	public void LockedSeedSays27AndTooFewCoinsOffersTheShop()
+	{
+		Account a = Garden(x => { Growing(x); x.Money = 10; });
 		Tap("pot1/1/flower", "TouchFlower");
 		Tap("flowerInfoWin(Clone)", "seedInvenShow");
 		Assert.Equal("Needs the Sun pot at Lv.2.", Text("seedList(Clone)/ListPanel/slot3/discript"));
 		Tap("seedList(Clone)/ListPanel/slot3", "UseSeedItem");
 		Assert.Equal("This seed is still locked.", Alert());
+		Tap("seedList(Clone)/ListPanel/slot1", "UseSeedItem");
+		Assert.Equal(1, Find("goShopWin(Clone)").GetComponent<movetoscene>().priceType);
+		Assert.Equal(10, a.Money);
 	}
 
 	[Fact]
