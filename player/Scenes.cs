@@ -104,7 +104,7 @@ public static class Scenes
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
 		// flowergrowcomplete.cs:101/:128: the info window closes.
-		{ "closeWin", f => f.SendMessage("CloseWindow") },
+		{ "closeWin", f => f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver) },
 		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
 		{ "water", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("WaterFx"); m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } },
 		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } } },
