@@ -28,6 +28,7 @@ public static class Scenes
 				Root("soundControl", typeof(soundControl));
 				GameObject update = Root("update", typeof(app_start), typeof(PlayMakerFSM));
 				update.GetComponent<app_start>().ServerDown.GetComponent<serverdown>().main = update;
+				update.GetComponent<app_start>().moveUpdate.SetActiveRecursively(false);
 				break;
 			case Title:
 				Root("soundControl", typeof(soundControl));

@@ -45,7 +45,8 @@ public class Memory {
 	public bool touch = true;
 
 	//>> from the setting table
-	public string UpdateLink_ANDROID;
+	/// <summary>The version check runs before the download, so the link starts from the shipped settings.</summary>
+	public string UpdateLink_ANDROID = OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("setting", "name", "UpdateLink_ANDROID")[0]["value"];
 	public string UpdateLink_IOS;
 	public string ReviewLink_ANDROID;
 	public string ReviewLink_IOS;

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartupTests : GameTest
+{
+	static AssetBundle Bundle(Func<string, string, string> edit)
+	{
+		MemoryStream ms = new MemoryStream();
+		using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+			foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Database")))
+				using (StreamWriter w = new StreamWriter(zip.CreateEntry(Path.GetFileName(f)).Open()))
+					w.Write(edit(Path.GetFileNameWithoutExtension(f), File.ReadAllText(f)));
+		return new AssetBundle(ms.ToArray());
+	}
+
+	[Fact]
+	public void DataInstallReadsTheDatabaseBundleIntoMemory()
+	{
+		app_start app = new GameObject("update").AddComponent<app_start>();
+		// The downloaded settings weigh mandrake 0 twice and mandrake 3 once.
+		app.SendMessage("SetDatabase", Bundle((table, text) => table != "setting" ? text : string.Join("\n",
+			text.Split('\n').Select(l => l.StartsWith("mandprob_") ? l.Split('\t')[0] + "\t" + (l.StartsWith("mandprob_0\t") ? "2" : l.StartsWith("mandprob_3\t") ? "1" : "0") : l))));
+		try
+		{
+			Assert.Equal(new[] { 0, 0, 3 }, Memory.Instance.mandprobindex);
+			Assert.Equal(OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("setting", "name", "heartMax_v2")[0]["value"], Memory.Instance.heartMax.ToString());
+			Assert.Equal(OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("mandrakeList", "show", "1").Count, Memory.Instance.GetMandrakeList.Count);
+		}
+		finally
+		{
+			OwlDataAssetComponent.OwlDataAssetManager.Instance.UpdateDB(Bundle((table, text) => text), "setting");
+		}
+	}
+
+	[Fact]
+	public void LaunchOnANewPhoneAndAgainReachesTheTitle()
+	{
+		Assert.True(RunUntil(() => Find("agreeddownload(Clone)") != null));
+		Tap("agreeddownload(Clone)", "Continue");
+		Assert.True(RunUntil(() => Text("update/fileName").StartsWith(msystem.TextLoad(141).Split('/')[0]) && Label("update/fileCount").Contains(" / ")));
+		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
+		Assert.NotNull(Memory.Instance.mailPanel);
+		Assert.Contains("Client Version[" + Memory.Instance.Version + "]", Label("title/VersionObj"));
+		Assert.True(File.Exists(Path.Combine(DataDir, "Database.unity3d")));
+
+		string uuid = NewAccount("Lena");
+		Player.Start(Url, DataDir);
+		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
+		Assert.Null(Find("agreeddownload(Clone)"));
+		Assert.Contains("UUID[" + string.Join("-", uuid.Split('-').Take(2)) + "]", Label("title/VersionObj"));
+	}
+
+	[Fact]
+	public void NewAccountAndTheContinueChainFillMemoryFromTheServer()
+	{
+		NewAccountInGarden("Mira");
+		GameServer.Account account = Server.Accounts[Memory.Instance.uuid];
+		Assert.Equal(account.UserKey.ToString(), Memory.Instance.userkey);
+		Assert.Equal(account.UserData(), Memory.Instance.LoadUserData);
+		Assert.Equal("Mira", Memory.Instance.usernick);
+		Assert.NotNull(Memory.Instance.LoadCoolTime[3]);
+		Assert.NotNull(Memory.Instance.wild_MandrakeData_1);
+	}
+
+	[Fact]
+	public void VersionCheckSendsToTheUpdatePageOrTheServerDownImage()
+	{
+		try
+		{
+			Server.VersionValue = "0.9";
+			Assert.True(RunUntil(() => Find("update/moveUpdate") != null && Find("update/moveUpdate").active, 30));
+			Application.OpenedURLs.Clear();
+			Tap("update", "MoveUpdatePage");
+			Assert.Equal(new[] { "http://127.0.0.1/update" }, Application.OpenedURLs);
+
+			Server.VersionValue = "1";
+			Tap("update/ServerDown", "CloseWin");
+			Assert.Contains("showWin", Find("update/ServerDown").GetComponent<PlayMakerFSM>().Fsm.Events);
+
+			Server.VersionValue = Memory.Instance.CheckVersion;
+			Tap("update/ServerDown", "CloseWin");
+			Assert.True(RunUntil(() => Find("agreeddownload(Clone)") != null, 30));
+		}
+		finally { Server.VersionValue = Memory.Instance.CheckVersion; }
+	}
+
+	[Fact]
+	public void ReDownloadFetchesEveryBundleAgain()
+	{
+		LaunchToTitle();
+		File.Delete(Path.Combine(DataDir, "Voice.unity3d"));
+		File.WriteAllText(Path.Combine(DataDir, "Database.unity3d"), "stale");
+		Application.LoadLevel("update");
+		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
+		Assert.False(File.Exists(Path.Combine(DataDir, "Voice.unity3d")));
+		Application.LoadLevel("update");
+		Engine.Frame();
+		Tap("update", "ShowReDownLoadWindow");
+		Tap("redownload(Clone)", "Continue");
+		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
+		Assert.True(File.Exists(Path.Combine(DataDir, "Voice.unity3d")));
+		Assert.NotEqual("stale", File.ReadAllText(Path.Combine(DataDir, "Database.unity3d")).Substring(0, 5));
+	}
+}
