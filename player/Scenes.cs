@@ -74,6 +74,24 @@ public static class Scenes
 				Root("RainBtn", typeof(main_rainSystem));
 				Root("HeartLight", typeof(main_heartLight));
 				Root("EscMenu", typeof(android_backkey));
+				// Wild event: wild_main's button is the scene's wild_btn; its panel prefab is found as "wild_Panel(Clone)" (wild_kickwin.cs:29),
+				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:22-60),
+				// each icon grid holds three icons (wild_poticons.cs:25); the notice and banner are scene objects (wild_panel.cs:348-354).
+				wild_main wm = GameObject.Find("wildmain").GetComponent<wild_main>();
+				UnityEngine.Object.DestroyImmediate(wm.wild_btn);
+				wm.wild_btn = Engine.FindByName("wild_btn");
+				wm.wildPanel.name = "wild_Panel";
+				wild_panel wp = wm.wildPanel.AddComponent<wild_panel>();
+				wm.wildPanel.AddComponent<wild_helpme>();
+				wm.wildPanel.AddComponent<wild_helpfriend>();
+				wp.grid.transform.parent = wp.transform.FindChild("friends");
+				for (int i = 0; i < 5; i++) wp.grid.transform.FindChild("friend" + i);
+				GameObject helpGrid = wp.helpList_Panel.AddComponent<wild_helplist>().helpList_Grid;
+				foreach (string row in new[] { "list_0", "list_1", "list_2", "list_3", "list_3", "list_3" }) new GameObject(row).transform.parent = helpGrid.transform;
+				wild_poticons icons = wp.iconList_Panel.AddComponent<wild_poticons>();
+				for (int i = 0; i < 3; i++) { icons.iconList_icon_n.transform.FindChild("normal" + i); icons.iconList_icon_r.transform.FindChild("rare" + i); }
+				Root("wild_notice", typeof(wild_notice), typeof(wild_notice_panel));
+				Root("wild_banner", typeof(wild_banner));
 				break;
 		}
 	}
@@ -90,6 +108,8 @@ public static class Scenes
 		{ "install_end", f => Application.LoadLevel(Title) },
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+		// wild_main.cs:34: a wild mandrake is found; the find effect ends by calling MoveWildScene.
+		{ "wildget", f => f.SendMessage("MoveWildScene") },
 	};
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
