@@ -135,15 +135,18 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.Log("SendMessage " + method + " has no receiver on " + name);
 		}
 
-		internal GameObject Clone(Transform parent)
+		internal GameObject Clone(Transform parent, Dictionary<object, object> map = null)
 		{
+			bool top = map == null;
+			if (top) map = new Dictionary<object, object>();
 			GameObject copy = new GameObject(name, parent == null);
 			copy.activeSelf = activeSelf;
 			copy.tag = tag;
 			copy.transform.localPosition = transform.localPosition;
 			copy.transform.localScale = transform.localScale;
 			if (parent != null) copy.transform.SetParentRaw(parent);
-			Dictionary<object, object> map = new Dictionary<object, object> { { this, copy }, { transform, copy.transform } };
+			map[this] = copy;
+			map[transform] = copy.transform;
 			foreach (Component c in components)
 			{
 				if (c is Transform) continue;
@@ -153,13 +156,9 @@ namespace UnityEngine
 				copy.components.Add(cc);
 				map[c] = cc;
 			}
-			foreach (Transform child in transform.children)
-			{
-				GameObject cg = child.gameObject.Clone(copy.transform);
-				map[child.gameObject] = cg;
-				map[child] = cg.transform;
-			}
-			foreach (Component c in copy.components) Engine.Remap(c, map);
+			foreach (Transform child in transform.children) child.gameObject.Clone(copy.transform, map);
+			// References anywhere in the copied tree point to the copies, as Unity's Instantiate does.
+			if (top) foreach (GameObject g in copy.SelfAndDescendants()) foreach (Component c in g.components) Engine.Remap(c, map);
 			return copy;
 		}
 
