@@ -88,4 +88,127 @@ public class WildTests : GameTest
 		Tap("info_detail(Clone)", "FushHeart");
 		Assert.Equal("Give 0 hearts.", Alert());
 	}
+
+	[Fact]
+	public void TooFewHeartsShowsText91()
+	{
+		Garden("spender", x => { Plant(x, 3); x.Heart = 10; });
+		OpenWild();
+		Tap("wild_Panel(Clone)", "GetWildMandrakeClick");
+		Tap("info_detail(Clone)", "ChangeSetCount", "0.5");
+		Memory.Instance.LoadUserData = "USER#DATA_50_20_1_1_0_0_0_2";
+		Tap("info_detail(Clone)", "FushHeart");
+		Assert.Equal("You do not have enough /t. Go to the shop?", Alert());
+	}
+
+	static GameServer.Account Friend(string uuid, string nick, GameServer.Account a)
+	{
+		GameServer.Account f = new GameServer.Account { Uuid = uuid, Nickname = nick };
+		f.Friends.Add(a.Uuid);
+		a.Friends.Add(uuid);
+		Server.Accounts[uuid] = f;
+		return f;
+	}
+
+	[Fact]
+	public void AskFriendsForHelp()
+	{
+		GameServer.Account a = Garden("asker", x => Plant(x, 6));
+		OpenWild();
+		Assert.True(Find("wild_Panel(Clone)/helpme_btn").active);
+		Tap("wild_Panel(Clone)", "HelpMe");
+		Assert.Equal(3, a.Wild.State);
+		Assert.Equal("You asked your friends for help.", Alert());
+		Assert.True(Find("wild_Panel(Clone)/helping_msg").active);
+	}
+
+	[Fact]
+	public void HelpAFriend()
+	{
+		GameServer.Account friend = null;
+		GameServer.Account a = Garden("helper", x => { friend = Friend("wild-friend-2", "Bee", x); Plant(friend, 7, 30, 3); });
+		OpenWild();
+		int coins = a.Money, stars = a.Star;
+		Tap("wild_Panel(Clone)/friends/grid/friend0", "GiveHelpBtn");
+		Assert.Equal(8, friend.Wild.CurrentGauge);
+		string[] got = Text("help_result_panel(Clone)/image/msg").Split(' ');
+		int n = int.Parse(got[0]);
+		Assert.Equal(got[1] == "coins" ? coins + n : coins, a.Money);
+		Assert.Equal(got[1] == "stars" ? stars + n : stars, a.Star);
+		Assert.Equal(a.Money, msystem.LoadUserData()[1]);
+		Assert.Equal(a.Star, msystem.LoadUserData()[2]);
+	}
+
+	[Fact]
+	public void HarvestGrownWildMandrake()
+	{
+		GameServer.Account a = Garden("harvester", x => Plant(x, 20));
+		OpenWild();
+		int coins = a.Money;
+		Tap("wild_Panel(Clone)", "GetWildMandrakeClick");
+		Assert.Equal(1, a.Wild.State);
+		int id = a.Wild.AcquiredMandrakeId;
+		Assert.Contains(id, new[] { 42, 43, 44 });
+		Assert.Equal(1, a.BookNormal.Get(id));
+		Assert.Equal(coins + 30, a.Money);
+		Assert.Equal(a.Money, msystem.LoadUserData()[1]);
+		Assert.Equal("You got Wild" + Environment.NewLine + "Mandrake " + id, Text("GetMandrakeFX(Clone)/name_txt"));
+	}
+
+	[Fact]
+	public void PlantRunsAwayWhenTimeIsUp()
+	{
+		GameServer.Account a = Garden("late", x => Plant(x, 6, -1));
+		OpenWild();
+		Assert.Equal("Let it go", Text("wild_Panel(Clone)/myInfoWin/win/btn_setheart/UISysFontLabel"));
+		Tap("wild_Panel(Clone)", "GetWildMandrakeClick");
+		Assert.Equal(1, a.Wild.State);
+		Assert.Equal("1", Memory.Instance.wild_MandrakeData_1["state"]);
+		Assert.NotNull(Find("RunMandrakeFX(Clone)"));
+	}
+
+	[Fact]
+	public void KickWildMandrakeOut()
+	{
+		GameServer.Account a = Garden("kicker", x => Plant(x, 3));
+		OpenWild();
+		Tap("wild_Panel(Clone)", "GetWildMandrakeClick");
+		Tap("info_detail(Clone)", "Show_wildKick");
+		Assert.Equal("50", Label("kick_win(Clone)/price"));
+		Tap("kick_win(Clone)", "KickWildMandrakeBtn");
+		Assert.Equal(1, a.Wild.State);
+		Assert.Equal(0, a.Money);
+		Assert.Equal(0, msystem.LoadUserData()[1]);
+		Assert.NotNull(Find("RunMandrakeFX(Clone)"));
+	}
+
+	[Fact]
+	public void KickWithTooFewCoinsShowsText7()
+	{
+		GameServer.Account a = Garden("poor", x => { Plant(x, 3); x.Money = 10; });
+		OpenWild();
+		Tap("wild_Panel(Clone)", "GetWildMandrakeClick");
+		Tap("info_detail(Clone)", "Show_wildKick");
+		Tap("kick_win(Clone)", "KickWildMandrakeBtn");
+		Assert.Equal("You do not have enough coins.", Alert());
+		Assert.Equal(2, a.Wild.State);
+	}
+
+	[Fact]
+	public void HelpListIconsAndNotices()
+	{
+		Garden("lister", x => { Plant(x, 6); x.Wild.Helpers.Add(Friend("wild-friend-3", "Bee", x).Uuid); });
+		OpenWild();
+		Tap("wild_Panel(Clone)", "Show_friendList");
+		Assert.Equal("Seed bonus: Moon Seed", Text("helpList_Panel(Clone)/helpList_Grid/list_2/msg"));
+		Assert.Equal("Bee helped you.", Text("helpList_Panel(Clone)/helpList_Grid/list_3/msg"));
+		Tap("wild_Panel(Clone)", "Open_iconList");
+		Assert.Equal("Moon Seed", Text("iconList_Panel(Clone)/iconList_title"));
+		Assert.Equal("Book_icon_empty", Find("iconList_Panel(Clone)/iconList_icon_n/normal0").GetComponent<tk2dBaseSprite>().CurrentSpriteName);
+		Assert.Contains("Show", Events("wild_notice"));
+		Assert.NotNull(Find("wild_notice").renderer.material.mainTexture);
+		Assert.NotNull(Find("wild_banner").renderer.material.mainTexture);
+		Tap("wild_notice", "CloseWin");
+		Assert.Equal("notice_1", ES2.Load<string>(Memory.Instance.SavePath + "month_event_notice"));
+	}
 }
