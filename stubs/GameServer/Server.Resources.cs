@@ -14,7 +14,40 @@ namespace GameServer
 
 		byte[] databaseZip;
 		static readonly byte[] emptyZip = Zip(new Dictionary<string, byte[]>());
-		static readonly byte[] blankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
+		static readonly byte[] blankPng = BlankPng(64);
+
+		/// <summary>
+		/// A blank (transparent) square PNG, its pixels stored uncompressed: a notice picture is more than the 10000 bytes
+		/// WebImageDownLoader waits for before it hands the image on (64 pixels give about 16 KB).
+		/// </summary>
+		static byte[] BlankPng(int size)
+		{
+			MemoryStream pixels = new MemoryStream();
+			using (ZLibStream z = new ZLibStream(pixels, CompressionLevel.NoCompression, true)) z.Write(new byte[size * (1 + size * 4)]);
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+			PngChunk(png, "IHDR", new byte[] { 0, 0, 0, (byte)size, 0, 0, 0, (byte)size, 8, 6, 0, 0, 0 });
+			PngChunk(png, "IDAT", pixels.ToArray());
+			PngChunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+
+		static void PngChunk(MemoryStream png, string type, byte[] data)
+		{
+			byte[] body = new byte[4 + data.Length];
+			Encoding.ASCII.GetBytes(type).CopyTo(body, 0);
+			data.CopyTo(body, 4);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in body)
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+			crc = ~crc;
+			png.Write(new byte[] { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length });
+			png.Write(body);
+			png.Write(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
+		}
 
 		static string DatabaseFolder
 		{
