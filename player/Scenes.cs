@@ -83,11 +83,12 @@ public static class Scenes
 				wm.wildPanel.name = "wild_Panel";
 				wild_panel wp = wm.wildPanel.AddComponent<wild_panel>();
 				wm.wildPanel.AddComponent<wild_helpme>();
-				wm.wildPanel.AddComponent<wild_helpfriend>();
+				wm.wildPanel.AddComponent<wild_helpfriend>().help_result_panel.AddComponent<wild_helpresult>();
 				wp.grid.transform.parent = wp.transform.FindChild("friends");
 				for (int i = 0; i < 5; i++) wp.grid.transform.FindChild("friend" + i);
-				GameObject helpGrid = wp.helpList_Panel.AddComponent<wild_helplist>().helpList_Grid;
-				foreach (string row in new[] { "list_0", "list_1", "list_2", "list_3", "list_3", "list_3" }) new GameObject(row).transform.parent = helpGrid.transform;
+				wild_helplist help = wp.helpList_Panel.AddComponent<wild_helplist>();
+				help.about_bonus_panel.AddComponent<wild_aboutbonus>();
+				foreach (string row in new[] { "list_0", "list_1", "list_2", "list_3", "list_3", "list_3" }) new GameObject(row).transform.parent = help.helpList_Grid.transform;
 				wild_poticons icons = wp.iconList_Panel.AddComponent<wild_poticons>();
 				for (int i = 0; i < 3; i++) { icons.iconList_icon_n.transform.FindChild("normal" + i); icons.iconList_icon_r.transform.FindChild("rare" + i); }
 				Root("wild_notice", typeof(wild_notice), typeof(wild_notice_panel));

@@ -132,6 +132,8 @@ public class WildTests : GameTest
 		Tap("wild_Panel(Clone)/friends/grid/friend0", "GiveHelpBtn");
 		Assert.Equal(8, friend.Wild.CurrentGauge);
 		string[] got = Text("help_result_panel(Clone)/image/msg").Split(' ');
+		Tap("help_result_panel(Clone)", "CloseResult");
+		Assert.Equal(new[] { "start", "next" }, Events("help_result_panel(Clone)"));
 		int n = int.Parse(got[0]);
 		Assert.Equal(got[1] == "coins" ? coins + n : coins, a.Money);
 		Assert.Equal(got[1] == "stars" ? stars + n : stars, a.Star);
@@ -202,6 +204,9 @@ public class WildTests : GameTest
 		Tap("wild_Panel(Clone)", "Show_friendList");
 		Assert.Equal("Seed bonus: Moon Seed", Text("helpList_Panel(Clone)/helpList_Grid/list_2/msg"));
 		Assert.Equal("Bee helped you.", Text("helpList_Panel(Clone)/helpList_Grid/list_3/msg"));
+		Tap("helpList_Panel(Clone)", "ShowBonusHelp");
+		Tap("about_bonus_panel(Clone)", "CloseWin");
+		Assert.Equal(new[] { "showWin", "closeWin" }, Events("about_bonus_panel(Clone)"));
 		Tap("wild_Panel(Clone)", "Open_iconList");
 		Assert.Equal("Moon Seed", Text("iconList_Panel(Clone)/iconList_title"));
 		Assert.Equal("Book_icon_empty", Find("iconList_Panel(Clone)/iconList_icon_n/normal0").GetComponent<tk2dBaseSprite>().CurrentSpriteName);
