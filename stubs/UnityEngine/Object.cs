@@ -135,10 +135,17 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.Log("SendMessage " + method + " has no receiver on " + name);
 		}
 
-		internal GameObject Clone(Transform parent, Dictionary<object, object> map = null)
+		/// <summary>The copy of the whole tree; references anywhere inside the tree are pointed at their copies, as Unity does.</summary>
+		internal GameObject Clone(Transform parent)
 		{
-			bool top = map == null;
-			if (top) map = new Dictionary<object, object>();
+			Dictionary<object, object> map = new Dictionary<object, object>();
+			GameObject copy = Clone(parent, map);
+			foreach (GameObject g in copy.SelfAndDescendants()) foreach (Component c in g.components) Engine.Remap(c, map);
+			return copy;
+		}
+
+		GameObject Clone(Transform parent, Dictionary<object, object> map)
+		{
 			GameObject copy = new GameObject(name, parent == null);
 			copy.activeSelf = activeSelf;
 			copy.tag = tag;
@@ -156,9 +163,10 @@ namespace UnityEngine
 				copy.components.Add(cc);
 				map[c] = cc;
 			}
-			foreach (Transform child in transform.children) child.gameObject.Clone(copy.transform, map);
-			// References anywhere in the copied tree point to the copies, as Unity's Instantiate does.
-			if (top) foreach (GameObject g in copy.SelfAndDescendants()) foreach (Component c in g.components) Engine.Remap(c, map);
+			foreach (Transform child in transform.children)
+			{
+				child.gameObject.Clone(copy.transform, map);
+			}
 			return copy;
 		}
 
