@@ -87,11 +87,11 @@ public static class Scenes
 				wm.wildPanel.AddComponent<wild_helpfriend>().help_result_panel.AddComponent<wild_helpresult>();
 				wp.grid.transform.parent = wp.transform.FindChild("friends");
 				for (int i = 0; i < 5; i++) wp.grid.transform.FindChild("friend" + i);
-				wild_helplist help = wp.helpList_Panel.AddComponent<wild_helplist>();
-				help.about_bonus_panel.AddComponent<wild_aboutbonus>();
-				foreach (string row in new[] { "list_0", "list_1", "list_2", "list_3", "list_3", "list_3" }) new GameObject(row).transform.parent = help.helpList_Grid.transform;
-				wild_poticons icons = wp.iconList_Panel.AddComponent<wild_poticons>();
-				for (int i = 0; i < 3; i++) { icons.iconList_icon_n.transform.FindChild("normal" + i); icons.iconList_icon_r.transform.FindChild("rare" + i); }
+				wild_helplist wildHelp = wp.helpList_Panel.AddComponent<wild_helplist>();
+				wildHelp.about_bonus_panel.AddComponent<wild_aboutbonus>();
+				foreach (string row in new[] { "list_0", "list_1", "list_2", "list_3", "list_3", "list_3" }) new GameObject(row).transform.parent = wildHelp.helpList_Grid.transform;
+				wild_poticons wildIcons = wp.iconList_Panel.AddComponent<wild_poticons>();
+				for (int i = 0; i < 3; i++) { wildIcons.iconList_icon_n.transform.FindChild("normal" + i); wildIcons.iconList_icon_r.transform.FindChild("rare" + i); }
 				Root("wild_notice", typeof(wild_notice), typeof(wild_notice_panel));
 				Root("wild_banner", typeof(wild_banner));
 				break;
