@@ -56,9 +56,7 @@ public class WildTests : GameTest
 	[Fact]
 	public void OpenWildScreenShowsPotAndFriendAskingForHelp()
 	{
-		GameServer.Account friend = new GameServer.Account { Uuid = "wild-friend", Nickname = "Bee" };
-		Plant(friend, 7, 30, 3);
-		GameServer.Account a = Garden("opener", x => { Plant(x, 3); x.Friends.Add(friend.Uuid); friend.Friends.Add(x.Uuid); Server.Accounts[friend.Uuid] = friend; });
+		Garden("opener", x => { Plant(x, 3); Plant(Friend("wild-friend", "Bee", x), 7, 30, 3); });
 		OpenWild();
 		Assert.Equal("3/20", Label("wild_Panel(Clone)/myInfoWin/win/current_heart_value"));
 		Assert.StartsWith("Moon Seed is growing. Time left: 00:5", Text("wild_Panel(Clone)/info_msg"));
