@@ -74,6 +74,20 @@ public static class Scenes
 				Root("RainBtn", typeof(main_rainSystem));
 				Root("HeartLight", typeof(main_heartLight));
 				Root("EscMenu", typeof(android_backkey));
+				// save_playtime.SaveTime: the play-time sync, on the main object (its FSM calls it).
+				main.AddComponent<save_playtime>();
+				// Mainmenu.cs:55: the content-update popup's button (go_update.GoUpdate).
+				GameObject.Find("main_btn").GetComponent<mainmenu>().ContentVer.AddComponent<go_update>();
+				// optionWindow (app_start.cs:452, opened by mainmenu.touchOption): its scripts and the panels its buttons open.
+				optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
+				option.GetComponent<PlayMakerFSM>();
+				option.book_mandrake_Panel.GetComponent<book_listWin>().ListType = "mandrake";
+				option.book_story_Panel.GetComponent<book_listWin>().ListType = "story";
+				option.book_illust_Panel.GetComponent<book_listWin>().ListType = "illust";
+				option.mail_Panel.GetComponent<mail_main>();
+				option.achieve_Panel.GetComponent<achieve_main>();
+				// lib_Facebook.Login: the activity answers to Facebook_Result (Handler_Facebook_ingame -> optionmain.ResultFacebook).
+				Root("Facebook_Result", typeof(Handler_Facebook_ingame));
 				break;
 		}
 	}
@@ -90,7 +104,17 @@ public static class Scenes
 		{ "install_end", f => Application.LoadLevel(Title) },
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
+		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
+		{ "complete", f => Tutorial(3) },
+		{ "next", f => Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6) },
+		{ "start", f => Tutorial(7) },
 	};
+
+	static void Tutorial(int step)
+	{
+		if (Engine.LoadedLevel == "tutorial") GameObject.Find("main").GetComponent<tutorial_scene>().ShowTutoWin(step);
+	}
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
 	{
