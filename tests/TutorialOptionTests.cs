@@ -87,6 +87,17 @@ public class TutorialOptionTests : GameTest
 	}
 
 	[Fact]
+	public void Account_NewPlayerWithNoIdShowsTheUuidOnly()
+	{
+		NewAccount("Nova");
+		Tap("main", "EndTutorial");
+		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
+		Tap("main_btn", "touchOption");
+		Tap(Option, "ViewAccount");
+		Assert.StartsWith("UUID [ ", Text(Option + "/accountPanel/accountInfo"));
+	}
+
+	[Fact]
 	public void Account_PushFailureIsPutBack()
 	{
 		OpenOptions();

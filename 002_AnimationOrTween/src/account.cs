@@ -36,7 +36,7 @@ public class account : MonoBehaviour {
 		
 		string _uuidS = string.Empty;
 		
-		if(Memory.Instance.userid != string.Empty){ //  UUID + 아이디
+		if(!string.IsNullOrEmpty(Memory.Instance.userid)){ //  UUID + 아이디
 			_uuidS = string.Format("Account ID [ {0} ]{1}UUID [ {2}-{3} ]",Memory.Instance.userid ,Environment.NewLine,_uuid[0],_uuid[1]);
 		}else{ // UUID만
 			_uuidS = string.Format("UUID [ {0}-{1} ]",_uuid[0],_uuid[1]);
