@@ -201,6 +201,7 @@ public class TutorialOptionTests : GameTest
 	public void ContentVersion_NewerShowsUpdateAndPlayTimeSyncs()
 	{
 		NewAccountInGarden("Cora");
+		string shipped = Server.ConVersionValue;
 		Server.ConVersionValue = "2.0.0";
 		try
 		{
@@ -208,7 +209,7 @@ public class TutorialOptionTests : GameTest
 			Tap("main_btn", "touchMain");
 			Assert.Equal("New content 2.0.0 is ready. Update now?", Text("ContentVer(Clone)/msg"));
 		}
-		finally { Server.ConVersionValue = null; }
+		finally { Server.ConVersionValue = shipped; }
 		Tap("main", "SaveTime");
 		int played = Memory.Instance.LoadTutoData.Get(105);
 		Assert.True(played > 0);
