@@ -86,6 +86,8 @@ public static class Scenes
 				option.book_illust_Panel.GetComponent<book_listWin>().ListType = "illust";
 				option.mail_Panel.GetComponent<mail_main>();
 				option.achieve_Panel.GetComponent<achieve_main>();
+				// ingame.Alert's window closes itself (alertWin.CloseWin).
+				main.GetComponent<ingame>().alertWinFlower.GetComponent<alertWin>();
 				// lib_Facebook.Login: the activity answers to Facebook_Result (Handler_Facebook_ingame -> optionmain.ResultFacebook).
 				Root("Facebook_Result", typeof(Handler_Facebook_ingame));
 				break;
