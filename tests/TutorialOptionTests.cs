@@ -168,6 +168,14 @@ public class TutorialOptionTests : GameTest
 		Tap(Option + "/loginPanel", "Input_answer", "ab");
 		Tap(Option + "/loginPanel", "ConfirmOwlogin");
 		Assert.Equal("The answer must have at least 3 characters.", LastAlert());
+		Server.Accounts["other"] = new GameServer.Account { Uuid = "other", Id = "opal1" };	// another player has the id
+		try
+		{
+			Tap(Option + "/loginPanel", "Input_answer", "Paris");
+			Tap(Option + "/loginPanel", "ConfirmOwlogin");
+			Assert.Equal("Could not create the account.", LastAlert());
+		}
+		finally { Server.Accounts.Remove("other"); }
 		Assert.Null(Server.Accounts[Memory.Instance.uuid].Id);
 	}
 
@@ -191,6 +199,10 @@ public class TutorialOptionTests : GameTest
 	{
 		OpenOptions();
 		string uuid = Memory.Instance.uuid;
+		Tap(Option, "ViewAccount");
+		Tap(Option + "/accountPanel", "imout");
+		Tap(Option + "/accountPanel", "RealyOut");
+		Assert.True(Find(Option + "/accountPanel/out_alert2").active);
 		Player.Tap(Option, "AgreeOut");
 		Assert.True(RunUntil(() => Engine.LoadedLevel == "0_logo"));
 		Assert.False(Server.Accounts.ContainsKey(uuid));
