@@ -107,6 +107,22 @@ public static class Scenes
 				for (int i = 0; i < 3; i++) { wildIcons.iconList_icon_n.transform.FindChild("normal" + i); wildIcons.iconList_icon_r.transform.FindChild("rare" + i); }
 				Root("wild_notice", typeof(wild_notice), typeof(wild_notice_panel));
 				Root("wild_banner", typeof(wild_banner));
+				// save_playtime.SaveTime: the play-time sync, on the main object (its FSM calls it).
+				main.AddComponent<save_playtime>();
+				// Mainmenu.cs:55: the content-update popup's button (go_update.GoUpdate).
+				GameObject.Find("main_btn").GetComponent<mainmenu>().ContentVer.AddComponent<go_update>();
+				// optionWindow (app_start.cs:452, opened by mainmenu.touchOption): its scripts and the panels its buttons open.
+				optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
+				option.GetComponent<PlayMakerFSM>();
+				option.book_mandrake_Panel.GetComponent<book_listWin>().ListType = "mandrake";
+				option.book_story_Panel.GetComponent<book_listWin>().ListType = "story";
+				option.book_illust_Panel.GetComponent<book_listWin>().ListType = "illust";
+				option.mail_Panel.GetComponent<mail_main>();
+				option.achieve_Panel.GetComponent<achieve_main>();
+				// ingame.Alert's window closes itself (alertWin.CloseWin).
+				main.GetComponent<ingame>().alertWinFlower.GetComponent<alertWin>();
+				// lib_Facebook.Login: the activity answers to Facebook_Result (Handler_Facebook_ingame -> optionmain.ResultFacebook).
+				Root("Facebook_Result", typeof(Handler_Facebook_ingame));
 				break;
 		}
 	}
@@ -142,7 +158,17 @@ public static class Scenes
 		} },
 		// wild_main.cs:34: a wild mandrake is found; the find effect ends by calling MoveWildScene.
 		{ "wildget", f => f.SendMessage("MoveWildScene") },
+		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
+		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
+		{ "complete", f => Tutorial(3) },
+		{ "next", f => Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6) },
+		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); } },
 	};
+
+	static void Tutorial(int step)
+	{
+		if (Engine.LoadedLevel == "tutorial") GameObject.Find("main").GetComponent<tutorial_scene>().ShowTutoWin(step);
+	}
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
 	{
