@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using OwlDataAssetComponent;
 
 public static class Scenes
 {
@@ -14,6 +15,25 @@ public static class Scenes
 		foreach (Type t in scripts) go.AddComponent(t);
 		return go;
 	}
+
+	/// <summary>A prefab the scene refers to: an object outside the scene (as Resources.Load gives one) with these scripts.</summary>
+	static GameObject Prefab(string name, params Type[] scripts)
+	{
+		GameObject go = (GameObject)Resources.Load(name);
+		foreach (Type t in scripts) go.AddComponent(t);
+		return go;
+	}
+
+	/// <summary>A child object with these scripts.</summary>
+	static GameObject Child(GameObject parent, string name, params Type[] scripts)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		foreach (Type t in scripts) go.AddComponent(t);
+		return go;
+	}
+
+	static int Rows(string table, string column, string value) { return OwlDataAssetManager.Instance.FindData(table, column, value).Count; }
 
 	public static void Build(string scene)
 	{
@@ -74,8 +94,79 @@ public static class Scenes
 				Root("RainBtn", typeof(main_rainSystem));
 				Root("HeartLight", typeof(main_heartLight));
 				Root("EscMenu", typeof(android_backkey));
+				BuildBookHouseStory(main.GetComponent<ingame>());
 				break;
 		}
+	}
+
+	/// <summary>The book, story and house prefabs (viewers, book lists, story list, house), sized from the tables they show.</summary>
+	static void BuildBookHouseStory(ingame ing)
+	{
+		GameObject illust = Prefab("illustscene", typeof(illustscene));
+		GameObject detail = Prefab("mandrakeDetail", typeof(mandrakeDetail));
+		GameObject story = Prefab("StoryLoading", typeof(eventScene));
+		story.GetComponent<eventScene>().illustObj = illust;
+		story.GetComponent<eventScene>().tutoWin = ing.tutoWin;
+		ing.illustObj = illust;
+		ing.mandrakeDetailObj = detail;
+		ing.StoryLoading = story;
+		// The book lists that the options window and bookmain open.
+		GameObject bookM = Prefab("book_mandrake_Panel", typeof(book_listWin));
+		bookM.GetComponent<book_listWin>().ListType = "mandrake";
+		book_list_mandrake listM = bookM.GetComponent<book_listWin>().listPanel.AddComponent<book_list_mandrake>();
+		foreach (GameObject b in listM.CetaMenu) b.transform.parent = bookM.transform;
+		for (int i = 0; i < OwlDataAssetManager.Instance.GetDBDataCount("iconlist_Mandrake"); i++) Child(listM.gameObject, "icon" + i, typeof(bookicon));
+		GameObject bookI = Prefab("book_illust_Panel", typeof(book_listWin));
+		bookI.GetComponent<book_listWin>().ListType = "illust";
+		GameObject listI = bookI.GetComponent<book_listWin>().listPanel;
+		listI.AddComponent<book_list_illust>();
+		for (int i = 0; i < Rows("iconlist_Illust", "type", "illust"); i++) Child(listI, "icon" + i, typeof(bookicon_illust));
+		GameObject bookS = Prefab("book_story_Panel", typeof(book_listWin));
+		bookS.GetComponent<book_listWin>().ListType = "story";
+		GameObject listS = bookS.GetComponent<book_listWin>().listPanel;
+		listS.AddComponent<book_list_story>();
+		for (int i = 0; i < Rows("eventlist", "show", "1"); i++)
+			foreach (GameObject b in Child(Child(listS, "story" + i), "eventSlot", typeof(book_storyList)).GetComponent<book_storyList>().EventSlot) b.AddComponent<book_storyAgainBtn>();
+		optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
+		option.book_mandrake_Panel = bookM;
+		option.book_illust_Panel = bookI;
+		option.book_story_Panel = bookS;
+		bookmain book = Memory.Instance.optionPanel.transform.FindChild("bookmain").gameObject.GetComponent<bookmain>();
+		book.book_mandrake_Panel = bookM;
+		book.book_illust_Panel = bookI;
+		book.book_story_Panel = bookS;
+		// The story list (house area) with a slot per story row.
+		GameObject storyList = Prefab("StoryList", typeof(story_listWin));
+		int slots = Math.Max(Rows("event1", "show", "1"), Math.Max(Rows("event2", "show", "1"), Rows("event3", "show", "1")));
+		for (int i = 0; i < slots; i++) Child(storyList.GetComponent<story_listWin>().Slotlist, "slot" + i, typeof(eventBtn));
+		Child(Root("storyPanel", typeof(main_storyPanel)), "storyBtn", typeof(main_showEventList)).GetComponent<main_showEventList>().storyList = storyList;
+		// The house: the building, then a floor per house row with two rooms of three mandrakes and the group button; the group detail.
+		GameObject house = Memory.Instance.housePanel;
+		mandrakehousemain houseMain = house.GetComponent<mandrakehousemain>();
+		houseMain.mandrakeDetail = detail;
+		house.transform.FindChild("house1").gameObject.AddComponent<house_view>();
+		GameObject grid = house.transform.FindChild("house1/grid").gameObject;
+		Child(grid, "building", typeof(house_building));
+		for (int i = 1; i <= Rows("house", "get", "0"); i++)
+		{
+			GameObject floor = Child(grid, "floor" + i, typeof(house_building), typeof(house_room));
+			for (int r = 1; r <= 2; r++)
+			{
+				GameObject room = Child(floor, "room" + r, typeof(house_roomimage));
+				for (int m = 1; m <= 3; m++) Child(room, "m" + m, typeof(housemandrakechr));
+				GameObject btn = floor.GetComponent<house_room>().GroupViewBtn[r - 1];
+				btn.transform.parent = room.transform;
+				btn.AddComponent<groupviewbtn>();
+			}
+		}
+		house_groupInfo info = Child(house, "detail_ui", typeof(house_groupInfo)).GetComponent<house_groupInfo>();
+		houseMain.event_ui = info.gameObject;
+		info.mandrake_Name.AddComponent<house_mandrakename>();
+		info.illust_icon1.transform.parent = info.transform.FindChild("illust1");
+		info.illust_icon1.AddComponent<groupillustbuy>().illustObj = illust;
+		info.illust_icon2.transform.parent = info.transform.FindChild("illust2");
+		info.illust_icon2.AddComponent<groupillustbuy2>().illustObj = illust;
+		for (int m = 1; m <= 3; m++) Child(info.gameObject, "mandrake" + m, typeof(groupMandrakeView));
 	}
 
 	/// <summary>Events whose FSM state calls a method or loads a scene, each with the code line that sends it.</summary>
@@ -90,6 +181,16 @@ public static class Scenes
 		{ "install_end", f => Application.LoadLevel(Title) },
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+		// main.cs:571: the story button's FSM opens the story list.
+		{ "loading", f => f.SendMessage("ShowListNext") },
+		// Mainmenu.cs:160: the house area's FSM builds the house.
+		{ "view_house", f => f.SendMessage("ViewHouse") },
+		// eventScene.cs:107: the story's start page opens the first page.
+		{ "next", f => { if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent"); } },
+		// groupviewbtn.cs:21: the room comes forward (z -250, where housemandrakechr.ViewMandrake answers) and the group detail shows.
+		{ "view", f => { if (f.name == "room1" || f.name == "room2") { f.transform.position = new Vector3(f.transform.position.x, f.transform.position.y, -250); GameObject.Find("detail_ui").SetActiveRecursively(true); foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver); } } },
+		// illustscene.cs:67: the viewer's FSM saves the screen.
+		{ "screenshot", f => f.SendMessage("ScreenSave") },
 	};
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
