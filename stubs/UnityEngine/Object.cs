@@ -135,7 +135,16 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.Log("SendMessage " + method + " has no receiver on " + name);
 		}
 
+		/// <summary>The copy of the whole tree; references anywhere inside the tree are pointed at their copies, as Unity does.</summary>
 		internal GameObject Clone(Transform parent)
+		{
+			Dictionary<object, object> map = new Dictionary<object, object>();
+			GameObject copy = Clone(parent, map);
+			foreach (GameObject g in copy.SelfAndDescendants()) foreach (Component c in g.components) Engine.Remap(c, map);
+			return copy;
+		}
+
+		GameObject Clone(Transform parent, Dictionary<object, object> map)
 		{
 			GameObject copy = new GameObject(name, parent == null);
 			copy.activeSelf = activeSelf;
@@ -143,7 +152,8 @@ namespace UnityEngine
 			copy.transform.localPosition = transform.localPosition;
 			copy.transform.localScale = transform.localScale;
 			if (parent != null) copy.transform.SetParentRaw(parent);
-			Dictionary<object, object> map = new Dictionary<object, object> { { this, copy }, { transform, copy.transform } };
+			map[this] = copy;
+			map[transform] = copy.transform;
 			foreach (Component c in components)
 			{
 				if (c is Transform) continue;
@@ -155,11 +165,8 @@ namespace UnityEngine
 			}
 			foreach (Transform child in transform.children)
 			{
-				GameObject cg = child.gameObject.Clone(copy.transform);
-				map[child.gameObject] = cg;
-				map[child] = cg.transform;
+				child.gameObject.Clone(copy.transform, map);
 			}
-			foreach (Component c in copy.components) Engine.Remap(c, map);
 			return copy;
 		}
 
