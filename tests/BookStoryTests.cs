@@ -117,6 +117,11 @@ public class BookStoryTests : GameTest
 		Assert.Equal("Story 1 begins." + Environment.NewLine + "The mandrakes wake up.", Text("StoryLoading(Clone)/eve_text"));
 		Tap("StoryLoading(Clone)", "PageNext");
 		Assert.Equal("The mandrakes smile." + Environment.NewLine + "Story 1 ends.", Text("StoryLoading(Clone)/eve_text"));
+		Tap("StoryLoading(Clone)", "PageView");
+		Assert.Contains("Story 1 begins.", Text("StoryLoading(Clone)/eve_veiw_txt"));
+		Tap("StoryLoading(Clone)", "HideEvent");
+		Tap("StoryLoading(Clone)", "PagePrev");
+		Tap("StoryLoading(Clone)", "PageNext");
 		Tap("StoryLoading(Clone)", "PageNext");
 		Assert.Null(Find("StoryLoading(Clone)"));
 		Assert.Equal(50, Account.Money);
@@ -155,6 +160,26 @@ public class BookStoryTests : GameTest
 		Assert.Equal("You completed a picture!", Text("StoryLoading(Clone)/event_result/background_1/name"));
 		Tap("StoryLoading(Clone)", "ResultCompBtn");
 		Assert.Equal("Picture 1", Text("illustscene(Clone)/infoWin/title"));
+	}
+
+	[Fact]
+	public void StoryList_RoomStoryOpensRoom()
+	{
+		InGarden(new[] { 1 }, "1:1", "1:2");
+		Tap("main_btn", "touchHouse");
+		Assert.Equal("room_basic", Sprite(Room));
+		Tap("storyBtn", "ShowList");
+		Tap("StoryList(Clone)", "ChangeCate2");
+		Assert.Equal("Room Story 1", Text("StoryList(Clone)/Slotlist/slot0/group"));
+		Tap("StoryList(Clone)/Slotlist/slot0", "ShowEvent");
+		Assert.Equal(15, Account.Star);
+		Tap("StoryLoading(Clone)", "PageNext");
+		Tap("StoryLoading(Clone)", "PageNext");
+		Assert.Equal("A new room is open!", Text("StoryLoading(Clone)/event_result/background_1/name"));
+		Assert.Equal("room_1", Sprite("StoryLoading(Clone)/event_result/image_3"));
+		Tap("StoryLoading(Clone)", "ResultCompBtn");
+		Assert.Null(Find("StoryLoading(Clone)"));
+		Assert.Equal("room_1", Sprite(Room));
 	}
 
 	[Fact]
