@@ -6,6 +6,7 @@ using Xunit;
 public class BookStoryTests : GameTest
 {
 	string uuid;
+	int bookCount = 1;
 
 	/// <summary>A new account that owns these mandrakes (normal book) and has read these stories ("type:id") on the server, then the continue chain to the garden.</summary>
 	void InGarden(int[] owned, params string[] read) { InGarden(50, owned, read); }
@@ -15,7 +16,7 @@ public class BookStoryTests : GameTest
 		uuid = NewAccount("Reader");
 		GameServer.Account a = Server.Accounts[uuid];
 		a.Money = money;
-		foreach (int m in owned) a.BookNormal.Set(m, 1);
+		foreach (int m in owned) a.BookNormal.Set(m, bookCount);
 		foreach (string r in read)
 		{
 			string[] p = r.Split(':');
@@ -59,6 +60,7 @@ public class BookStoryTests : GameTest
 		Assert.Equal("(1/4)", Label("book_illust_Panel(Clone)/title"));
 		Assert.Equal("illust_icon_1", Sprite("book_illust_Panel(Clone)/listPanel/icon0"));
 		Assert.Equal("Book_icon_empty", Sprite("book_illust_Panel(Clone)/listPanel/icon1"));
+		Assert.Equal(4, Find("book_illust_Panel(Clone)/listPanel").transform.childCount);
 	}
 
 	[Fact]
@@ -88,6 +90,18 @@ public class BookStoryTests : GameTest
 		Assert.Contains("http://127.0.0.1/wild", Application.OpenedURLs);
 		Tap("mandrakeDetail(Clone)", "BtnBack");
 		Assert.Null(Find("mandrakeDetail(Clone)"));
+	}
+
+	[Fact]
+	public void MandrakeDetail_AtMasterCountShowsRareChance()
+	{
+		bookCount = 3;
+		InGarden(new[] { 1 });
+		Tap("main_btn", "touchOption");
+		Tap("optionWindow(Clone)", "ShowMandrakeList");
+		Tap(Icons + "icon0", "ShowInfo");
+		Assert.Equal("Rare chance : Rare", Text("mandrakeDetail(Clone)/masterMax/count"));
+		Assert.Equal(1f, Find("mandrakeDetail(Clone)/masterMax/gauge").GetComponent<UISlider>().sliderValue);
 	}
 
 	[Fact]
