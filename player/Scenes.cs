@@ -33,8 +33,15 @@ public static class Scenes
 				Root("soundControl", typeof(soundControl));
 				GameObject title = Root("title", typeof(title_main), typeof(title_gamestart), typeof(titlescene), typeof(PlayMakerFSM));
 				Root("nickname", typeof(titl_nickname)).GetComponent<titl_nickname>().mainPanel = title;
-				Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>().mainPanel = title;
+				title.GetComponent<title_main>().blockuser.AddComponent<blockuser>();
+				title_fblogin fb = Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>();
+				fb.mainPanel = title;
+				// The id/password window prefab: its panels' scripts (login_select_title is added when it is opened).
+				foreach (Type t in new[] { typeof(login_owlogin), typeof(login_findpass), typeof(login_answer), typeof(login_resetpass) }) fb.LoginSelectTitle.AddComponent(t);
 				Root("Facebook_Result", typeof(Handler_Facebook_title));
+				Root("privacy", typeof(privacy_win));
+				Root("Camera");
+				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				break;
 			case "tutorial":
 				Root("soundControl", typeof(soundControl));
