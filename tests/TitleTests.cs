@@ -135,6 +135,9 @@ public class TitleTests : GameTest
 		Assert.Equal(msystem.TextLoad(196), LastAlert());
 		Tap("Facebook_Result", "EventHandler_Facebook", "Logout");
 		Assert.Equal(msystem.TextLoad(195), LastAlert());
+		Tap("Facebook_Result", "EventHandler_Facebook", "x?fb-nobody?token");
+		Assert.Equal(msystem.TextLoad(197), LastAlert());
+		Assert.Equal(2000, Find("title/connectServer").transform.position.y);
 		Tap("Facebook_Result", "EventHandler_Facebook", "x?fb-owl2?token");
 		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
 		Assert.Equal(a.Uuid, Memory.Instance.uuid);

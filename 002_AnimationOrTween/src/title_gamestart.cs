@@ -148,11 +148,12 @@ public class title_gamestart : MonoBehaviour {
         }
     }
 	/// <summary>
-	/// An empty uuid in a successful response counts as a failed login. Note that this path leaves
-	/// the connection popup on screen.
+	/// An empty uuid in a successful response counts as a failed login. The connection popup is
+	/// hidden first (mended: it stayed on screen), as in FacebookLoginFaile.
 	/// </summary>
 	void LoadFacebookUUID(UserUniqueKey getuuid){
 		if (string.IsNullOrEmpty (getuuid.uuid)) {
+            GetComponent<title_main>().HideConnectionSever();
             GetComponent<title_main>().Alert(197);
 		} else {
 			Memory.Instance.uuid = getuuid.uuid;
