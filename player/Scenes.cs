@@ -34,10 +34,12 @@ public static class Scenes
 				GameObject title = Root("title", typeof(title_main), typeof(title_gamestart), typeof(titlescene), typeof(PlayMakerFSM));
 				Root("nickname", typeof(titl_nickname)).GetComponent<titl_nickname>().mainPanel = title;
 				title.GetComponent<title_main>().blockuser.AddComponent<blockuser>();
+				title.GetComponent<title_main>().alertWindow.AddComponent<alertWin>();
 				title_fblogin fb = Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>();
 				fb.mainPanel = title;
-				// The id/password window prefab: its panels' scripts (login_select_title is added when it is opened).
-				foreach (Type t in new[] { typeof(login_owlogin), typeof(login_findpass), typeof(login_answer), typeof(login_resetpass) }) fb.LoginSelectTitle.AddComponent(t);
+				// The id/password window prefab with its panels' scripts, and its alert prefab.
+				foreach (Type t in new[] { typeof(login_select_title), typeof(login_owlogin), typeof(login_findpass), typeof(login_answer), typeof(login_resetpass) }) fb.LoginSelectTitle.AddComponent(t);
+				fb.LoginSelectTitle.GetComponent<login_select_title>().alertWindow.AddComponent<alertWin>();
 				Root("Facebook_Result", typeof(Handler_Facebook_title));
 				Root("privacy", typeof(privacy_win));
 				Root("Camera");
