@@ -41,6 +41,7 @@ public class TitleTests : GameTest
 	{
 		LaunchToTitle();
 		Tap("title", "UserGameStart");
+		Assert.Contains("ShowNickName", Find("title").GetComponent<PlayMakerFSM>().Fsm.Events);
 		Tap("nickname", "ConfirmNickName");
 		Assert.Equal(msystem.TextLoad(189), LastAlert());
 		Tap("nickname", "TypeNickName", "Mia");
