@@ -54,8 +54,17 @@ public static class Scenes
 				Root("soundControl", typeof(soundControl));
 				GameObject title = Root("title", typeof(title_main), typeof(title_gamestart), typeof(titlescene), typeof(PlayMakerFSM));
 				Root("nickname", typeof(titl_nickname)).GetComponent<titl_nickname>().mainPanel = title;
-				Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>().mainPanel = title;
+				title.GetComponent<title_main>().blockuser.AddComponent<blockuser>();
+				title.GetComponent<title_main>().alertWindow.AddComponent<alertWin>();
+				title_fblogin fb = Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>();
+				fb.mainPanel = title;
+				// The id/password window prefab with its panels' scripts, and its alert prefab.
+				foreach (Type t in new[] { typeof(login_select_title), typeof(login_owlogin), typeof(login_findpass), typeof(login_answer), typeof(login_resetpass) }) fb.LoginSelectTitle.AddComponent(t);
+				fb.LoginSelectTitle.GetComponent<login_select_title>().alertWindow.AddComponent<alertWin>();
 				Root("Facebook_Result", typeof(Handler_Facebook_title));
+				Root("privacy", typeof(privacy_win));
+				Root("Camera");
+				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				break;
 			case "tutorial":
 				Root("soundControl", typeof(soundControl));
