@@ -61,18 +61,28 @@ public static class Scenes
 					pot pt = potObj.AddComponent<pot>();
 					pt.potId = p;
 					pt.potAttribute = p;
+					potObj.AddComponent<potUpgradebtn>().potID = p;
+					// pot.cs:92 clones the buy sign of a pot not bought yet (named per pot, so each locked pot's sign can be touched); no flower is ready yet (pot.cs:126).
+					pt.potbuypanel.name = "potbuypanel" + p;
+					pt.getFlowerId = new GameObject[4];
 				}
 				GameObject main = Root("main", typeof(PlayMakerFSM));
 				main.AddComponent<ingame>().flowers = flowers;
 				main.AddComponent<ini_main>();
-				main.AddComponent<main_reduceflowertime>();
+				main.AddComponent<main_reduceflowertime>().flowerObj = flowers;
 				Root("main_btn", typeof(mainmenu));
 				Root("bottom_UI", typeof(mainmenu_bottomUI));
 				Root("wildmain", typeof(wild_main));
 				Root("weather", typeof(main_weather));
 				Root("wild_btn", typeof(main_wild_btn));
 				Root("RainBtn", typeof(main_rainSystem));
-				Root("HeartLight", typeof(main_heartLight));
+				Root("HeartLight", typeof(main_heartLight)).GetComponent<main_heartLight>().cooltime_id = 2;
+				// The rain gift's popup (congratulation_close.AcceptRain), a ladybug (bug_ladybug, BugType 1) and the story button (main_showEventList under main_storyPanel).
+				Root("congratulation", typeof(congratulation_close), typeof(PlayMakerFSM));
+				Root("ladybug", typeof(bug_ladybug), typeof(PlayMakerFSM)).GetComponent<bug_ladybug>().BugType = 1;
+				GameObject story = Root("storyPanel", typeof(main_storyPanel));
+				new GameObject("storyBtn").transform.parent = story.transform;
+				story.transform.FindChild("storyBtn").gameObject.AddComponent<main_showEventList>();
 				Root("EscMenu", typeof(android_backkey));
 				break;
 		}
@@ -90,6 +100,17 @@ public static class Scenes
 		{ "install_end", f => Application.LoadLevel(Title) },
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+		// potbuybtn.cs:136 / potupgradeconfirm.cs:413: the pot in "pot" is bought or upgraded: it shows its level (its buy sign "pot_post" goes), the window closes.
+		{ "use", f => { GameObject pt = f.FsmVariables.GetFsmGameObject("pot").Value; if (pt == null) return; GameObject post = f.FsmVariables.GetFsmGameObject("pot_post").Value;
+			if (post != null) { UnityEngine.Object.Destroy(post); pt.SendMessage("potBuyFx"); } else pt.SendMessage("potUpgradeFx"); pt.SendMessage("LoadPot"); UnityEngine.Object.Destroy(f.gameObject); } },
+		// bug_ladybug.cs:38: the ladybug has landed and can be caught.
+		{ "next", f => { if (f.name == "ladybug") f.SendMessage("ShowSpider"); } },
+		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown.
+		{ "start", f => { if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx"); } },
+		// Mainmenu.cs:161: the house area is chosen; the FSM opens the house.
+		{ "view_house", f => f.SendMessage("ViewHouse") },
+		// main.cs:571: the story list is loading.
+		{ "loading", f => f.SendMessage("ShowListNext") },
 	};
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)

@@ -1,0 +1,177 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The garden's flower slots, pots, install items, ladybug, star lottery and areas (issue 9).</summary>
+public class GardenItemsTests : GameTest
+{
+	GameServer.Account Account { get { return Server.Accounts[Memory.Instance.uuid]; } }
+	static int[] User { get { return msystem.LoadUserData(); } }
+	static string LastAlert() { return Engine.Roots.Last(r => r.name == "alertWinFlower(Clone)").transform.FindChild("msg").gameObject.GetComponent<UISysFontLabel>().Text; }
+
+	[Fact]
+	public void BuyFlowerSlot()
+	{
+		NewAccountInGarden("slot");
+		Tap("pot1/buyFlowerPos3", "BuyFlowerPos");
+		Assert.Equal("50", Label("BuyFlowerPanel(Clone)/priceObj"));
+		Tap("BuyFlowerPanel(Clone)", "BuyFlowerPosition");
+		Assert.True(RunUntil(() => Find("BuyFlowerPanel(Clone)") == null));
+		Assert.Equal("1", msystem.CheckIllustData(3));
+		Assert.Equal("0", Label("main/coinObj"));
+		Assert.Equal(Memory.Instance.LoadIllustData, Account.Illust);
+		Assert.Equal(1, Find("pot1/3/flower").GetComponent<flower>().HaveID);
+		// The next slot costs 50 coins too: too few offers the shop.
+		Tap("pot2/buyFlowerPos3", "BuyFlowerPos");
+		Tap("BuyFlowerPanel(Clone)", "BuyFlowerPosition");
+		Assert.Equal(1, Find("goShopWin(Clone)").GetComponent<movetoscene>().priceType);
+	}
+
+	[Fact]
+	public void FlowerSlotOutOfSyncResyncs()
+	{
+		NewAccountInGarden("slot517");
+		Account.Illust = "IllUST#DATA_1_1_0_0_0_0_0_0_0_0_0_0_0_0_0_0";
+		Tap("pot1/buyFlowerPos3", "BuyFlowerPos");
+		Tap("BuyFlowerPanel(Clone)", "BuyFlowerPosition");
+		Assert.True(RunUntil(() => Find("alertWinFlower(Clone)") != null));
+		Assert.Equal(msystem.TextLoad(339), Text("alertWinFlower(Clone)/msg"));
+		Assert.Equal(Account.Illust, Memory.Instance.LoadIllustData);
+	}
+
+	[Fact]
+	public void BuyAndUpgradePot()
+	{
+		NewAccountInGarden("pots");
+		// Pot 4 costs 20 stars.
+		Tap("potbuypanel4(Clone)", "PotTouched");
+		Assert.Equal("20", Label("potbuyWin(Clone)/priceObj"));
+		Tap("potbuyWin(Clone)", "PotBuyBtn");
+		Assert.True(RunUntil(() => User[6] == 1));
+		Assert.Equal(1, Account.PotLevel[4]);
+		Assert.Equal(0, User[2]);
+		Assert.Null(Find("potbuypanel4(Clone)"));
+		Assert.Equal(new Vector3(470, 240, 42), Find("pot4").transform.position);
+		// Upgrade pot 1 (level 1 -> 2) for 100 coins once its ripe flowers are harvested.
+		Tap("pot1/1/flower", "TouchFlower");
+		Tap("pot1/2/flower", "TouchFlower");
+		Assert.True(RunUntil(() => !Find("pot1").GetComponent<potUpgradebtn>().GetFlower));
+		Account.Money += 100;
+		Find("main").GetComponent<ingame>().ChangeUserData(100, true, 1, false);
+		int coins = User[1];
+		Tap("pot1", "upgrade");
+		Assert.Equal("100", Label("upgradePanel(Clone)/priceObj"));
+		Assert.Equal(msystem.TextLoad(224), Text("upgradePanel(Clone)/pricecondiObj"));
+		Tap("upgradePanel(Clone)", "PotUpgradeBtn");
+		Assert.True(RunUntil(() => User[3] == 2));
+		Assert.Equal(2, Account.PotLevel[1]);
+		Assert.Equal(coins - 100, User[1]);
+	}
+
+	[Fact]
+	public void InstallItems()
+	{
+		NewAccountInGarden("items");
+		// Sprinkler: ready at start; every flower's end time moves and its cool-time starts.
+		Tap("pot1/1/flower", "TouchFlower");
+		Assert.True(RunUntil(() => Account.Pods[1].EndTime > 0));
+		int end = Account.Pods[1].EndTime;
+		Tap("RainBtn", "RainBtnTouch");
+		Assert.True(RunUntil(() => Account.Pods[1].EndTime == Math.Max(0, end - 600)));
+		Assert.True(DateTime.Parse(msystem.LoadCoolTime(1)[2]) > DateTime.Now.AddMinutes(59));
+		// Heart lamp: buy it (10 stars; ready at once), take its heart, finish its cool-time now (2 stars), take one more, upgrade it (5 stars).
+		Tap("HeartLight", "HeartLightTouch");
+		Tap("ini_buyPanel(Clone)", "BuyInstallItem");
+		Assert.Equal(msystem.TextLoad(78), LastAlert());
+		Assert.Equal("11", msystem.LoadCoolTime(2)[3]);
+		Tap("HeartLight", "HeartLightTouch");
+		Assert.True(RunUntil(() => User[8] == 1));
+		Tap("HeartLight", "HeartLightTouch");
+		Tap("ini_infoPanel(Clone)", "UseReduce");
+		Tap("HeartLight", "HeartLightTouch");
+		Assert.True(RunUntil(() => User[8] == 2));
+		Assert.Equal(2, Account.Heart);
+		Tap("HeartLight", "HeartLightTouch");
+		Tap("ini_infoPanel(Clone)", "UseUpgrade");
+		Assert.True(RunUntil(() => msystem.LoadCoolTime(2)[3] == "12"));
+		Assert.Equal(12, Account.CoolTimes[2].ItemId);
+		Assert.Equal(20 - 10 - 2 - 5, User[2]);
+		Assert.Equal(User[2], Account.Star);
+	}
+
+	[Fact]
+	public void RainGift()
+	{
+		NewAccountInGarden("rain");
+		Tap("pot1/1/flower", "TouchFlower");
+		Assert.True(RunUntil(() => Account.Pods[1].EndTime > 0));
+		int end = Account.Pods[1].EndTime;
+		Tap("congratulation", "AcceptRain");
+		Assert.True(RunUntil(() => Account.Pods[1].EndTime == Math.Max(0, end - Memory.Instance.rainReduceTime * 60)));
+		Assert.NotNull(Find("rainFx(Clone)"));
+	}
+
+	[Fact]
+	public void HeartLampAtMaxHearts()
+	{
+		NewAccountInGarden("heartmax");
+		Tap("HeartLight", "HeartLightTouch");
+		Tap("ini_buyPanel(Clone)", "BuyInstallItem");
+		Find("main").GetComponent<ingame>().ChangeUserData(Memory.Instance.heartGetMax, true, 8, false);
+		Tap("HeartLight", "HeartLightTouch");
+		Assert.Equal(msystem.TextLoad(340).Replace("/c", Memory.Instance.heartGetMax.ToString()), LastAlert());
+	}
+
+	[Fact]
+	public void CatchLadybug()
+	{
+		NewAccountInGarden("bug");
+		Tap("ladybug", "ShowSpider");
+		Tap("ladybug", "touchSpider");
+		Assert.True(RunUntil(() => User[1] == 55));
+		Assert.Equal(55, Account.Money);
+		Assert.Equal("55", Label("main/coinObj"));
+	}
+
+	[Fact]
+	public void StarLottery()
+	{
+		NewAccountInGarden("lottery");
+		Tap("main_btn", "touchShop");
+		Tap("shopPanel(Clone)", "OpenGetMandrake");
+		int unowned = msystem.GetTypeMandrakeCount(0)[1] - msystem.GetTypeMandrakeCount(0)[0];
+		Assert.Equal(msystem.TextLoad(368).Replace("/c", unowned.ToString()), Text("getMandrakePanel(Clone)/nohave_cnt"));
+		Tap("getMandrakePanel(Clone)", "bbopki_start");
+		Assert.True(RunUntil(() => User[2] == 10));
+		Assert.Equal(10, Account.Star);
+		Assert.Equal(msystem.TextLoad(368).Replace("/c", (unowned - 1).ToString()), Text("getMandrakePanel(Clone)/nohave_cnt"));
+		Assert.True(RunUntil(() => Find("congratuFx(Clone)") != null));
+	}
+
+	[Fact]
+	public void MoveBetweenAreas()
+	{
+		NewAccountInGarden("areas");
+		Tap("main_btn", "touchFriends");
+		Assert.Equal("friends", Memory.Instance.toScene);
+		Assert.Equal(1600, Find("Camera").transform.position.x);
+		Assert.NotNull(Find("tutoWin(Clone)"));
+		Tap("main_btn", "touchOption");
+		Assert.Equal(3200, Find("Camera").transform.position.x);
+		Tap("main_btn", "touchWildMandrake");
+		Assert.Equal("wildmand", Memory.Instance.toScene);
+		Tap("main_btn", "touchShop");
+		Assert.Equal(2400, Find("Camera").transform.position.x);
+		Assert.NotNull(Find("shopPanel(Clone)"));
+		Tap("main_btn", "touchHouse");
+		Assert.Equal("house", Memory.Instance.toScene);
+		Tap("main_btn", "touchMain");
+		Assert.Equal("main", Memory.Instance.toScene);
+		Assert.Equal(0, Find("Camera").transform.position.x);
+		Tap("main_btn", "ShowMailPanel");
+		Assert.NotNull(Find("mailPanel(Clone)"));
+		Tap("storyPanel/storyBtn", "ShowList");
+		Assert.NotNull(Find("storyList(Clone)"));
+	}
+}
