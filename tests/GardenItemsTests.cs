@@ -41,10 +41,14 @@ public class GardenItemsTests : GameTest
 	}
 
 	[Fact]
-	public void BuyAndUpgradePot()
+	public void BuyPot()
 	{
-		NewAccountInGarden("pots");
-		// Pot 4 costs 20 stars.
+		NewAccountInGarden("potbuy");
+		// Pot 3 costs 500 coins: too few offers the shop. Pot 4 costs 20 stars.
+		Tap("potbuypanel3(Clone)", "PotTouched");
+		Tap("potbuyWin(Clone)", "PotBuyBtn");
+		Assert.Equal(1, Find("goShopWin(Clone)").GetComponent<movetoscene>().priceType);
+		Tap("potbuyWin(Clone)", "closeWin");
 		Tap("potbuypanel4(Clone)", "PotTouched");
 		Assert.Equal("20", Label("potbuyWin(Clone)/priceObj"));
 		Tap("potbuyWin(Clone)", "PotBuyBtn");
@@ -53,13 +57,20 @@ public class GardenItemsTests : GameTest
 		Assert.Equal(0, User[2]);
 		Assert.Null(Find("potbuypanel4(Clone)"));
 		Assert.Equal(new Vector3(470, 240, 42), Find("pot4").transform.position);
-		// Upgrade pot 1 (level 1 -> 2) for 100 coins once its ripe flowers are harvested.
+	}
+
+	[Fact]
+	public void UpgradePot()
+	{
+		NewAccountInGarden("potup");
+		// Pot 1's ripe flowers are harvested first (the pot button collects them while any is ripe).
 		Tap("pot1/1/flower", "TouchFlower");
 		Tap("pot1/2/flower", "TouchFlower");
 		Assert.True(RunUntil(() => !Find("pot1").GetComponent<potUpgradebtn>().GetFlower));
 		Account.Money += 100;
 		Find("main").GetComponent<ingame>().ChangeUserData(100, true, 1, false);
 		int coins = User[1];
+		// Level 1 -> 2: no illustration needed, 100 coins.
 		Tap("pot1", "upgrade");
 		Assert.Equal("100", Label("upgradePanel(Clone)/priceObj"));
 		Assert.Equal(msystem.TextLoad(224), Text("upgradePanel(Clone)/pricecondiObj"));
@@ -67,6 +78,28 @@ public class GardenItemsTests : GameTest
 		Assert.True(RunUntil(() => User[3] == 2));
 		Assert.Equal(2, Account.PotLevel[1]);
 		Assert.Equal(coins - 100, User[1]);
+		// Level 2 -> 3 needs 1 illustration; without it only the star price (10) is offered.
+		Tap("pot1", "upgrade");
+		Assert.Equal("10", Label("upgradePanel(Clone)/nowpriceObj"));
+		Assert.Equal(msystem.TextLoad(344).Replace("/c", "1"), Text("upgradePanel(Clone)/pricecondiObj"));
+		Tap("upgradePanel(Clone)", "PotUpgradeNowConfirm");
+		Tap("upgradePanel(Clone)", "PotUpgradeNowBtn");
+		Assert.True(RunUntil(() => User[3] == 3));
+		Assert.Equal(3, Account.PotLevel[1]);
+		Assert.Equal(10, User[2]);
+		Assert.Equal(coins - 100, User[1]);
+		Assert.Equal(Account.Money, User[1]);
+	}
+
+	[Fact]
+	public void PotAtMaxLevel()
+	{
+		NewAccountInGarden("potmax");
+		Tap("pot1/1/flower", "TouchFlower");
+		Tap("pot1/2/flower", "TouchFlower");
+		msystem.PotLevelUp(1, Memory.Instance.potLvMax);
+		Tap("pot1", "upgrade");
+		Assert.Equal(msystem.TextLoad(90), Text("upgradePanel(Clone)/msg_obj"));
 	}
 
 	[Fact]
@@ -75,10 +108,12 @@ public class GardenItemsTests : GameTest
 		NewAccountInGarden("items");
 		// Sprinkler: ready at start; every flower's end time moves and its cool-time starts.
 		Tap("pot1/1/flower", "TouchFlower");
-		Assert.True(RunUntil(() => Account.Pods[1].EndTime > 0));
+		Assert.True(RunUntil(() => DateTime.Parse(msystem.LoadFlowerTime("1")[2]) > DateTime.Now));
 		int end = Account.Pods[1].EndTime;
+		DateTime ends = DateTime.Parse(msystem.LoadFlowerTime("1")[2]);
 		Tap("RainBtn", "RainBtnTouch");
 		Assert.True(RunUntil(() => Account.Pods[1].EndTime == Math.Max(0, end - 600)));
+		Assert.InRange((ends - DateTime.Parse(msystem.LoadFlowerTime("1")[2])).TotalSeconds, end - Account.Pods[1].EndTime - 2, end - Account.Pods[1].EndTime + 2);
 		Assert.True(DateTime.Parse(msystem.LoadCoolTime(1)[2]) > DateTime.Now.AddMinutes(59));
 		// Heart lamp: buy it (10 stars; ready at once), take its heart, finish its cool-time now (2 stars), take one more, upgrade it (5 stars).
 		Tap("HeartLight", "HeartLightTouch");
@@ -145,6 +180,7 @@ public class GardenItemsTests : GameTest
 		Tap("getMandrakePanel(Clone)", "bbopki_start");
 		Assert.True(RunUntil(() => User[2] == 10));
 		Assert.Equal(10, Account.Star);
+		Assert.Equal(1, msystem.LoadBookData(0, Account.BookNormal.List.Last().Id));
 		Assert.Equal(msystem.TextLoad(368).Replace("/c", (unowned - 1).ToString()), Text("getMandrakePanel(Clone)/nohave_cnt"));
 		Assert.True(RunUntil(() => Find("congratuFx(Clone)") != null));
 	}
