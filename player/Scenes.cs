@@ -62,6 +62,9 @@ public static class Scenes
 					pt.potId = p;
 					pt.potAttribute = p;
 					potObj.AddComponent<potUpgradebtn>().potID = p;
+					// potupgradeconfirm.cs:116: the upgrade window's list has a slot per flowerInfo row of a pot.
+					GameObject mList = potObj.GetComponent<potUpgradebtn>().upgradePanel.AddComponent<potupgradeconfirm>().mList;
+					for (int i = 0; i < OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("flowerInfo", "pot", "1").Count; i++) new GameObject("icon" + i).transform.parent = mList.transform;
 					// pot.cs:92 clones the buy sign of a pot not bought yet (named per pot, so each locked pot's sign can be touched); no flower is ready yet (pot.cs:126).
 					pt.potbuypanel.name = "potbuypanel" + p;
 					pt.getFlowerId = new GameObject[4];

@@ -8,7 +8,8 @@ public class GardenItemsTests : GameTest
 {
 	GameServer.Account Account { get { return Server.Accounts[Memory.Instance.uuid]; } }
 	static int[] User { get { return msystem.LoadUserData(); } }
-	static string LastAlert() { return Engine.Roots.Last(r => r.name == "alertWinFlower(Clone)").transform.FindChild("msg").gameObject.GetComponent<UISysFontLabel>().Text; }
+	static GameObject Last(string name) { return Engine.Roots.Last(r => r.name == name); }
+	static string LastAlert() { return Last("alertWinFlower(Clone)").transform.FindChild("msg").gameObject.GetComponent<UISysFontLabel>().Text; }
 
 	[Fact]
 	public void BuyFlowerSlot()
@@ -74,6 +75,7 @@ public class GardenItemsTests : GameTest
 		Tap("pot1", "upgrade");
 		Assert.Equal("100", Label("upgradePanel(Clone)/priceObj"));
 		Assert.Equal(msystem.TextLoad(224), Text("upgradePanel(Clone)/pricecondiObj"));
+		Assert.Equal("Book_icon_lock", Find("upgradePanel(Clone)/mList/icon4").GetComponent<tk2dBaseSprite>().CurrentSpriteName);
 		Tap("upgradePanel(Clone)", "PotUpgradeBtn");
 		Assert.True(RunUntil(() => User[3] == 2));
 		Assert.Equal(2, Account.PotLevel[1]);
@@ -162,7 +164,8 @@ public class GardenItemsTests : GameTest
 	public void CatchLadybug()
 	{
 		NewAccountInGarden("bug");
-		Tap("ladybug", "ShowSpider");
+		// One try in five lands (bug_ladybug.cs:21); a landed ladybug can be caught.
+		for (int i = 0; i < 100 && !Find("ladybug").GetComponent<PlayMakerFSM>().Fsm.Events.Contains("next"); i++) Tap("ladybug", "SetPos");
 		Tap("ladybug", "touchSpider");
 		Assert.True(RunUntil(() => User[1] == 55));
 		Assert.Equal(55, Account.Money);
@@ -189,22 +192,21 @@ public class GardenItemsTests : GameTest
 	public void MoveBetweenAreas()
 	{
 		NewAccountInGarden("areas");
-		Tap("main_btn", "touchFriends");
-		Assert.Equal("friends", Memory.Instance.toScene);
-		Assert.Equal(1600, Find("Camera").transform.position.x);
-		Assert.NotNull(Find("tutoWin(Clone)"));
-		Tap("main_btn", "touchOption");
-		Assert.Equal(3200, Find("Camera").transform.position.x);
-		Tap("main_btn", "touchWildMandrake");
-		Assert.Equal("wildmand", Memory.Instance.toScene);
-		Tap("main_btn", "touchShop");
-		Assert.Equal(2400, Find("Camera").transform.position.x);
-		Assert.NotNull(Find("shopPanel(Clone)"));
-		Tap("main_btn", "touchHouse");
-		Assert.Equal("house", Memory.Instance.toScene);
-		Tap("main_btn", "touchMain");
-		Assert.Equal("main", Memory.Instance.toScene);
-		Assert.Equal(0, Find("Camera").transform.position.x);
+		Action<string, string, float, string> move = (touch, scene, x, panel) => {
+			Tap("main_btn", touch);
+			Assert.Equal(scene, Memory.Instance.toScene);
+			Assert.Equal(x, Find("Camera").transform.position.x);
+			if (panel != null) Assert.NotNull(Find(panel));
+		};
+		move("touchHouse", "house", 800, "house(Clone)");
+		Assert.Equal("This is the house.", Last("tutoWin(Clone)").transform.FindChild("tuto_talk").gameObject.GetComponent<UISysFontLabel>().Text);
+		move("touchFriends", "friends", 1600, "friends(Clone)");
+		Assert.Equal("This is your friends list.", Last("tutoWin(Clone)").transform.FindChild("tuto_talk").gameObject.GetComponent<UISysFontLabel>().Text);
+		move("touchShop", "shop", 2400, "shopPanel(Clone)");
+		move("touchOption", "option", 3200, "optionWindow(Clone)");
+		move("touchWildMandrake", "wildmand", -800, null);
+		Assert.Equal("This is the wild field.", Last("tutoWin(Clone)").transform.FindChild("tuto_talk").gameObject.GetComponent<UISysFontLabel>().Text);
+		move("touchMain", "main", 0, null);
 		Tap("main_btn", "ShowMailPanel");
 		Assert.NotNull(Find("mailPanel(Clone)"));
 		Tap("storyPanel/storyBtn", "ShowList");
