@@ -42,6 +42,30 @@ public class GardenItemsTests : GameTest
 	}
 
 	[Fact]
+	public void FlowerSlotWithCoinsSpentElsewhereResyncs()
+	{
+		NewAccountInGarden("slot511");
+		Account.Money = 0;
+		Tap("pot1/buyFlowerPos3", "BuyFlowerPos");
+		Tap("BuyFlowerPanel(Clone)", "BuyFlowerPosition");
+		Assert.True(RunUntil(() => User[1] == 0));
+		Assert.Equal(msystem.TextLoad(339), LastAlert());
+		Assert.Equal("0", msystem.CheckIllustData(3));
+	}
+
+	[Fact]
+	public void PotBoughtElsewhereResyncs()
+	{
+		NewAccountInGarden("pot518");
+		Account.PotLevel[4] = 1;
+		Tap("potbuypanel4(Clone)", "PotTouched");
+		Tap("potbuyWin(Clone)", "PotBuyBtn");
+		Assert.True(RunUntil(() => User[6] == 1));
+		Assert.Equal(msystem.TextLoad(339), LastAlert());
+		Assert.Equal(20, User[2]);
+	}
+
+	[Fact]
 	public void BuyPot()
 	{
 		NewAccountInGarden("potbuy");
