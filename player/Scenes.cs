@@ -92,6 +92,12 @@ public static class Scenes
 					pt.potId = p;
 					pt.potAttribute = p;
 					potObj.AddComponent<potUpgradebtn>().potID = p;
+					// potupgradeconfirm.cs:116: the upgrade window's list has a slot per flowerInfo row of a pot.
+					GameObject mList = potObj.GetComponent<potUpgradebtn>().upgradePanel.AddComponent<potupgradeconfirm>().mList;
+					for (int i = 0; i < OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("flowerInfo", "pot", "1").Count; i++) new GameObject("icon" + i).transform.parent = mList.transform;
+					// pot.cs:92 clones the buy sign of a pot not bought yet (named per pot, so each locked pot's sign can be touched); no flower is ready yet (pot.cs:126).
+					pt.potbuypanel.name = "potbuypanel" + p;
+					pt.getFlowerId = new GameObject[4];
 				}
 				GameObject main = Root("main", typeof(PlayMakerFSM));
 				ingame game = main.AddComponent<ingame>();
@@ -108,14 +114,17 @@ public static class Scenes
 				GameObject days = game.DailyRewardWindow.AddComponent<daily_reward_main>().grid;
 				for (int i = 1; i <= 7; i++) new GameObject("day" + i).transform.parent = days.transform;
 				main.AddComponent<ini_main>();
-				main.AddComponent<main_reduceflowertime>();
+				main.AddComponent<main_reduceflowertime>().flowerObj = flowers;
 				Root("main_btn", typeof(mainmenu));
 				Root("bottom_UI", typeof(mainmenu_bottomUI));
 				Root("wildmain", typeof(wild_main));
 				Root("weather", typeof(main_weather));
 				Root("wild_btn", typeof(main_wild_btn));
 				Root("RainBtn", typeof(main_rainSystem));
-				Root("HeartLight", typeof(main_heartLight));
+				Root("HeartLight", typeof(main_heartLight)).GetComponent<main_heartLight>().cooltime_id = 2;
+				// The rain gift's popup (congratulation_close.AcceptRain) and a ladybug (bug_ladybug, BugType 1); the story button is built with the story list below.
+				Root("congratulation", typeof(congratulation_close), typeof(PlayMakerFSM));
+				Root("ladybug", typeof(bug_ladybug), typeof(PlayMakerFSM)).GetComponent<bug_ladybug>().BugType = 1;
 				Root("EscMenu", typeof(android_backkey));
 				// Wild event: wild_main's button is the scene's wild_btn; its panel prefab is found as "wild_Panel(Clone)" (wild_kickwin.cs:29),
 				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:22-60),
@@ -248,7 +257,7 @@ public static class Scenes
 		{ "closeWin", f => f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver) },
 		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
 		{ "water", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("WaterFx"); m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } },
-		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } } },
+		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } else PotUsed(f); } },
 		// flowergrowcomplete.cs:376: the seed list opens and loads the seeds of the pot in "select_attr".
 		{ "showWin", f => { if (f.FsmVariables.GetFsmGameObject("flowerInfoPanel").Value != null) f.SendMessage("LoadSeedItem", f.FsmVariables.GetFsmInt("select_attr").Value); } },
 		// setseedinvenBtn.cs:58/:65: the confirm (text 29/30) answered yes: the flower in "sel_mand" plants seed "shopItemID", bought or from the bag.
@@ -266,14 +275,26 @@ public static class Scenes
 		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
 		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
 		{ "complete", f => Tutorial(3) },
-		// eventScene.cs:107: the story's start page opens the first page.
-		{ "next", f => { if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent"); else Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6); } },
-		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); } },
+		// eventScene.cs:107: the story's start page opens the first page; bug_ladybug.cs:38: the ladybug has landed and can be caught.
+		{ "next", f => { if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent"); else if (f.name == "ladybug") f.SendMessage("ShowSpider"); else Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6); } },
+		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown.
+		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); else if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx"); } },
 	};
 
 	static void Tutorial(int step)
 	{
 		if (Engine.LoadedLevel == "tutorial") GameObject.Find("main").GetComponent<tutorial_scene>().ShowTutoWin(step);
+	}
+
+	// potbuybtn.cs:136 / potupgradeconfirm.cs:413: the pot in "pot" is bought or upgraded: it shows its level (its buy sign "pot_post" goes), the window closes.
+	static void PotUsed(PlayMakerFSM f)
+	{
+		GameObject pt = f.FsmVariables.GetFsmGameObject("pot").Value;
+		if (pt == null) return;
+		GameObject post = f.FsmVariables.GetFsmGameObject("pot_post").Value;
+		if (post != null) { UnityEngine.Object.Destroy(post); pt.SendMessage("potBuyFx"); } else pt.SendMessage("potUpgradeFx");
+		pt.SendMessage("LoadPot");
+		UnityEngine.Object.Destroy(f.gameObject);
 	}
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
