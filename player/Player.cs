@@ -26,7 +26,7 @@ public static class Player
 		Engine.Frame();
 	}
 
-	/// <summary>A button's message to an object (a/b names a child); the argument is converted to the receiver's parameter type.</summary>
+	/// <summary>A button's message to an object (a/b names a child); the argument is converted to the receiver's parameter type (a GameObject parameter gets the object the argument names, as NGUI's UIButtonMessage passes its button).</summary>
 	public static void Tap(string objectName, string method, string arg = null)
 	{
 		GameObject go = Engine.FindByName(objectName);
@@ -37,7 +37,7 @@ public static class Player
 			{
 				MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 					.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
-				if (m != null) { value = Convert.ChangeType(arg, m.GetParameters()[0].ParameterType); break; }
+				if (m != null) { Type pt = m.GetParameters()[0].ParameterType; value = pt == typeof(GameObject) ? Engine.FindByName(arg) : Convert.ChangeType(arg, pt); break; }
 			}
 		go.SendMessage(method, value);
 	}

@@ -74,6 +74,23 @@ public static class Scenes
 				Root("RainBtn", typeof(main_rainSystem));
 				Root("HeartLight", typeof(main_heartLight));
 				Root("EscMenu", typeof(android_backkey));
+				// The friends prefab (app_start.cs:438): own card "0" and 30 friend cards in friendlist/grid (friendsmain.cs:141,187),
+				// its windows under the names their code finds (friend_delete.cs:50, friendinfo_setavata_icon.cs:58), the delete
+				// window's 30 rows, and the avatar and illustration pickers (one icon a table row) that friendinfo's FSM opens.
+				friendsmain fm = Memory.Instance.friendPanel.GetComponent<friendsmain>();
+				fm.DelPanel.name = "FriendDelPanel";
+				fm.EditInfoScene.name = "FriendInfoEdit";
+				for (int i = 0; i <= 30; i++) fm.friendlist.transform.FindChild("grid/" + i);
+				for (int i = 1; i <= 30; i++) fm.DelPanel.GetComponent<friend_delPanel>().friendlist.transform.FindChild(i.ToString());
+				fm.FindScene.GetComponent<findfriendmain>();
+				fm.RequestFriendScene.GetComponent<friendrequestmain>();
+				fm.EditInfoScene.GetComponent<friendinfo>();
+				fm.EditInfoScene.transform.FindChild("avata_list").gameObject.GetComponent<friendinfo_setavata_list>();
+				fm.EditInfoScene.transform.FindChild("illust_list").gameObject.GetComponent<friendinfo_setavata_illust>();
+				for (int i = 0; i < OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("iconlist_Mandrake", "type", "mandrake").Count; i++)
+					fm.EditInfoScene.transform.FindChild("avata_list/Panel/" + i);
+				for (int i = 0; i < OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("iconlist_Illust", "type", "illust").Count; i++)
+					fm.EditInfoScene.transform.FindChild("illust_list/Panel/" + i);
 				break;
 		}
 	}
@@ -90,6 +107,9 @@ public static class Scenes
 		{ "install_end", f => Application.LoadLevel(Title) },
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+		// friendinfo.cs:107 / :110: the FSM opens the avatar / illustration picker, which fills its icons.
+		{ "ShowIconAvata", f => f.GetComponentInChildren<friendinfo_setavata_list>().SendMessage("StartIconShow") },
+		{ "ShowIconIllust", f => f.GetComponentInChildren<friendinfo_setavata_illust>().SendMessage("StartIconShow") },
 	};
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
