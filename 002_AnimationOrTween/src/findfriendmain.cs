@@ -190,9 +190,9 @@ public class findfriendmain : MonoBehaviour
 			listpagePrev.gameObject.SetActiveRecursively(true);
 			ListWin.transform.FindChild("Recommend").gameObject.GetComponent<UISysFontLabel>().Text=msystem.TextLoad(55) + " ("+totalCnt+")" /*검색결과*/;
 		    
-			// Five per page; e.g. 12 results gives 12/5+1 = 3 pages, and exactly 10 gives 3 as
-			// well, the last one empty.
-			int maxpage = totalCnt / 5 + 1;
+			// Five per page, rounded up; e.g. 12 results give (12-1)/5+1 = 3 pages, and exactly 10
+			// give 2.
+			int maxpage = (totalCnt - 1) / 5 + 1;
 			listPage.GetComponent<UILabel>().text = currentpage.ToString() + " / " + maxpage.ToString();
 			// Next is hidden on the last page; Prev is hidden on page one.
 			if(maxpage <= 1 || maxpage == currentpage)
