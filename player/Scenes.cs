@@ -159,6 +159,23 @@ public static class Scenes
 				// lib_Facebook.Login: the activity answers to Facebook_Result (Handler_Facebook_ingame -> optionmain.ResultFacebook).
 				Root("Facebook_Result", typeof(Handler_Facebook_ingame));
 				BuildBookHouseStory(main.GetComponent<ingame>());
+				// The friends prefab (app_start.cs:438): own card "0" and 30 friend cards in friendlist/grid (friendsmain.cs:141,187),
+				// its windows under the names their code finds (friend_delete.cs:50, friendinfo_setavata_icon.cs:58), the delete
+				// window's 30 rows, and the avatar and illustration pickers (one icon a table row) that friendinfo's FSM opens.
+				friendsmain fm = Memory.Instance.friendPanel.GetComponent<friendsmain>();
+				fm.DelPanel.name = "FriendDelPanel";
+				fm.EditInfoScene.name = "FriendInfoEdit";
+				for (int i = 0; i <= 30; i++) fm.friendlist.transform.FindChild("grid/" + i);
+				for (int i = 1; i <= 30; i++) fm.DelPanel.GetComponent<friend_delPanel>().friendlist.transform.FindChild(i.ToString());
+				fm.FindScene.GetComponent<findfriendmain>();
+				fm.RequestFriendScene.GetComponent<friendrequestmain>();
+				fm.EditInfoScene.GetComponent<friendinfo>();
+				fm.EditInfoScene.transform.FindChild("avata_list").gameObject.GetComponent<friendinfo_setavata_list>();
+				fm.EditInfoScene.transform.FindChild("illust_list").gameObject.GetComponent<friendinfo_setavata_illust>();
+				for (int i = 0; i < OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("iconlist_Mandrake", "type", "mandrake").Count; i++)
+					fm.EditInfoScene.transform.FindChild("avata_list/Panel/" + i);
+				for (int i = 0; i < OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("iconlist_Illust", "type", "illust").Count; i++)
+					fm.EditInfoScene.transform.FindChild("illust_list/Panel/" + i);
 				break;
 		}
 	}
@@ -279,6 +296,9 @@ public static class Scenes
 		{ "next", f => { if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent"); else if (f.name == "ladybug") f.SendMessage("ShowSpider"); else Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6); } },
 		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown.
 		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); else if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx"); } },
+		// friendinfo.cs:107 / :110: the FSM opens the avatar / illustration picker, which fills its icons.
+		{ "ShowIconAvata", f => f.GetComponentInChildren<friendinfo_setavata_list>().SendMessage("StartIconShow") },
+		{ "ShowIconIllust", f => f.GetComponentInChildren<friendinfo_setavata_illust>().SendMessage("StartIconShow") },
 	};
 
 	static void Tutorial(int step)
