@@ -160,11 +160,12 @@ public static class Scenes
 				Root("Facebook_Result", typeof(Handler_Facebook_ingame));
 				BuildBookHouseStory(main.GetComponent<ingame>());
 				// The friends prefab (app_start.cs:438): own card "0" and 30 friend cards in friendlist/grid (friendsmain.cs:141,187),
-				// its windows under the names their code finds (friend_delete.cs:50, friendinfo_setavata_icon.cs:58), the delete
+				// its windows under the names their code finds (friend_delete.cs:50, friendinfo_setavata_icon.cs:58), the pull-to-refresh list (friendsmain.cs:266), the delete
 				// window's 30 rows, and the avatar and illustration pickers (one icon a table row) that friendinfo's FSM opens.
 				friendsmain fm = Memory.Instance.friendPanel.GetComponent<friendsmain>();
 				fm.DelPanel.name = "FriendDelPanel";
 				fm.EditInfoScene.name = "FriendInfoEdit";
+				fm.transform.FindChild("friendList").gameObject.AddComponent<friend_list_refrash>();
 				for (int i = 0; i <= 30; i++) fm.friendlist.transform.FindChild("grid/" + i);
 				for (int i = 1; i <= 30; i++) fm.DelPanel.GetComponent<friend_delPanel>().friendlist.transform.FindChild(i.ToString());
 				fm.FindScene.GetComponent<findfriendmain>();

@@ -43,8 +43,8 @@ public class FriendsTests : GameTest
 	[Fact]
 	public void ListFriends()
 	{
-		string bob = OtherPlayer("Bob");
-		InGarden("Ann", bob);
+		string bob = OtherPlayer("Bob"), cleo = OtherPlayer("Cleo");
+		string ann = InGarden("Ann", bob);
 		OpenFriends();
 		Assert.Equal("Friends 1 / 30", Text("count_friendMax"));
 		Assert.Equal("Watering cans 0 / 10", Text("friends(Clone)/watercountObj"));
@@ -52,6 +52,17 @@ public class FriendsTests : GameTest
 		Assert.Equal("Bob", Text(Grid + "1/name"));
 		Assert.Equal("Last login: today", Text(Grid + "1/logintime"));
 		Assert.False(Find(Grid + "2").active);
+
+		// Pulled down and let go: the list reloads with the friend who came since.
+		Server.Accounts[ann].Friends.Add(cleo);
+		Server.Accounts[cleo].Friends.Add(ann);
+		Find("friends(Clone)/friendList").transform.position = new Vector3(1600, 150, 0);
+		Input.mousePosition = new Vector3(0, 500, 0);
+		Input.mouseDown = true;
+		Engine.Frame();
+		Input.mousePosition = new Vector3(0, 300, 0);
+		Input.mouseUp = true;
+		Assert.True(RunUntil(() => Text("count_friendMax") == "Friends 2 / 30"));
 	}
 
 	[Fact]

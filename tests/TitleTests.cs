@@ -186,7 +186,10 @@ public class TitleTests : GameTest
 	public void BackKeyOpensExitWindow()
 	{
 		LaunchToTitle();
-		Tap("EscMenu", "OpenSysWin");
+		Input.heldKeys.Add(KeyCode.Escape);
+		Engine.Frames(3);
+		Input.heldKeys.Clear();
+		Assert.Single(Engine.Roots, g => g.name == "exitPanel(Clone)");
 		Tap("exitPanel(Clone)", "CloseWin");
 		Assert.Null(Find("exitPanel(Clone)"));
 		Tap("EscMenu", "OpenSysWin");

@@ -54,6 +54,7 @@ namespace UnityEngine
 			pendingLevel = null; LoadedLevel = null;
 			Time.time = 0; Time.frameCount = 0;
 			PlayerPrefs.cache = null;
+			Input.heldKeys.Clear();
 		}
 
 		public static void LoadLevel(string name) { pendingLevel = name; }
@@ -92,6 +93,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 				if (!c.done && c.resumeAt <= Time.time && (c.waitFor == null || c.waitFor.done)) Step(c);
 			coroutines.RemoveAll(c => c.done);
+			Input.mouseDown = Input.mouseUp = false;
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
 			foreach (Object o in toDestroy.ToArray()) DestroyNow(o);

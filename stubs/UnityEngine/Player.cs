@@ -49,12 +49,15 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Log(message); }
 	}
 
+	/// <summary>The touch screen and keys: a test sets what is held or pressed; a press or release lasts one frame.</summary>
 	public static class Input
 	{
 		public static Vector3 mousePosition;
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static readonly HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
+		public static bool mouseDown, mouseUp;
+		public static bool GetKey(KeyCode key) { return heldKeys.Contains(key); }
+		public static bool GetMouseButtonDown(int button) { return mouseDown; }
+		public static bool GetMouseButtonUp(int button) { return mouseUp; }
 	}
 
 	/// <summary>Key/value settings kept in one file of the data folder.</summary>
