@@ -88,8 +88,46 @@ public static class Scenes
 				Root("RainBtn", typeof(main_rainSystem));
 				Root("HeartLight", typeof(main_heartLight));
 				Root("EscMenu", typeof(android_backkey));
+				BuildShopMail();
 				break;
 		}
+	}
+
+	/// <summary>The shop, mail, achievement and help prefabs (issue 10): their scripts and the slots and rows they fill.</summary>
+	static void BuildShopMail()
+	{
+		// shopPanel (app_start.cs:429, mainmenu.ViewShop): billing and the ad wall answer it by name (PurchaseResult, result_AdPopcorn).
+		GameObject panel = Memory.Instance.ShopPanel;
+		shopmain shop = panel.GetComponent<shopmain>();
+		foreach (Type t in new[] { typeof(PlayMakerFSM), typeof(PurchaseResult), typeof(result_AdPopcorn) }) panel.GetComponent(t);
+		// shopItemList.cs:14, shop_monthseedslot.cs:10: a slot's shopmain is four parents up; month-seed grid child 0 is the get-mandrake slot.
+		shop.bankItemList = panel.transform.FindChild("panel/itemList/grid").gameObject;
+		for (int i = 0; i < 6; i++) shop.bankItemList.transform.FindChild("item" + i).gameObject.GetComponent<shopItemList>();
+		Transform seedGrid = shop.list_panel_2.transform.FindChild("itemList/grid");
+		for (int i = 0; i < 3; i++) { GameObject slot = seedGrid.FindChild(i.ToString()).gameObject; if (i > 0) slot.GetComponent<shop_monthseedslot>(); }
+		// shopcatemenu.cs:69: the tabs are indexed by shopCate 0..5 (mainmenu.touchShop opens tab 5).
+		shopcatemenu cate = shop.CateMenu.GetComponent<shopcatemenu>();
+		cate.CetaMenu = new GameObject[6];
+		for (int i = 0; i < 6; i++) cate.CetaMenu[i] = cate.Grid.transform.FindChild("tab" + i).gameObject;
+		// shopmain.BuyItem's confirm window (its yes button: confirmBtn.PressConfirm) and ShowSeedDetail's panel with 3 normal and 3 rare cells.
+		shop.confirmWin.GetComponent<PlayMakerFSM>();
+		shop.confirmWin.GetComponent<confirmBtn>();
+		shop_detail detail = shop.seedDetailPanel.GetComponent<shop_detail>();
+		detail.GetComponent<PlayMakerFSM>();
+		for (int i = 0; i < 3; i++) { detail.mlist_normal.transform.FindChild("m" + i); detail.mlist_rare.transform.FindChild("m" + i); }
+		// The mail panel (app_start.cs:459, mainmenu.ShowMailPanel; and the options window's): a row (mail_list) per mail of a page.
+		optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
+		option.GetComponent<PlayMakerFSM>();
+		foreach (GameObject mail in new[] { Memory.Instance.mailPanel, option.mail_Panel })
+		{
+			mail.GetComponent<PlayMakerFSM>();
+			for (int i = 0; i < 10; i++) mail.GetComponent<mail_main>().listObj.transform.FindChild("mail" + i).gameObject.GetComponent<mail_list>();
+		}
+		// optionmain.ShowAchieve / ShowHelp: a row per achievement (achieve_list) and per help page (help_list).
+		option.achieve_Panel.GetComponent<PlayMakerFSM>();
+		for (int i = 0; i < 6; i++) option.achieve_Panel.GetComponent<achieve_main>().listObj.transform.FindChild("achieve" + i).gameObject.GetComponent<achieve_list>();
+		option.help_Panel.GetComponent<PlayMakerFSM>();
+		for (int i = 0; i < 4; i++) option.help_Panel.GetComponent<help_main>().listObj.transform.FindChild("help" + i).gameObject.GetComponent<help_list>();
 	}
 
 	/// <summary>Events whose FSM state calls a method or loads a scene, each with the code line that sends it.</summary>
@@ -120,6 +158,11 @@ public static class Scenes
 		{ "get", f => {
 			if (f.FsmVariables.GetFsmGameObject("flower1").Value == null) { f.transform.root.gameObject.SendMessage("SetDailyReward"); return; }
 			for (int i = 1; i <= 4; i++) if (f.FsmVariables.GetFsmInt("check" + i).Value == 1) f.FsmVariables.GetFsmGameObject("flower" + i).Value.SendMessage("GetMandrakeAll");
+		} },
+		// shopmain.cs:455-456: the confirm window holds the shop slot in "itemSlot"; its yes button ("confirm") buys it (shopmain.ConfirmItem) and it closes.
+		{ "confirm", f => {
+			GameObject slot = f.FsmVariables.GetFsmGameObject("itemSlot").Value;
+			if (slot != null) { GameObject.Find("shopPanel(Clone)").GetComponent<shopmain>().ConfirmItem(slot); UnityEngine.Object.Destroy(f.gameObject); }
 		} },
 	};
 

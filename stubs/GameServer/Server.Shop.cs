@@ -6,30 +6,24 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		/// <summary>The shop catalogue ajax_GetShopInfo answers (get_type 2 star, 8 heart, 1 coin, 140 watering can; price_type 0 store, 1 coin, 2 star; the client shows price_android).</summary>
-		public ShopList Shop = new ShopList {
-			m_Version = "1",
-			shopInfos = new List<ShopList.ShopInfo> {
-				ShopItem(1, "item_bank_04", "A small pouch of stars.", 2, 10, 0, 1100, "star_10"),
-				ShopItem(2, "item_bank_04", "A big bag of stars.", 2, 55, 0, 5500, "star_55"),
-				ShopItem(3, "item_heart_02", "A handful of hearts.", 8, 5, 2, 5, "heart_5"),
-				ShopItem(4, "item_heart_02", "A basket of hearts.", 8, 12, 2, 10, "heart_12"),
-				ShopItem(5, "item_bank_14", "A pile of coins.", 1, 1000, 2, 5, "coin_1000"),
-				ShopItem(6, "item_bank_14", "A chest of coins.", 1, 2500, 2, 10, "coin_2500"),
-				ShopItem(7, "item_icon_140", "One watering can.", 140, 1, 1, 300, "water_1"),
-				ShopItem(8, "item_icon_140", "Five watering cans.", 140, 5, 1, 1400, "water_5"),
-			},
-		};
+		/// <summary>The shop catalogue ajax_GetShopInfo answers: the shown rows of the shipped `shop` table (DBlist names it, app_start leaves it to the server).</summary>
+		public ShopList Shop = new ShopList { m_Version = "1", shopInfos = ShopTable() };
 
 		/// <summary>Rows per page of ajax_GetMailList_v2 (the client pages 1..3).</summary>
 		public int MailPageSize = 10;
 
-		static ShopList.ShopInfo ShopItem(int id, string icon, string description, int getType, int getValue, int priceType, int price, string iapId)
+		static List<ShopList.ShopInfo> ShopTable()
 		{
-			return new ShopList.ShopInfo {
-				idx = id, id = id, icon = icon, description = description, get_type = getType, get_value = getValue,
-				price_type = priceType, price_value = price, price_ios = price, price_android = price, iap_id = iapId, show = 1,
-			};
+			List<ShopList.ShopInfo> list = new List<ShopList.ShopInfo>();
+			foreach (Dictionary<string, string> r in ReadTable("shop"))
+				if (r["show"] == "1")
+					list.Add(new ShopList.ShopInfo {
+						idx = long.Parse(r["idx"]), id = int.Parse(r["id"]), icon = r["icon"], description = r["description"],
+						get_type = int.Parse(r["get_type"]), get_value = int.Parse(r["get_value"]), price_type = int.Parse(r["price_type"]),
+						price_value = int.Parse(r["price_value"]), iap_id = r["iap_id"], dc = int.Parse(r["dc"]), show_new = int.Parse(r["show_new"]),
+						price_ios = int.Parse(r["price_ios"]), price_android = int.Parse(r["price_android"]), show = 1,
+					});
+			return list;
 		}
 
 		/// <summary>TEST ONLY (or an operator): puts a mail with an attachment in the player's box (itemType 1 currency 1/2/8, 2 item).</summary>

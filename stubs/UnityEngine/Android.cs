@@ -19,10 +19,10 @@ namespace UnityEngine
 			Calls.Add(className + "." + method + "(" + string.Join(",", args) + ")");
 			if (method == "Purchase" && args.Length >= 4)
 			{
-				// args: product id, answering object, success method, cancel method[, sender]
+				// args: product id, answering object, success method, cancel method[, sender]; paid answers the store's "receipt;orderId" token
 				bool paid = TestPurchasePaid;
 				TestPurchasePaid = false;
-				GameObject.Find((string)args[1]).SendMessage((string)args[paid ? 2 : 3], (object)(string)args[0]);
+				GameObject.Find((string)args[1]).SendMessage((string)args[paid ? 2 : 3], (object)(paid ? "receipt-" + args[0] + ";order-" + args[0] : (string)args[0]));
 			}
 		}
 
