@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using OwlDataAssetComponent;
 
 public static class Scenes
 {
@@ -14,6 +15,25 @@ public static class Scenes
 		foreach (Type t in scripts) go.AddComponent(t);
 		return go;
 	}
+
+	/// <summary>A prefab the scene refers to: an object outside the scene (as Resources.Load gives one) with these scripts.</summary>
+	static GameObject Prefab(string name, params Type[] scripts)
+	{
+		GameObject go = (GameObject)Resources.Load(name);
+		foreach (Type t in scripts) go.AddComponent(t);
+		return go;
+	}
+
+	/// <summary>A child object with these scripts.</summary>
+	static GameObject Child(GameObject parent, string name, params Type[] scripts)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		foreach (Type t in scripts) go.AddComponent(t);
+		return go;
+	}
+
+	static int Rows(string table, string column, string value) { return OwlDataAssetManager.Instance.FindData(table, column, value).Count; }
 
 	public static void Build(string scene)
 	{
@@ -34,8 +54,17 @@ public static class Scenes
 				Root("soundControl", typeof(soundControl));
 				GameObject title = Root("title", typeof(title_main), typeof(title_gamestart), typeof(titlescene), typeof(PlayMakerFSM));
 				Root("nickname", typeof(titl_nickname)).GetComponent<titl_nickname>().mainPanel = title;
-				Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>().mainPanel = title;
+				title.GetComponent<title_main>().blockuser.AddComponent<blockuser>();
+				title.GetComponent<title_main>().alertWindow.AddComponent<alertWin>();
+				title_fblogin fb = Root("Facebook_Login", typeof(title_fblogin)).GetComponent<title_fblogin>();
+				fb.mainPanel = title;
+				// The id/password window prefab with its panels' scripts, and its alert prefab.
+				foreach (Type t in new[] { typeof(login_select_title), typeof(login_owlogin), typeof(login_findpass), typeof(login_answer), typeof(login_resetpass) }) fb.LoginSelectTitle.AddComponent(t);
+				fb.LoginSelectTitle.GetComponent<login_select_title>().alertWindow.AddComponent<alertWin>();
 				Root("Facebook_Result", typeof(Handler_Facebook_title));
+				Root("privacy", typeof(privacy_win));
+				Root("Camera");
+				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				break;
 			case "tutorial":
 				Root("soundControl", typeof(soundControl));
@@ -88,6 +117,39 @@ public static class Scenes
 				Root("RainBtn", typeof(main_rainSystem));
 				Root("HeartLight", typeof(main_heartLight));
 				Root("EscMenu", typeof(android_backkey));
+				// Wild event: wild_main's button is the scene's wild_btn; its panel prefab is found as "wild_Panel(Clone)" (wild_kickwin.cs:29),
+				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:22-60),
+				// each icon grid holds three icons (wild_poticons.cs:25); the notice and banner are scene objects (wild_panel.cs:348-354).
+				wild_main wm = GameObject.Find("wildmain").GetComponent<wild_main>();
+				UnityEngine.Object.DestroyImmediate(wm.wild_btn);
+				wm.wild_btn = Engine.FindByName("wild_btn");
+				wm.wildPanel.name = "wild_Panel";
+				wild_panel wp = wm.wildPanel.AddComponent<wild_panel>();
+				wm.wildPanel.AddComponent<wild_helpme>();
+				wm.wildPanel.AddComponent<wild_helpfriend>().help_result_panel.AddComponent<wild_helpresult>();
+				wp.grid.transform.parent = wp.transform.FindChild("friends");
+				for (int i = 0; i < 5; i++) wp.grid.transform.FindChild("friend" + i);
+				wild_helplist wildHelp = wp.helpList_Panel.AddComponent<wild_helplist>();
+				wildHelp.about_bonus_panel.AddComponent<wild_aboutbonus>();
+				foreach (string row in new[] { "list_0", "list_1", "list_2", "list_3", "list_3", "list_3" }) new GameObject(row).transform.parent = wildHelp.helpList_Grid.transform;
+				wild_poticons wildIcons = wp.iconList_Panel.AddComponent<wild_poticons>();
+				for (int i = 0; i < 3; i++) { wildIcons.iconList_icon_n.transform.FindChild("normal" + i); wildIcons.iconList_icon_r.transform.FindChild("rare" + i); }
+				Root("wild_notice", typeof(wild_notice), typeof(wild_notice_panel));
+				Root("wild_banner", typeof(wild_banner));
+				// save_playtime.SaveTime: the play-time sync, on the main object (its FSM calls it).
+				main.AddComponent<save_playtime>();
+				// Mainmenu.cs:55: the content-update popup's button (go_update.GoUpdate).
+				GameObject.Find("main_btn").GetComponent<mainmenu>().ContentVer.AddComponent<go_update>();
+				// optionWindow (app_start.cs:452, opened by mainmenu.touchOption): its scripts and the mail and achievement panels its buttons open.
+				optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
+				option.GetComponent<PlayMakerFSM>();
+				option.mail_Panel.GetComponent<mail_main>();
+				option.achieve_Panel.GetComponent<achieve_main>();
+				// ingame.Alert's window closes itself (alertWin.CloseWin).
+				main.GetComponent<ingame>().alertWinFlower.GetComponent<alertWin>();
+				// lib_Facebook.Login: the activity answers to Facebook_Result (Handler_Facebook_ingame -> optionmain.ResultFacebook).
+				Root("Facebook_Result", typeof(Handler_Facebook_ingame));
+				BuildBookHouseStory(main.GetComponent<ingame>());
 				BuildShopMail();
 				break;
 		}
@@ -117,7 +179,6 @@ public static class Scenes
 		for (int i = 0; i < 3; i++) { detail.mlist_normal.transform.FindChild("m" + i); detail.mlist_rare.transform.FindChild("m" + i); }
 		// The mail panel (app_start.cs:459, mainmenu.ShowMailPanel; and the options window's): a row (mail_list) per mail of a page.
 		optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
-		option.GetComponent<PlayMakerFSM>();
 		foreach (GameObject mail in new[] { Memory.Instance.mailPanel, option.mail_Panel })
 		{
 			mail.GetComponent<PlayMakerFSM>();
@@ -128,6 +189,76 @@ public static class Scenes
 		for (int i = 0; i < 6; i++) option.achieve_Panel.GetComponent<achieve_main>().listObj.transform.FindChild("achieve" + i).gameObject.GetComponent<achieve_list>();
 		option.help_Panel.GetComponent<PlayMakerFSM>();
 		for (int i = 0; i < 4; i++) option.help_Panel.GetComponent<help_main>().listObj.transform.FindChild("help" + i).gameObject.GetComponent<help_list>();
+	}
+
+	/// <summary>The book, story and house prefabs (viewers, book lists, story list, house), sized from the tables they show.</summary>
+	static void BuildBookHouseStory(ingame ing)
+	{
+		GameObject illust = Prefab("illustscene", typeof(illustscene));
+		GameObject detail = Prefab("mandrakeDetail", typeof(mandrakeDetail));
+		GameObject story = Prefab("StoryLoading", typeof(eventScene));
+		story.GetComponent<eventScene>().illustObj = illust;
+		story.GetComponent<eventScene>().tutoWin = ing.tutoWin;
+		ing.illustObj = illust;
+		ing.mandrakeDetailObj = detail;
+		ing.StoryLoading = story;
+		// The book lists that the options window and bookmain open.
+		GameObject bookM = Prefab("book_mandrake_Panel", typeof(book_listWin));
+		bookM.GetComponent<book_listWin>().ListType = "mandrake";
+		book_list_mandrake listM = bookM.GetComponent<book_listWin>().listPanel.AddComponent<book_list_mandrake>();
+		foreach (GameObject b in listM.CetaMenu) b.transform.parent = bookM.transform;
+		for (int i = 0; i < OwlDataAssetManager.Instance.GetDBDataCount("iconlist_Mandrake"); i++) Child(listM.gameObject, "icon" + i, typeof(bookicon));
+		GameObject bookI = Prefab("book_illust_Panel", typeof(book_listWin));
+		bookI.GetComponent<book_listWin>().ListType = "illust";
+		GameObject listI = bookI.GetComponent<book_listWin>().listPanel;
+		listI.AddComponent<book_list_illust>();
+		for (int i = 0; i < Rows("iconlist_Illust", "type", "illust"); i++) Child(listI, "icon" + i, typeof(bookicon_illust));
+		GameObject bookS = Prefab("book_story_Panel", typeof(book_listWin));
+		bookS.GetComponent<book_listWin>().ListType = "story";
+		GameObject listS = bookS.GetComponent<book_listWin>().listPanel;
+		listS.AddComponent<book_list_story>();
+		for (int i = 0; i < Rows("eventlist", "show", "1"); i++)
+			foreach (GameObject b in Child(Child(listS, "story" + i), "eventSlot", typeof(book_storyList)).GetComponent<book_storyList>().EventSlot) b.AddComponent<book_storyAgainBtn>();
+		optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
+		option.book_mandrake_Panel = bookM;
+		option.book_illust_Panel = bookI;
+		option.book_story_Panel = bookS;
+		bookmain book = Memory.Instance.optionPanel.transform.FindChild("bookmain").gameObject.GetComponent<bookmain>();
+		book.book_mandrake_Panel = bookM;
+		book.book_illust_Panel = bookI;
+		book.book_story_Panel = bookS;
+		// The story list (house area) with a slot per story row.
+		GameObject storyList = Prefab("StoryList", typeof(story_listWin));
+		int slots = Math.Max(Rows("event1", "show", "1"), Math.Max(Rows("event2", "show", "1"), Rows("event3", "show", "1")));
+		for (int i = 0; i < slots; i++) Child(storyList.GetComponent<story_listWin>().Slotlist, "slot" + i, typeof(eventBtn));
+		Child(Root("storyPanel", typeof(main_storyPanel)), "storyBtn", typeof(main_showEventList)).GetComponent<main_showEventList>().storyList = storyList;
+		// The house: the building, then a floor per house row with two rooms of three mandrakes and the group button; the group detail.
+		GameObject house = Memory.Instance.housePanel;
+		mandrakehousemain houseMain = house.GetComponent<mandrakehousemain>();
+		houseMain.mandrakeDetail = detail;
+		house.transform.FindChild("house1").gameObject.AddComponent<house_view>();
+		GameObject grid = house.transform.FindChild("house1/grid").gameObject;
+		Child(grid, "building", typeof(house_building));
+		for (int i = 1; i <= Rows("house", "get", "0"); i++)
+		{
+			GameObject floor = Child(grid, "floor" + i, typeof(house_building), typeof(house_room));
+			for (int r = 1; r <= 2; r++)
+			{
+				GameObject room = Child(floor, "room" + r, typeof(house_roomimage));
+				for (int m = 1; m <= 3; m++) Child(room, "m" + m, typeof(housemandrakechr));
+				GameObject btn = floor.GetComponent<house_room>().GroupViewBtn[r - 1];
+				btn.transform.parent = room.transform;
+				btn.AddComponent<groupviewbtn>();
+			}
+		}
+		house_groupInfo info = Child(house, "detail_ui", typeof(house_groupInfo)).GetComponent<house_groupInfo>();
+		houseMain.event_ui = info.gameObject;
+		info.mandrake_Name.AddComponent<house_mandrakename>();
+		info.illust_icon1.transform.parent = info.transform.FindChild("illust1");
+		info.illust_icon1.AddComponent<groupillustbuy>().illustObj = illust;
+		info.illust_icon2.transform.parent = info.transform.FindChild("illust2");
+		info.illust_icon2.AddComponent<groupillustbuy2>().illustObj = illust;
+		for (int m = 1; m <= 3; m++) Child(info.gameObject, "mandrake" + m, typeof(groupMandrakeView));
 	}
 
 	/// <summary>Events whose FSM state calls a method or loads a scene, each with the code line that sends it.</summary>
@@ -142,6 +273,14 @@ public static class Scenes
 		{ "install_end", f => Application.LoadLevel(Title) },
 		// title_gamestart.cs:563: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
+		// main.cs:571: the story button's FSM opens the story list.
+		{ "loading", f => f.SendMessage("ShowListNext") },
+		// Mainmenu.cs:160: the house area's FSM builds the house.
+		{ "view_house", f => f.SendMessage("ViewHouse") },
+		// groupviewbtn.cs:21: the room comes forward (z -250, where housemandrakechr.ViewMandrake answers) and the group detail shows.
+		{ "view", f => { if (f.name == "room1" || f.name == "room2") { f.transform.position = new Vector3(f.transform.position.x, f.transform.position.y, -250); GameObject.Find("detail_ui").SetActiveRecursively(true); foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver); } } },
+		// illustscene.cs:67: the viewer's FSM saves the screen.
+		{ "screenshot", f => f.SendMessage("ScreenSave") },
 		// flowergrowcomplete.cs:101/:128: the info window closes.
 		{ "closeWin", f => f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver) },
 		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
@@ -159,12 +298,25 @@ public static class Scenes
 			if (f.FsmVariables.GetFsmGameObject("flower1").Value == null) { f.transform.root.gameObject.SendMessage("SetDailyReward"); return; }
 			for (int i = 1; i <= 4; i++) if (f.FsmVariables.GetFsmInt("check" + i).Value == 1) f.FsmVariables.GetFsmGameObject("flower" + i).Value.SendMessage("GetMandrakeAll");
 		} },
+		// wild_main.cs:34: a wild mandrake is found; the find effect ends by calling MoveWildScene.
+		{ "wildget", f => f.SendMessage("MoveWildScene") },
+		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
+		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
+		{ "complete", f => Tutorial(3) },
+		// eventScene.cs:107: the story's start page opens the first page.
+		{ "next", f => { if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent"); else Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6); } },
+		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); } },
 		// shopmain.cs:455-456: the confirm window holds the shop slot in "itemSlot"; its yes button ("confirm") buys it (shopmain.ConfirmItem) and it closes.
 		{ "confirm", f => {
 			GameObject slot = f.FsmVariables.GetFsmGameObject("itemSlot").Value;
 			if (slot != null) { GameObject.Find("shopPanel(Clone)").GetComponent<shopmain>().ConfirmItem(slot); UnityEngine.Object.Destroy(f.gameObject); }
 		} },
 	};
+
+	static void Tutorial(int step)
+	{
+		if (Engine.LoadedLevel == "tutorial") GameObject.Find("main").GetComponent<tutorial_scene>().ShowTutoWin(step);
+	}
 
 	public static void OnEvent(PlayMakerFSM fsm, string eventName)
 	{
