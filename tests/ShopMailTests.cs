@@ -80,4 +80,200 @@ public class ShopMailTests : GameTest
 		Assert.Equal(5, a.Heart);
 		Assert.Equal("hearts 5", Text(Shop + "/heartPointObj"));
 	}
+
+	[Fact]
+	public void TooFewCoinsShowsTextSevenAndBuysNothing()
+	{
+		Account a = Garden(x => { });
+		OpenShop(null);
+		Buy(0);
+		Assert.Equal("You do not have enough coins.", Alert());
+		Assert.Equal(50, a.Money);
+		Assert.Equal(0, msystem.GetShopItemCount(140));
+	}
+
+	[Fact]
+	public void RefusedPurchaseResyncsFromServer()
+	{
+		Account a = Garden(x => { });
+		a.Star = 2;
+		OpenShop("ViewCate1");
+		Buy(0);
+		Assert.Contains("The purchase failed. Your data was synced.", Engine.Roots.Where(g => g.name == "alertWinFlower(Clone)").Select(g => g.transform.FindChild("msg").GetComponent<UISysFontLabel>().Text));
+		Assert.Equal("Your data was synced. Please try again.", Alert());
+		Assert.Equal(2, Star());
+		Assert.Equal("2", Label("main/eruObj"));
+		Assert.Equal(0, a.Heart);
+	}
+
+	[Fact]
+	public void StorePurchaseIsCancelledUnlessPaid()
+	{
+		Account a = Garden(x => { });
+		OpenShop("ViewCate0");
+		Buy(0);
+		Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith(".Purchase(star_10,shopPanel(Clone),PurchasingEventHandler,PurchasingCancelHandler,DummyBtn)"));
+		Assert.Equal("The purchase was cancelled.", Alert());
+		Assert.Equal(20, Star());
+		Assert.Equal(20, a.Star);
+	}
+
+	[Fact]
+	public void PaidStorePurchaseGrantsStars()
+	{
+		Account a = Garden(x => { });
+		OpenShop("ViewCate0");
+		Server.RecordPaidPurchase(a.Uuid, "star_10", 1100);
+		AndroidJavaObject.TestPurchasePaid = true;
+		Buy(0);
+		Assert.Equal("Purchase complete.", Alert());
+		Assert.Equal(30, Star());
+		Assert.Equal(30, a.Star);
+		Assert.True(a.Paid[0].Used);
+		Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith(".Flurry_WriteLogEvent(IAP_10_star_ANDROID)"));
+	}
+
+	[Fact]
+	public void MonthSeedPassRunsWithTimeLeft()
+	{
+		Account a = Garden(x => { });
+		OpenShop("ViewCate3");
+		const string Slot = Shop + "/list_panel_2/itemList/grid/1";
+		Assert.Equal("Star Seed Pack", Text(Slot + "/item_name"));
+		Assert.Equal("10", Label(Slot + "/price"));
+		Tap(Slot, "BuyItem");
+		const string Detail = "seedDetailPanel(Clone)";
+		Assert.Equal("Lasts 1 days.", Text(Detail + "/timeshow"));
+		Assert.Equal("Buy Star Seed Pack?", Text(Detail + "/confirmMsg"));
+		Assert.False(Find(Detail + "/mlist_normal/m1").active);
+		Tap(Detail, "AcceptSeedItem");
+		Assert.True(Find(Detail + "/confirmWin").active);
+		Tap(Detail, "ConfirmItem");
+		Engine.Frames(10);
+		Assert.Equal("The seed is now in use.", Alert());
+		Assert.Equal(10, Star());
+		Assert.Equal(10, a.Star);
+		Assert.Equal(1, a.CoolTimes[3].ItemId);
+		Assert.True(Find(Slot + "/accept").active);
+		Tap(Slot, "BuyItem");
+		GameObject again = Engine.Roots.Last(g => g.name == Detail);
+		Assert.StartsWith("In use. Time left: 23:59:", again.transform.FindChild("timeshow").GetComponent<UISysFontLabel>().Text);
+	}
+
+	[Fact]
+	public void AdWallOpensAndItsRewardMessageShows()
+	{
+		Garden(x => { });
+		OpenShop(null);
+		Tap(Shop, "OpenAdPopcorn");
+		Assert.EndsWith(".OpenWall()", AndroidJavaObject.Calls.Last());
+		// The activity's answers by name to the shop panel (result_AdPopcorn).
+		int before = Alerts();
+		Tap(Shop, "SendAdPopcornClose");
+		Assert.Equal(before, Alerts());
+		Tap(Shop, "SendAdPopcornSucc");
+		Assert.Equal("Your reward will arrive soon.", Alert());
+	}
+
+	[Fact]
+	public void MailListTakesAttachmentsAndUpdatesBadge()
+	{
+		Account a = Garden(x => {
+			Server.AddMail(x.Uuid, 2, 140, 2, "Cans", "Two watering cans.");
+			Server.AddMail(x.Uuid, 1, 1, 100, "Gift", "Coins for you.");
+			x.Mails[1].Sent = DateTime.Now.AddMinutes(-5);
+		});
+		Tap("main_btn", "ShowMailPanel");
+		const string Rows = "mailPanel(Clone)/listObj/";
+		Assert.True(RunUntil(() => Find("mailPanel(Clone)").GetComponent<PlayMakerFSM>().Fsm.Events.Contains("start")));
+		Assert.Equal("Gift", Text(Rows + "mail0/true/title"));
+		Assert.Equal("5 min ago", Text(Rows + "mail0/true/time"));
+		Assert.Equal("UI_coin_so", Sprite(Rows + "mail0/true/icon"));
+		Assert.Equal("100", Label(Rows + "mail0/true/count"));
+		Assert.Equal("2 mails, 2 not received yet.", Text("mailPanel(Clone)/msg2"));
+		Tap(Rows + "mail0", "GetMailBtn");
+		Assert.Equal("You got 100 coins.", Text("GetMailAlert(Clone)/background_0/name"));
+		Assert.Equal(150, msystem.LoadUserData()[1]);
+		Assert.Equal(150, a.Money);
+		Assert.False(Find(Rows + "mail0/true/Button").active);
+		Tap(Rows + "mail1", "GetMailBtn");
+		Assert.Equal(2, msystem.GetShopItemCount(140));
+		Assert.Equal(2, a.Items.Get(140));
+		Tap(Rows + "mail2", "GetMailBtn");
+		Assert.Equal("There is no mail here.", Alert());
+		Tap("mailPanel(Clone)", "CloseWin");
+		Assert.Null(Find("mailPanel(Clone)"));
+		Assert.False(Find("main/MailCount1").active);
+	}
+
+	[Fact]
+	public void AchievementRewardIsClaimedOnce()
+	{
+		Account a = Garden(x => x.Tutorial.Set(101, 10));
+		Tap("main_btn", "touchOption");
+		Tap("optionWindow(Clone)", "ShowAchieve");
+		const string Row = "achieve_Panel(Clone)/listObj/achieve3";
+		Assert.True(RunUntil(() => Find("achieve_Panel(Clone)").GetComponent<PlayMakerFSM>().Fsm.Events.Contains("start")));
+		Assert.Equal("Bug Catcher", Text(Row + "/title"));
+		Assert.Equal("Catch 10 bugs." + NL + "10 / 10", Text(Row + "/text"));
+		Assert.Equal("UI_heart_so", Sprite(Row + "/rewardicon"));
+		Assert.False(Find("achieve_Panel(Clone)/listObj/achieve0/Button").active);
+		Tap(Row, "GetReward");
+		Engine.Frames(10);
+		Assert.Equal("You got 1 hearts.", Text("GetMailAlert(Clone)/background_0/name"));
+		Assert.Equal(1, msystem.LoadUserData()[8]);
+		Assert.Equal(1, a.Heart);
+		Assert.Equal("Received", Text(Row + "/rewardcount"));
+		Assert.Equal(2, Find(Row).GetComponent<achieve_list>().state);
+		Assert.Equal(1, a.Tutorial.Get(204));
+	}
+
+	[Fact]
+	public void HelpPagesAndCredits()
+	{
+		Garden(x => { });
+		Tap("main_btn", "touchOption");
+		Tap("optionWindow(Clone)", "ShowHelp");
+		const string Help = "help_Panel(Clone)";
+		Assert.Equal("Growing mandrakes", Text(Help + "/listObj/help0/text"));
+		Assert.False(Find(Help + "/listObj/help3").active);
+		Assert.Equal("Artist 1" + NL + "Artist 2" + NL, Label(Help + "/creatorText"));
+		Tap(Help + "/listObj/help1", "ShowHelp");
+		Assert.Equal("Watering cans", Text(Help + "/detailTitle"));
+		Assert.Equal("A watering can makes a flower grow faster." + NL + "Friends can send you more.", Text(Help + "/detailText"));
+		Tap(Help, "CloseWin");
+		Assert.Null(Find(Help));
+	}
+
+	/// <summary>The house opened by a player with 10 mandrakes (5 normal, 5 rare): the review offer shows.</summary>
+	Account HouseWithReviewOffer()
+	{
+		Account a = Garden(x => { for (int m = 1; m <= 5; m++) { x.BookNormal.Set(m, 1); x.BookRare.Set(m, 1); } });
+		Tap("main_btn", "touchHouse");
+		Assert.True(RunUntil(() => Find("ShowReviewWin(Clone)") != null));
+		Engine.Frames(2);
+		return a;
+	}
+
+	[Fact]
+	public void ReviewGivesStarsAndOpensTheStore()
+	{
+		Account a = HouseWithReviewOffer();
+		Tap("ShowReviewWin(Clone)", "AgreedReview");
+		Assert.Equal(25, Star());
+		Assert.Equal(25, a.Star);
+		Assert.Equal("http://127.0.0.1/review", Application.OpenedURLs.Last());
+		Assert.True(msystem.CheckTutoData(150));
+		Assert.Null(Find("ShowReviewWin(Clone)"));
+	}
+
+	[Fact]
+	public void ReviewDeclinedAsksAgainNextSession()
+	{
+		HouseWithReviewOffer();
+		Tap("ShowReviewWin(Clone)", "CloseWin");
+		Assert.Null(Find("ShowReviewWin(Clone)"));
+		Assert.True(Memory.Instance.notThisTime_Review);
+		Assert.Equal(20, Star());
+	}
 }

@@ -94,9 +94,9 @@ public class mail_main : MonoBehaviour {
                 thismail.mailPanel = gameObject;
                 thismail.itemrecv = getMail.mails[i].is_item_recv;
 
-                // delta_time is treated as minutes: under 60 keeps 0 in the first unit, e.g. 150
+                // delta_time is treated as minutes: under 60 shows the minutes (mended: it showed 0), e.g. 150
                 // gives 2 in the hour unit, and 1500 gives 25 hours, then 1 in the day unit.
-                int inttime = 0;
+                int inttime = Mathf.FloorToInt(System.Convert.ToSingle(getMail.mails[i].delta_time));
 				int strtime = 173;
                 float ftime = System.Convert.ToSingle(getMail.mails[i].delta_time);
                 if(ftime >= 60)
