@@ -67,6 +67,19 @@ public class ShopMailTests : GameTest
 	}
 
 	[Fact]
+	public void TooFewCoinsOfferOpensTheCoinTab()
+	{
+		Garden(x => { x.Pods[1].Mandrake = 2; x.Pods[1].EndTime = x.Pods[1].EndTimeOrigin = 3600; x.Pods[1].Start = DateTime.Now; x.Money = 10; });
+		Tap("pot1/1/flower", "TouchFlower");
+		Tap("flowerInfoWin(Clone)", "seedInvenShow");
+		Tap("seedList(Clone)/ListPanel/slot1", "UseSeedItem");
+		Tap("goShopWin(Clone)", "moveShop");
+		Assert.True(RunUntil(() => Find(Shop) != null && Find(Shop).GetComponent<PlayMakerFSM>().Fsm.Events.Contains("view")));
+		Assert.Equal("A pile of coins." + NL + "(1000 coins)", Text(Items + "item0/item"));
+		Assert.Equal("UI_btn_normal_03", Sprite(Shop + "/CateMenu/Grid/tab2/Background"));
+	}
+
+	[Fact]
 	public void BuyHeartsWithStars()
 	{
 		Account a = Garden(x => { });
