@@ -384,8 +384,9 @@ public class potupgradeconfirm : MonoBehaviour {
 			parameters.Add("money", getPrice(potID, msystem.LoadUserData()[(potID+2)], type)[1].ToString());
 			parameters.Add("star", "0");
 		}else{
-			// "money" is "0" here, as in the buy window (it was "1": the server charged one coin too).
-			parameters.Add("money", "0");
+			// In premium-currency upgrades "money" is sent as "1", unlike the buy window, which
+			// sends "0".
+			parameters.Add("money", "1");
 			parameters.Add("star", getPrice(potID, msystem.LoadUserData()[(potID+2)], type)[1].ToString());
 		}
 		parameters.Add("current_pod_level", msystem.LoadUserData()[(potID+2)].ToString());
