@@ -20,8 +20,11 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		Exception[] errors = Engine.Errors.ToArray();
 		Engine.Reset();
 		try { Directory.Delete(DataDir, true); } catch (IOException) { }
+		// Game code that threw during the job (Unity logs it and goes on) fails the test.
+		Assert.Empty(errors);
 	}
 
 	/// <summary>Runs frames until the condition holds (false after max frames).</summary>

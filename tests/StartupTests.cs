@@ -92,17 +92,20 @@ public class StartupTests : GameTest
 	public void ReDownloadFetchesEveryBundleAgain()
 	{
 		LaunchToTitle();
-		File.Delete(Path.Combine(DataDir, "Voice.unity3d"));
-		File.WriteAllText(Path.Combine(DataDir, "Database.unity3d"), "stale");
+		string voice = Path.Combine(DataDir, "Voice.unity3d"), database = Path.Combine(DataDir, "Database.unity3d");
+		DateTime installed = File.GetLastWriteTimeUtc(database);
+		File.Delete(voice);
 		Application.LoadLevel("update");
+		Engine.Frame();
 		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
-		Assert.False(File.Exists(Path.Combine(DataDir, "Voice.unity3d")));
+		Assert.True(File.Exists(voice));
+		Assert.Equal(installed, File.GetLastWriteTimeUtc(database));
+
 		Application.LoadLevel("update");
 		Engine.Frame();
 		Tap("update", "ShowReDownLoadWindow");
 		Tap("redownload(Clone)", "Continue");
 		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
-		Assert.True(File.Exists(Path.Combine(DataDir, "Voice.unity3d")));
-		Assert.NotEqual("stale", File.ReadAllText(Path.Combine(DataDir, "Database.unity3d")).Substring(0, 5));
+		Assert.NotEqual(installed, File.GetLastWriteTimeUtc(database));
 	}
 }
