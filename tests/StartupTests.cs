@@ -55,18 +55,6 @@ public class StartupTests : GameTest
 	}
 
 	[Fact]
-	public void NewAccountAndTheContinueChainFillMemoryFromTheServer()
-	{
-		NewAccountInGarden("Mira");
-		GameServer.Account account = Server.Accounts[Memory.Instance.uuid];
-		Assert.Equal(account.UserKey.ToString(), Memory.Instance.userkey);
-		Assert.Equal(account.UserData(), Memory.Instance.LoadUserData);
-		Assert.Equal("Mira", Memory.Instance.usernick);
-		Assert.NotNull(Memory.Instance.LoadCoolTime[3]);
-		Assert.NotNull(Memory.Instance.wild_MandrakeData_1);
-	}
-
-	[Fact]
 	public void VersionCheckSendsToTheUpdatePageOrTheServerDownImage()
 	{
 		try

@@ -69,6 +69,11 @@ public class TitleTests : GameTest
 		Assert.Contains(msystem.TextLoad(106) + "[ 3 / 5 ]", progress);
 		Assert.Equal(uuid, Memory.Instance.uuid);
 		Assert.Equal("Mia", Memory.Instance.usernick);
+		GameServer.Account account = Server.Accounts[uuid];
+		Assert.Equal(account.UserKey.ToString(), Memory.Instance.userkey);
+		Assert.Equal(account.UserData(), Memory.Instance.LoadUserData);
+		Assert.NotNull(Memory.Instance.LoadCoolTime[3]);
+		Assert.NotNull(Memory.Instance.wild_MandrakeData_1);
 	}
 
 	[Fact]
