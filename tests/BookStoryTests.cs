@@ -13,22 +13,18 @@ public class BookStoryTests : GameTest
 
 	void InGarden(int money, int[] owned, params string[] read)
 	{
-		uuid = NewAccount("Reader");
-		GameServer.Account a = Server.Accounts[uuid];
-		a.Money = money;
-		foreach (int m in owned) a.BookNormal.Set(m, bookCount);
-		foreach (string r in read)
+		uuid = NewAccountInGarden("Reader", a =>
 		{
-			string[] p = r.Split(':');
-			string[] flags = a.Story[int.Parse(p[0])].Split('_');
-			flags[int.Parse(p[1])] = "1";
-			a.Story[int.Parse(p[0])] = string.Join("_", flags);
-		}
-		Player.Start(Url, DataDir);
-		LaunchToTitle();
-		Tap("title", "UserGameStart");
-		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
-		Engine.Frames(20);
+			a.Money = money;
+			foreach (int m in owned) a.BookNormal.Set(m, bookCount);
+			foreach (string r in read)
+			{
+				string[] p = r.Split(':');
+				string[] flags = a.Story[int.Parse(p[0])].Split('_');
+				flags[int.Parse(p[1])] = "1";
+				a.Story[int.Parse(p[0])] = string.Join("_", flags);
+			}
+		}).Uuid;
 	}
 
 	GameServer.Account Account { get { return Server.Accounts[uuid]; } }

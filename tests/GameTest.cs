@@ -68,10 +68,18 @@ public abstract class GameTest : IDisposable
 		return Memory.Instance.uuid;
 	}
 
-	/// <summary>A new account, then the phone started again and the continue chain to the garden.</summary>
-	protected void NewAccountInGarden(string nick)
+	/// <summary>A new account, its server copy set up (when given), then the phone started again and the continue chain to the garden; returns the server's copy.</summary>
+	protected GameServer.Account NewAccountInGarden(string nick, Action<GameServer.Account> setup = null)
 	{
-		NewAccount(nick);
+		GameServer.Account account = Server.Accounts[NewAccount(nick)];
+		if (setup != null) setup(account);
+		ContinueToGarden();
+		return account;
+	}
+
+	/// <summary>This phone started again: the title and the continue chain to the garden.</summary>
+	protected void ContinueToGarden()
+	{
 		Player.Start(Url, DataDir);
 		LaunchToTitle();
 		Tap("title", "UserGameStart");

@@ -7,18 +7,7 @@ using Xunit;
 /// <summary>The garden (main scene): open it, daily reward, growing flowers, watering, stars, seeds, harvest.</summary>
 public class GardenTests : GameTest
 {
-	/// <summary>A new account, its server state set up, then the phone started again into the garden (as NewAccountInGarden).</summary>
-	Account Garden(Action<Account> setup)
-	{
-		Account a = Server.Accounts[NewAccount("gardener")];
-		setup(a);
-		Player.Start(Url, DataDir);
-		LaunchToTitle();
-		Tap("title", "UserGameStart");
-		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
-		Engine.Frames(20);
-		return a;
-	}
+	Account Garden(Action<Account> setup) { return NewAccountInGarden("gardener", setup); }
 
 	/// <summary>Pod 1 planted with mandrake 2 an hour from ready.</summary>
 	static void Growing(Account a)
@@ -56,11 +45,7 @@ public class GardenTests : GameTest
 		Assert.Equal(150, a.Money);
 		Assert.Null(Find("DailyRewardWindow(Clone)"));
 		// Taken today: the next visit shows no window.
-		Player.Start(Url, DataDir);
-		LaunchToTitle();
-		Tap("title", "UserGameStart");
-		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
-		Engine.Frames(20);
+		ContinueToGarden();
 		Assert.Equal(1, Memory.Instance.DRewardRecv);
 		Assert.Null(Find("DailyRewardWindow(Clone)"));
 	}

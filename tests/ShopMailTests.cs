@@ -11,18 +11,7 @@ public class ShopMailTests : GameTest
 	const string Items = "shopPanel(Clone)/panel/itemList/grid/";
 	static readonly string NL = Environment.NewLine;
 
-	/// <summary>A new account, its server state set up, then the phone started again into the garden.</summary>
-	Account Garden(Action<Account> setup)
-	{
-		Account a = Server.Accounts[NewAccount("shopper")];
-		setup(a);
-		Player.Start(Url, DataDir);
-		LaunchToTitle();
-		Tap("title", "UserGameStart");
-		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
-		Engine.Frames(20);
-		return a;
-	}
+	Account Garden(Action<Account> setup) { return NewAccountInGarden("shopper", setup); }
 
 	/// <summary>The shop opened from the menu on a tab; waits for the catalogue.</summary>
 	static void OpenShop(string tab)

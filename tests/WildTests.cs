@@ -6,18 +6,7 @@ using Xunit;
 /// <summary>The monthly wild mandrake event (issue 13): find, the wild screen, hearts, help, harvest/run away/kick, lists and notices.</summary>
 public class WildTests : GameTest
 {
-	/// <summary>A new account in the garden; the server's copy of it is set up before the phone starts again.</summary>
-	GameServer.Account Garden(string nick, Action<GameServer.Account> setup = null)
-	{
-		string uuid = NewAccount(nick);
-		if (setup != null) setup(Server.Accounts[uuid]);
-		Player.Start(Url, DataDir);
-		LaunchToTitle();
-		Tap("title", "UserGameStart");
-		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
-		Engine.Frames(20);
-		return Server.Accounts[uuid];
-	}
+	GameServer.Account Garden(string nick, Action<GameServer.Account> setup = null) { return NewAccountInGarden(nick, setup); }
 
 	/// <summary>A Moon Seed plant (month_seed 1: help from 5, full at 20) growing with that gauge and minutes left.</summary>
 	static void Plant(GameServer.Account a, int gauge, double minutes = 60, short state = 2)
