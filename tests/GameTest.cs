@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +26,17 @@ public abstract class GameTest : IDisposable
 		try { Directory.Delete(DataDir, true); } catch (IOException) { }
 		// Game code that threw during the job (Unity logs it and goes on) fails the test.
 		Assert.Empty(errors);
+	}
+
+	/// <summary>A Database bundle zipped from the shipped tables, each table's text passed through edit(table, text).</summary>
+	protected static AssetBundle Bundle(Func<string, string, string> edit)
+	{
+		MemoryStream ms = new MemoryStream();
+		using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+			foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Database")))
+				using (StreamWriter w = new StreamWriter(zip.CreateEntry(Path.GetFileName(f)).Open()))
+					w.Write(edit(Path.GetFileNameWithoutExtension(f), File.ReadAllText(f)));
+		return new AssetBundle(ms.ToArray());
 	}
 
 	/// <summary>Runs frames until the condition holds (false after max frames).</summary>

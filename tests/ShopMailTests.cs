@@ -84,6 +84,20 @@ public class ShopMailTests : GameTest
 	}
 
 	[Fact]
+	public void ClosedTabShowsText319()
+	{
+		Garden(x => { });
+		OwlDataAssetComponent.OwlDataAssetManager.Instance.UpdateDB(Bundle((table, text) => text.Replace("shop_heart_open\t1", "shop_heart_open\t0")), "setting");
+		try
+		{
+			OpenShop(null);
+			Tap(Shop, "ViewCate1");
+			Assert.Equal(msystem.TextLoad(319), Alert());
+		}
+		finally { OwlDataAssetComponent.OwlDataAssetManager.Instance.UpdateDB(Bundle((table, text) => text), "setting"); }
+	}
+
+	[Fact]
 	public void TooFewCoinsShowsTextSevenAndBuysNothing()
 	{
 		Account a = Garden(x => { });

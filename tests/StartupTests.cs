@@ -1,22 +1,11 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class StartupTests : GameTest
 {
-	static AssetBundle Bundle(Func<string, string, string> edit)
-	{
-		MemoryStream ms = new MemoryStream();
-		using (ZipArchive zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-			foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Database")))
-				using (StreamWriter w = new StreamWriter(zip.CreateEntry(Path.GetFileName(f)).Open()))
-					w.Write(edit(Path.GetFileNameWithoutExtension(f), File.ReadAllText(f)));
-		return new AssetBundle(ms.ToArray());
-	}
-
 	[Fact]
 	public void DataInstallReadsTheDatabaseBundleIntoMemory()
 	{
