@@ -72,6 +72,15 @@ namespace GameServer
 			return s;
 		}
 
+		/// <summary>Takes the money and stars asked when both are there; false, and nothing taken, when they are not.</summary>
+		public bool Pay(int money, int star)
+		{
+			if (Money < money || Star < star) return false;
+			Money -= money;
+			Star -= star;
+			return true;
+		}
+
 		/// <summary>udata as msystem.LoadUserData reads it.</summary>
 		public string UserData()
 		{

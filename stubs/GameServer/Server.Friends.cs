@@ -230,13 +230,8 @@ namespace GameServer
 			ChangeNickResult r = new ChangeNickResult { nick = f["nick"], use_star = coin + star };
 			foreach (Account u in Accounts.Values)
 				if (u.Nickname == r.nick) r.result = (int)GlobalConsts.ErrorNumber.SAME_NICK;
-			if (r.result == 0 && (a.Money < coin || a.Star < star)) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
-			if (r.result == 0)
-			{
-				a.Money -= coin;
-				a.Star -= star;
-				a.Nickname = r.nick;
-			}
+			if (r.result == 0 && !a.Pay(coin, star)) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
+			if (r.result == 0) a.Nickname = r.nick;
 			return Structured(r);
 		}
 	}

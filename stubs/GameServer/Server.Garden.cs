@@ -77,13 +77,8 @@ namespace GameServer
 			};
 			Pod p = FindPod(a, r.pod_key);
 			if (p == null) r.result = (int)GlobalConsts.ErrorNumber.NEED_SNYC_FLOWERS;
-			else if (a.Money < r.money || a.Star < r.star) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
-			else
-			{
-				a.Money -= r.money;
-				a.Star -= r.star;
-				Plant(p, r.mandrake_id, r.rare, r.seed_type, r.endtime_scalar);
-			}
+			else if (!a.Pay(r.money, r.star)) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
+			else Plant(p, r.mandrake_id, r.rare, r.seed_type, r.endtime_scalar);
 			return Structured(r);
 		}
 
@@ -118,13 +113,8 @@ namespace GameServer
 			if (a == null) return NoAccount();
 			BuyIllustResult r = new BuyIllustResult { illust = f["illust"], money = f.Int("money"), star = f.Int("star") };
 			if (f["current_illust"] != a.Illust) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_ILLUST;
-			else if (a.Money < r.money || a.Star < r.star) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
-			else
-			{
-				a.Money -= r.money;
-				a.Star -= r.star;
-				a.Illust = r.illust;
-			}
+			else if (!a.Pay(r.money, r.star)) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
+			else a.Illust = r.illust;
 			return Structured(r);
 		}
 
@@ -202,13 +192,8 @@ namespace GameServer
 			if (a == null) return NoAccount();
 			UpgradePodResult r = new UpgradePodResult { pod_number = f.Short("pod_number"), pod_level = f.Short("pod_level"), money = f.Int("money"), star = f.Int("star") };
 			if (r.pod_number < 1 || r.pod_number > 4 || a.PotLevel[r.pod_number] != f.Int("current_pod_level")) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_POD_LEVEL;
-			else if (a.Money < r.money || a.Star < r.star) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
-			else
-			{
-				a.Money -= r.money;
-				a.Star -= r.star;
-				a.PotLevel[r.pod_number] = r.pod_level;
-			}
+			else if (!a.Pay(r.money, r.star)) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
+			else a.PotLevel[r.pod_number] = r.pod_level;
 			return Structured(r);
 		}
 
@@ -247,10 +232,8 @@ namespace GameServer
 			Account a = Find(f["uuid"]);
 			if (a == null) return NoAccount();
 			ReduceCoolTimeResult r = new ReduceCoolTimeResult { id = f.Int("id"), item_id = f.Int("item_id"), money = f.Int("money"), star = f.Int("star") };
-			if (a.Money >= r.money && a.Star >= r.star)
+			if (a.Pay(r.money, r.star))
 			{
-				a.Money -= r.money;
-				a.Star -= r.star;
 				a.CoolTimes[r.id] = new CoolTime { Id = r.id, ItemId = r.item_id, Start = DateTime.Now, EndTime = 0 };
 				r.is_success = true;
 			}
@@ -267,10 +250,8 @@ namespace GameServer
 			Account a = Find(f["uuid"]);
 			if (a == null) return NoAccount();
 			ChangeCoolTimeInfoResult r = new ChangeCoolTimeInfoResult { id = f.Int("id"), item_id = f.Int("item_id"), endtime = f.Int("endtime"), money = f.Int("money"), star = f.Int("star") };
-			if (a.Money >= r.money && a.Star >= r.star)
+			if (a.Pay(r.money, r.star))
 			{
-				a.Money -= r.money;
-				a.Star -= r.star;
 				a.CoolTimes[r.id] = new CoolTime { Id = r.id, ItemId = r.item_id, Start = DateTime.Now, EndTime = r.endtime };
 				r.is_success = true;
 			}
@@ -286,13 +267,8 @@ namespace GameServer
 				mandrake_type = f.Short("mandrake_type"), mandrake_table_key = f.Long("mandrake_table_key"), mandrake_id = f.Int("mandrake_id"),
 				use_money = f.Int("use_money"), use_star = f.Int("use_star"),
 			};
-			if (a.Money < r.use_money || a.Star < r.use_star) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
-			else
-			{
-				a.Money -= r.use_money;
-				a.Star -= r.use_star;
-				(r.mandrake_type == 0 ? a.BookNormal : a.BookRare).Inc(r.mandrake_id, 1);
-			}
+			if (!a.Pay(r.use_money, r.use_star)) r.result = (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY;
+			else (r.mandrake_type == 0 ? a.BookNormal : a.BookRare).Inc(r.mandrake_id, 1);
 			return Structured(r);
 		}
 

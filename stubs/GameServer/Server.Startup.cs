@@ -225,10 +225,8 @@ namespace GameServer
 			if (a == null) return NoAccount();
 			int money = f.Int("money"), star = f.Int("star");
 			AddNewCoolTimeResult r = new AddNewCoolTimeResult { id = f.Int("id"), item_id = f.Int("item_id") };
-			if (a.Money >= money && a.Star >= star)
+			if (a.Pay(money, star))
 			{
-				a.Money -= money;
-				a.Star -= star;
 				a.CoolTimes[r.id] = new CoolTime { Id = r.id, ItemId = r.item_id, Start = DateTime.Now, EndTime = 0 };
 				r.is_success = true;
 				r.money = money;

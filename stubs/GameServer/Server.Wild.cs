@@ -97,10 +97,8 @@ namespace GameServer
 			if (a == null) return NoAccount();
 			WildSlot w = a.Wild;
 			ExpireWildFlowerResult r = new ExpireWildFlowerResult { wild_flower_key = f.Long("wild_flower_key"), slot = f.Short("slot"), money = f.Int("money"), star = f.Int("star") };
-			if (w.Key == r.wild_flower_key && Growing(w) && a.Money >= r.money && a.Star >= r.star)
+			if (w.Key == r.wild_flower_key && Growing(w) && a.Pay(r.money, r.star))
 			{
-				a.Money -= r.money;
-				a.Star -= r.star;
 				Empty(w);
 				r.success = true;
 			}
