@@ -56,6 +56,7 @@ public class BookStoryTests : GameTest
 		Assert.Equal("(1/4)", Label("book_illust_Panel(Clone)/title"));
 		Assert.Equal("illust_icon_1", Sprite("book_illust_Panel(Clone)/listPanel/icon0"));
 		Assert.Equal("Book_icon_empty", Sprite("book_illust_Panel(Clone)/listPanel/icon1"));
+		Assert.Equal(4, Find("book_illust_Panel(Clone)/listPanel").transform.childCount);
 	}
 
 	[Fact]

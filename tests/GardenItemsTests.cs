@@ -113,6 +113,7 @@ public class GardenItemsTests : GameTest
 		Assert.True(RunUntil(() => User[3] == 3));
 		Assert.Equal(3, Account.PotLevel[1]);
 		Assert.Equal(10, User[2]);
+		Assert.Equal(coins - 100, User[1]);
 		Assert.Equal(Account.Money, User[1]);
 	}
 

@@ -9,9 +9,9 @@ public class book_list_illust : MonoBehaviour {
 	void Start () {
 		Dictionary<int, Dictionary<string, string>> getDB1 = OwlDataAssetManager.Instance.FindData("iconlist_Illust", "type", "illust");
 		
-		// The loop starts at 1 and row i is shown in child i-1, so row 0 is never shown and the
-		// last child is never filled.
-		for(int i = 1 ; i < this.transform.GetChildCount() ; i++){
+		// The loop starts at 1 and row i is shown in child i-1, so row 0 is never shown; every
+		// child is filled or removed.
+		for(int i = 1 ; i <= this.transform.GetChildCount() ; i++){
 			bookicon_illust list = this.transform.GetChild(i-1).gameObject.GetComponent<bookicon_illust>();
 				
 			list.showicon = false;

@@ -384,9 +384,8 @@ public class potupgradeconfirm : MonoBehaviour {
 			parameters.Add("money", getPrice(potID, msystem.LoadUserData()[(potID+2)], type)[1].ToString());
 			parameters.Add("star", "0");
 		}else{
-			// In premium-currency upgrades "money" is sent as "1", unlike the buy window, which
-			// sends "0".
-			parameters.Add("money", "1");
+			// "money" is "0" in premium-currency upgrades, as in the buy window.
+			parameters.Add("money", "0");
 			parameters.Add("star", getPrice(potID, msystem.LoadUserData()[(potID+2)], type)[1].ToString());
 		}
 		parameters.Add("current_pod_level", msystem.LoadUserData()[(potID+2)].ToString());
