@@ -42,6 +42,15 @@ public static class Player
 		go.SendMessage(method, value);
 	}
 
+	/// <summary>A key held for one frame (Escape is the Android back key).</summary>
+	public static void Key(string name)
+	{
+		KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name);
+		Input.heldKeys.Add(key);
+		Engine.Frame();
+		Input.heldKeys.Remove(key);
+	}
+
 	/// <summary>The object's subtree with its labels, sprites and sliders.</summary>
 	public static string Show(string objectName)
 	{
@@ -75,7 +84,7 @@ public static class Player
 		string data = args.Length > 1 ? args[1] : Engine.DataPath;
 		Start(server, data);
 		Engine.Frames(FramesPerCommand);
-		Console.WriteLine("ready: tap OBJECT METHOD [ARG] | frames N | show OBJECT | quit");
+		Console.WriteLine("ready: tap OBJECT METHOD [ARG] | key NAME | frames N | show OBJECT | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null && !Application.QuitRequested)
 		{
@@ -86,6 +95,11 @@ public static class Player
 				case "tap":
 					if (p.Length < 3) { Console.WriteLine("tap OBJECT METHOD [ARG]"); continue; }
 					Tap(p[1], p[2], p.Length > 3 ? p[3] : null);
+					Engine.Frames(FramesPerCommand);
+					break;
+				case "key":
+					if (p.Length < 2) { Console.WriteLine("key NAME"); continue; }
+					Key(p[1]);
 					Engine.Frames(FramesPerCommand);
 					break;
 				case "frames": Engine.Frames(p.Length > 1 ? int.Parse(p[1]) : 1); break;

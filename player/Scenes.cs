@@ -125,7 +125,7 @@ public static class Scenes
 				// The rain gift's popup (congratulation_close.AcceptRain) and a ladybug (bug_ladybug, BugType 1); the story button is built with the story list below.
 				Root("congratulation", typeof(congratulation_close), typeof(PlayMakerFSM));
 				Root("ladybug", typeof(bug_ladybug), typeof(PlayMakerFSM)).GetComponent<bug_ladybug>().BugType = 1;
-				Root("EscMenu", typeof(android_backkey));
+				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				// Wild event: wild_main's button is the scene's wild_btn; its panel prefab is found as "wild_Panel(Clone)" (wild_kickwin.cs:29),
 				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:22-60),
 				// each icon grid holds three icons (wild_poticons.cs:25); the notice and banner are scene objects (wild_panel.cs:348-354).

@@ -191,9 +191,7 @@ public class TitleTests : GameTest
 	public void BackKeyOpensExitWindow()
 	{
 		LaunchToTitle();
-		Input.heldKeys.Add(KeyCode.Escape);
-		Engine.Frames(3);
-		Input.heldKeys.Clear();
+		Player.Key("Escape");
 		Assert.Single(Engine.Roots, g => g.name == "exitPanel(Clone)");
 		Tap("exitPanel(Clone)", "CloseWin");
 		Assert.Null(Find("exitPanel(Clone)"));
