@@ -65,6 +65,9 @@ public static class Scenes
 				Root("privacy", typeof(privacy_win));
 				Root("Camera");
 				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
+				// title_main.cs:32-35: the notice window it cloned (unless hidden for today) holds title_notice.
+				GameObject notice = Engine.FindByName("NoticePanel(Clone)");
+				if (notice != null) notice.AddComponent<title_notice>();
 				break;
 			case "tutorial":
 				Root("soundControl", typeof(soundControl));
@@ -327,6 +330,8 @@ public static class Scenes
 		} },
 		// wild_main.cs:34: a wild mandrake is found; the find effect ends by calling MoveWildScene.
 		{ "wildget", f => f.SendMessage("MoveWildScene") },
+		// title_notice.cs:37/:53: the notice window closes.
+		{ "CloseWin", f => { if (f.name == "notice_panel") UnityEngine.Object.Destroy(f.transform.parent.gameObject); } },
 		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
 		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
 		{ "complete", f => Tutorial(3) },
