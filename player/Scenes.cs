@@ -71,7 +71,8 @@ public static class Scenes
 				break;
 			case "tutorial":
 				Root("soundControl", typeof(soundControl));
-				Root("main", typeof(tutorial_scene), typeof(PlayMakerFSM));
+				// tutorial_scene.cs:171: the glowing flower that marker 1 shows; touched (its button), its FSM cuts it and opens step 2's talk window.
+				Root("main", typeof(tutorial_scene), typeof(PlayMakerFSM)).GetComponent<tutorial_scene>().flowerInfo.AddComponent<tk2dButton>().ButtonPressedEvent += b => Tutorial(2);
 				break;
 			case "main":
 				Root("soundControl", typeof(soundControl));

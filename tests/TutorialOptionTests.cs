@@ -36,7 +36,7 @@ public class TutorialOptionTests : GameTest
 		Assert.True(RunUntil(() => Find(Win) != null));
 		Assert.Equal("Welcome to your garden!", Text(Win + "/tuto_talk"));
 		Talk(); Tap(Marker, "Press");
-		Tap("main", "ShowTutoWin", "2");	// the cut flower's FSM opens step 2
+		Tap("flowerInfo", "Press");	// the cut flower's FSM opens step 2
 		Talk();
 		Assert.Equal("Now water the flower with the watering can.", Text("tutoAlert(Clone)/msg"));
 		Tap(Marker, "Press");
