@@ -1,5 +1,6 @@
 // The player's two tables: the scenes (root objects and scripts that start each scene the code loads, and what a scene sets) and the PlayMaker steps (events whose FSM state continues a job by calling a method).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using OwlDataAssetComponent;
@@ -149,8 +150,8 @@ public static class Scenes
 				for (int i = 0; i < 3; i++) { wildIcons.iconList_icon_n.transform.FindChild("normal" + i); wildIcons.iconList_icon_r.transform.FindChild("rare" + i); }
 				Root("wild_notice", typeof(wild_notice), typeof(wild_notice_panel));
 				Root("wild_banner", typeof(wild_banner));
-				// save_playtime.SaveTime: the play-time sync, on the main object (its FSM calls it).
-				main.AddComponent<save_playtime>();
+				// save_playtime.SaveTime: the play-time sync, on the main object; its FSM calls it each minute while the garden is open.
+				main.AddComponent<save_playtime>().StartCoroutine(EveryMinute(main, "SaveTime"));
 				// Mainmenu.cs:55: the content-update popup's button (go_update.GoUpdate).
 				GameObject.Find("main_btn").GetComponent<mainmenu>().ContentVer.AddComponent<go_update>();
 				// optionWindow (app_start.cs:452, opened by mainmenu.touchOption): its scripts and the mail and achievement panels its buttons open.
@@ -349,6 +350,11 @@ public static class Scenes
 			if (slot != null) { GameObject.Find("shopPanel(Clone)").GetComponent<shopmain>().ConfirmItem(slot); UnityEngine.Object.Destroy(f.gameObject); }
 		} },
 	};
+
+	static IEnumerator EveryMinute(GameObject go, string method)
+	{
+		while (true) { yield return new WaitForSeconds(60); go.SendMessage(method); }
+	}
 
 	static void Tutorial(int step)
 	{

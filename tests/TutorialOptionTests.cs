@@ -222,10 +222,9 @@ public class TutorialOptionTests : GameTest
 			Assert.Equal("New content 2.0.0 is ready. Update now?", Text("ContentVer(Clone)/msg"));
 		}
 		finally { Server.ConVersionValue = shipped; }
-		Tap("main", "SaveTime");
-		int played = Memory.Instance.LoadTutoData.Get(105);
-		Assert.True(played > 0);
-		Assert.Equal(played, Server.Accounts[Memory.Instance.uuid].Tutorial.Get(105));
+		// save_playtime.SaveTime runs each minute by itself.
+		Assert.True(RunUntil(() => Server.Accounts[Memory.Instance.uuid].Tutorial.Get(105) > 0, 1900));
+		Assert.Equal(Memory.Instance.LoadTutoData.Get(105), Server.Accounts[Memory.Instance.uuid].Tutorial.Get(105));
 		Tap("ContentVer(Clone)", "GoUpdate");
 		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
 	}
