@@ -313,8 +313,8 @@ public static class Scenes
 		{ "view", f => { if (f.name == "room1" || f.name == "room2") { f.transform.position = new Vector3(f.transform.position.x, f.transform.position.y, -250); GameObject.Find("detail_ui").SetActiveRecursively(true); foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver); } } },
 		// illustscene.cs:67: the viewer's FSM saves the screen.
 		{ "screenshot", f => f.SendMessage("ScreenSave") },
-		// flowergrowcomplete.cs:101/:128: the info window closes.
-		{ "closeWin", f => f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver) },
+		// flowergrowcomplete.cs:101/:128: the info window closes; get_mandrake_fx_close.cs:20: the lottery's win popup closes.
+		{ "closeWin", f => { if (f.name == "congratuFx(Clone)") UnityEngine.Object.Destroy(f.gameObject); else f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver); } },
 		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
 		{ "water", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("WaterFx"); m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } },
 		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } else PotUsed(f); } },

@@ -209,6 +209,9 @@ public class GardenItemsTests : GameTest
 		Assert.Equal(1, msystem.LoadBookData(0, Account.BookNormal.List.Last().Id));
 		Assert.Equal(msystem.TextLoad(368).Replace("/c", (unowned - 1).ToString()), Text("getMandrakePanel(Clone)/nohave_cnt"));
 		Assert.True(RunUntil(() => Find("congratuFx(Clone)") != null));
+		Tap("congratuFx(Clone)", "NowTouched");
+		Tap("congratuFx(Clone)", "CloseWin");
+		Assert.Null(Find("congratuFx(Clone)"));
 	}
 
 	[Fact]
