@@ -1,5 +1,6 @@
 // The player's two tables: the scenes (root objects and scripts that start each scene the code loads, and what a scene sets) and the PlayMaker steps (events whose FSM state continues a job by calling a method).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using OwlDataAssetComponent;
@@ -65,10 +66,14 @@ public static class Scenes
 				Root("privacy", typeof(privacy_win));
 				Root("Camera");
 				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
+				// title_main.cs:32-35: the notice window it cloned (unless hidden for today) holds title_notice.
+				GameObject notice = Engine.FindByName("NoticePanel(Clone)");
+				if (notice != null) notice.AddComponent<title_notice>();
 				break;
 			case "tutorial":
 				Root("soundControl", typeof(soundControl));
-				Root("main", typeof(tutorial_scene), typeof(PlayMakerFSM));
+				// tutorial_scene.cs:171: the glowing flower that marker 1 shows; touched (its button), its FSM cuts it and opens step 2's talk window.
+				Root("main", typeof(tutorial_scene), typeof(PlayMakerFSM)).GetComponent<tutorial_scene>().flowerInfo.AddComponent<tk2dButton>().ButtonPressedEvent += b => Tutorial(2);
 				break;
 			case "main":
 				Root("soundControl", typeof(soundControl));
@@ -125,7 +130,7 @@ public static class Scenes
 				// The rain gift's popup (congratulation_close.AcceptRain) and a ladybug (bug_ladybug, BugType 1); the story button is built with the story list below.
 				Root("congratulation", typeof(congratulation_close), typeof(PlayMakerFSM));
 				Root("ladybug", typeof(bug_ladybug), typeof(PlayMakerFSM)).GetComponent<bug_ladybug>().BugType = 1;
-				Root("EscMenu", typeof(android_backkey));
+				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				// Wild event: wild_main's button is the scene's wild_btn; its panel prefab is found as "wild_Panel(Clone)" (wild_kickwin.cs:29),
 				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:22-60),
 				// each icon grid holds three icons (wild_poticons.cs:25); the notice and banner are scene objects (wild_panel.cs:348-354).
@@ -145,8 +150,8 @@ public static class Scenes
 				for (int i = 0; i < 3; i++) { wildIcons.iconList_icon_n.transform.FindChild("normal" + i); wildIcons.iconList_icon_r.transform.FindChild("rare" + i); }
 				Root("wild_notice", typeof(wild_notice), typeof(wild_notice_panel));
 				Root("wild_banner", typeof(wild_banner));
-				// save_playtime.SaveTime: the play-time sync, on the main object (its FSM calls it).
-				main.AddComponent<save_playtime>();
+				// save_playtime.SaveTime: the play-time sync, on the main object; its FSM calls it each minute while the garden is open.
+				main.AddComponent<save_playtime>().StartCoroutine(EveryMinute(main, "SaveTime"));
 				// Mainmenu.cs:55: the content-update popup's button (go_update.GoUpdate).
 				GameObject.Find("main_btn").GetComponent<mainmenu>().ContentVer.AddComponent<go_update>();
 				// optionWindow (app_start.cs:452, opened by mainmenu.touchOption): its scripts and the mail and achievement panels its buttons open.
@@ -308,8 +313,8 @@ public static class Scenes
 		{ "view", f => { if (f.name == "room1" || f.name == "room2") { f.transform.position = new Vector3(f.transform.position.x, f.transform.position.y, -250); GameObject.Find("detail_ui").SetActiveRecursively(true); foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver); } } },
 		// illustscene.cs:67: the viewer's FSM saves the screen.
 		{ "screenshot", f => f.SendMessage("ScreenSave") },
-		// flowergrowcomplete.cs:101/:128: the info window closes.
-		{ "closeWin", f => f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver) },
+		// flowergrowcomplete.cs:101/:128: the info window closes; get_mandrake_fx_close.cs:20: the lottery's win popup closes.
+		{ "closeWin", f => { if (f.name == "congratuFx(Clone)") UnityEngine.Object.Destroy(f.gameObject); else f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver); } },
 		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
 		{ "water", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("WaterFx"); m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } },
 		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } else PotUsed(f); } },
@@ -327,6 +332,8 @@ public static class Scenes
 		} },
 		// wild_main.cs:34: a wild mandrake is found; the find effect ends by calling MoveWildScene.
 		{ "wildget", f => f.SendMessage("MoveWildScene") },
+		// title_notice.cs:37/:53: the notice window closes.
+		{ "CloseWin", f => { if (f.name == "notice_panel") UnityEngine.Object.Destroy(f.transform.parent.gameObject); } },
 		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
 		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
 		{ "complete", f => Tutorial(3) },
@@ -343,6 +350,11 @@ public static class Scenes
 			if (slot != null) { GameObject.Find("shopPanel(Clone)").GetComponent<shopmain>().ConfirmItem(slot); UnityEngine.Object.Destroy(f.gameObject); }
 		} },
 	};
+
+	static IEnumerator EveryMinute(GameObject go, string method)
+	{
+		while (true) { yield return new WaitForSeconds(60); go.SendMessage(method); }
+	}
 
 	static void Tutorial(int step)
 	{
