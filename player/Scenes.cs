@@ -139,6 +139,10 @@ public static class Scenes
 				wp.grid.transform.parent = wp.transform.FindChild("friends");
 				for (int i = 0; i < 5; i++) wp.grid.transform.FindChild("friend" + i);
 				wild_helplist wildHelp = wp.helpList_Panel.AddComponent<wild_helplist>();
+				// wild_detail.cs:240: the heart window (info_detail) opens the same help list.
+				wild_detail wildDetail = wp.info_detail.AddComponent<wild_detail>();
+				UnityEngine.Object.DestroyImmediate(wildDetail.helpList_Panel);
+				wildDetail.helpList_Panel = wp.helpList_Panel;
 				wildHelp.about_bonus_panel.AddComponent<wild_aboutbonus>();
 				foreach (string row in new[] { "list_0", "list_1", "list_2", "list_3", "list_3", "list_3" }) new GameObject(row).transform.parent = wildHelp.helpList_Grid.transform;
 				wild_poticons wildIcons = wp.iconList_Panel.AddComponent<wild_poticons>();
@@ -306,10 +310,19 @@ public static class Scenes
 		{ "view_house", f => f.SendMessage("ViewHouse") },
 		// groupviewbtn.cs:21: the room comes forward (z -250, where housemandrakechr.ViewMandrake answers) and the group detail shows.
 		{ "view", f => { if (f.name == "room1" || f.name == "room2") { f.transform.position = new Vector3(f.transform.position.x, f.transform.position.y, -250); GameObject.Find("detail_ui").SetActiveRecursively(true); foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver); } } },
+		// Mainmenu.cs:69/:79: leaving the area closes the shop and options windows (each visit clones them anew).
+		{ "close", f => { if (f.name == "shopPanel(Clone)" || f.name == "optionWindow(Clone)") UnityEngine.Object.Destroy(f.gameObject); } },
+		// shopmain.cs:467: the shop's close button closes it.
+		{ "hide", f => { if (f.name == "shopPanel(Clone)") UnityEngine.Object.Destroy(f.gameObject); } },
 		// illustscene.cs:67: the viewer's FSM saves the screen.
 		{ "screenshot", f => f.SendMessage("ScreenSave") },
-		// flowergrowcomplete.cs:101/:128: the info window closes.
-		{ "closeWin", f => f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver) },
+		// flowergrowcomplete.cs:101/:128: the info window closes (CloseWindow); shop_detail.cs:165/:250, wild_detail.cs:41/:119/:235, wild_helplist.cs:106,
+		// wild_poticons.cs:69, wild_aboutbonus.cs:11, get_mandrake_fx_close.cs:20: the other cloned windows go; wild_panel.cs:514/:628: the wild panel's own info window hides.
+		{ "closeWin", f => {
+			f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver);
+			if (f.name == "myInfoWin") f.gameObject.SetActiveRecursively(false);
+			else if (f.name.EndsWith("(Clone)")) UnityEngine.Object.Destroy(f.gameObject);
+		} },
 		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
 		{ "water", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("WaterFx"); m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } },
 		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } else PotUsed(f); } },
@@ -330,8 +343,17 @@ public static class Scenes
 		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
 		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
 		{ "complete", f => Tutorial(3) },
-		// eventScene.cs:107: the story's start page opens the first page; bug_ladybug.cs:38: the ladybug has landed and can be caught.
-		{ "next", f => { if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent"); else if (f.name == "ladybug") f.SendMessage("ShowSpider"); else Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6); } },
+		// eventScene.cs:107: the story's start page opens the first page; bug_ladybug.cs:38: the ladybug has landed and can be caught;
+		// wild_helpresult.cs:6 / wild_main.cs:100: the help result window / the find effect closes.
+		{ "next", f => {
+			if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent");
+			else if (f.name == "ladybug") f.SendMessage("ShowSpider");
+			else if (f.name == "help_result_panel(Clone)") UnityEngine.Object.Destroy(f.gameObject);
+			else if (f.name == "wildFxPanel") f.gameObject.SetActiveRecursively(false);
+			else Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6);
+		} },
+		// wild_panel.cs:519: the harvest or run-away effect window closes.
+		{ "kill", f => { if (f.name == "Fx_mandrake") UnityEngine.Object.Destroy(f.transform.parent.gameObject); } },
 		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown.
 		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); else if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx"); } },
 		// friendinfo.cs:107 / :110: the FSM opens the avatar / illustration picker, which fills its icons.

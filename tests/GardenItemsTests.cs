@@ -227,7 +227,9 @@ public class GardenItemsTests : GameTest
 		Assert.Equal("This is your friends list.", Last("tutoWin(Clone)").transform.FindChild("tuto_talk").gameObject.GetComponent<UISysFontLabel>().Text);
 		move("touchShop", "shop", 2400, "shopPanel(Clone)");
 		move("touchOption", "option", 3200, "optionWindow(Clone)");
+		Assert.Null(Find("shopPanel(Clone)"));
 		move("touchWildMandrake", "wildmand", -800, null);
+		Assert.Null(Find("optionWindow(Clone)"));
 		Assert.Equal("This is the wild field.", Last("tutoWin(Clone)").transform.FindChild("tuto_talk").gameObject.GetComponent<UISysFontLabel>().Text);
 		move("touchMain", "main", 0, null);
 		Tap("main_btn", "ShowMailPanel");

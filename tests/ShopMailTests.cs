@@ -53,6 +53,8 @@ public class ShopMailTests : GameTest
 		Assert.Equal("UI_cash_so", Sprite(Items + "item0/price_icon"));
 		Assert.Equal("10%", Text(Items + "item1/discount"));
 		Assert.Equal("UI_btn_normal_03", Sprite(Shop + "/CateMenu/Grid/tab0/Background"));
+		Tap(Shop, "CloseWindow");
+		Assert.Null(Find(Shop));
 	}
 
 	[Fact]
@@ -170,10 +172,10 @@ public class ShopMailTests : GameTest
 		Assert.Equal(10, Star());
 		Assert.Equal(10, a.Star);
 		Assert.Equal(1, a.CoolTimes[3].ItemId);
+		Assert.Null(Find(Detail));
 		Assert.True(Find(Slot + "/accept").active);
 		Tap(Slot, "BuyItem");
-		GameObject again = Engine.Roots.Last(g => g.name == Detail);
-		Assert.StartsWith("In use. Time left: 23:59:", again.transform.FindChild("timeshow").GetComponent<UISysFontLabel>().Text);
+		Assert.StartsWith("In use. Time left: 23:59:", Text(Detail + "/timeshow"));
 	}
 
 	[Fact]

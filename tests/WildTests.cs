@@ -63,6 +63,7 @@ public class WildTests : GameTest
 		Tap("info_detail(Clone)", "FushHeart");
 		Assert.Equal(8, a.Wild.CurrentGauge);
 		Assert.Equal(5, Hearts());
+		Assert.Null(Find("info_detail(Clone)"));
 		Assert.Equal("8/20", Label("wild_Panel(Clone)/myInfoWin/win/current_heart_value"));
 	}
 
@@ -120,7 +121,7 @@ public class WildTests : GameTest
 		Assert.Equal(8, friend.Wild.CurrentGauge);
 		string[] got = Text("help_result_panel(Clone)/image/msg").Split(' ');
 		Tap("help_result_panel(Clone)", "CloseResult");
-		Assert.Equal(new[] { "start", "next" }, Events("help_result_panel(Clone)"));
+		Assert.Null(Find("help_result_panel(Clone)"));
 		int n = int.Parse(got[0]);
 		Assert.Equal(got[1] == "coins" ? coins + n : coins, a.Money);
 		Assert.Equal(got[1] == "stars" ? stars + n : stars, a.Star);
@@ -142,6 +143,9 @@ public class WildTests : GameTest
 		Assert.Equal(coins + 30, a.Money);
 		Assert.Equal(a.Money, msystem.LoadUserData()[1]);
 		Assert.Equal("You got Wild" + Environment.NewLine + "Mandrake " + id, Text("GetMandrakeFX(Clone)/name_txt"));
+		Assert.False(Find("wild_Panel(Clone)/myInfoWin").active);
+		Tap("wild_Panel(Clone)", "CloseMandrakeFx");
+		Assert.Null(Find("GetMandrakeFX(Clone)"));
 	}
 
 	[Fact]
@@ -193,7 +197,12 @@ public class WildTests : GameTest
 		Assert.Equal("Bee helped you.", Text("helpList_Panel(Clone)/helpList_Grid/list_3/msg"));
 		Tap("helpList_Panel(Clone)", "ShowBonusHelp");
 		Tap("about_bonus_panel(Clone)", "CloseWin");
-		Assert.Equal(new[] { "showWin", "closeWin" }, Events("about_bonus_panel(Clone)"));
+		Assert.Null(Find("about_bonus_panel(Clone)"));
+		Tap("helpList_Panel(Clone)", "Close_HelpList");
+		// The heart window opens the same list.
+		Tap("wild_Panel(Clone)", "GetWildMandrakeClick");
+		Tap("info_detail(Clone)", "Show_friendList");
+		Assert.Equal("Bee helped you.", Text("helpList_Panel(Clone)/helpList_Grid/list_3/msg"));
 		Tap("wild_Panel(Clone)", "Open_iconList");
 		Assert.Equal("Moon Seed", Text("iconList_Panel(Clone)/iconList_title"));
 		Assert.Equal("Book_icon_empty", Find("iconList_Panel(Clone)/iconList_icon_n/normal0").GetComponent<tk2dBaseSprite>().CurrentSpriteName);
