@@ -289,7 +289,6 @@ public static class Scenes
 		info.illust_icon1.AddComponent<groupillustbuy>().illustObj = illust;
 		info.illust_icon2.transform.parent = info.transform.FindChild("illust2");
 		info.illust_icon2.AddComponent<groupillustbuy2>().illustObj = illust;
-		for (int m = 1; m <= 3; m++) Child(info.gameObject, "mandrake" + m, typeof(groupMandrakeView));
 	}
 
 	/// <summary>Events whose FSM state calls a method or loads a scene, each with the code line that sends it.</summary>
@@ -308,10 +307,24 @@ public static class Scenes
 		{ "loading", f => f.SendMessage("ShowListNext") },
 		// Mainmenu.cs:160: the house area's FSM builds the house.
 		{ "view_house", f => f.SendMessage("ViewHouse") },
-		// groupviewbtn.cs:21: the room comes forward (z -250, where housemandrakechr.ViewMandrake answers) and the group detail shows.
-		{ "view", f => { if (f.name == "room1" || f.name == "room2") { f.transform.position = new Vector3(f.transform.position.x, f.transform.position.y, -250); GameObject.Find("detail_ui").SetActiveRecursively(true); foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver); } } },
+		// groupviewbtn.cs:21: the room comes forward (z -250, where housemandrakechr.ViewMandrake answers) and the group detail shows, with its three
+		// mandrake cells made afresh (groupMandrakeView reads the group in Start).
+		{ "view", f => {
+			if (f.name != "room1" && f.name != "room2") return;
+			f.transform.position = new Vector3(f.transform.position.x, f.transform.position.y, -250);
+			GameObject ui = GameObject.Find("detail_ui");
+			ui.SetActiveRecursively(true);
+			for (int m = 1; m <= 3; m++) { UnityEngine.Object.DestroyImmediate(ui.transform.FindChild("mandrake" + m).gameObject); Child(ui, "mandrake" + m, typeof(groupMandrakeView)); }
+			foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver);
+		} },
+		// mandrakehousemain.cs:123: the group closes: the room goes back into its floor and its group button can drag again.
 		// Mainmenu.cs:69/:79: leaving the area closes the shop and options windows (each visit clones them anew).
-		{ "close", f => { if (f.name == "shopPanel(Clone)" || f.name == "optionWindow(Clone)") UnityEngine.Object.Destroy(f.gameObject); } },
+		{ "close", f => {
+			if (f.name == "shopPanel(Clone)" || f.name == "optionWindow(Clone)") UnityEngine.Object.Destroy(f.gameObject);
+			if (f.name != "room1" && f.name != "room2") return;
+			f.transform.localPosition = new Vector3(f.transform.localPosition.x, f.transform.localPosition.y, 0);
+			foreach (Transform c in f.transform) c.SendMessage("ResetDragPanel", null, SendMessageOptions.DontRequireReceiver);
+		} },
 		// shopmain.cs:467: the shop's close button closes it.
 		{ "hide", f => { if (f.name == "shopPanel(Clone)") UnityEngine.Object.Destroy(f.gameObject); } },
 		// illustscene.cs:67: the viewer's FSM saves the screen.

@@ -242,7 +242,7 @@ public class BookStoryTests : GameTest
 	[Fact]
 	public void House_GroupDetailShowsMembersAndOpensMandrake()
 	{
-		InGarden(new[] { 1 });
+		InGarden(new[] { 1, 2 });
 		Tap("main_btn", "touchHouse");
 		Tap(Room + "/GroupViewBtn0", "touched");
 		Assert.Equal("Sprout Group", Text("house(Clone)/detail_ui/mandrake_Name/title"));
@@ -250,6 +250,13 @@ public class BookStoryTests : GameTest
 		Assert.Equal("mandrake0_0_0", Sprite("house(Clone)/detail_ui/mandrake1"));
 		Tap(Room + "/m1", "ViewMandrake");
 		Assert.Equal("Mandrake 1", Text("mandrakeDetail(Clone)/_TxtmName"));
+		Tap("house(Clone)", "closeGroup");
+		Assert.Equal(0, Find(Room).transform.localPosition.z);
+		Assert.True(Find(Room + "/GroupViewBtn0").GetComponent<UIDragPanelContents>().enabled);
+		// The next group shows its own three cells.
+		Tap("house(Clone)/house1/grid/floor1/room2/GroupViewBtn1", "touched");
+		Assert.Equal("mandrake1_1_0", Sprite("house(Clone)/detail_ui/mandrake1"));
+		Assert.Equal("mandrake_empty", Sprite("house(Clone)/detail_ui/mandrake3"));
 	}
 
 	[Fact]
