@@ -367,6 +367,13 @@ public static class Scenes
 		} },
 		// wild_panel.cs:519: the harvest or run-away effect window closes.
 		{ "kill", f => { if (f.name == "Fx_mandrake") UnityEngine.Object.Destroy(f.transform.parent.gameObject); } },
+		// friendrequestmain.cs:193/:224: a request was answered: the window's rows and counts clear before the list is asked again (rows left show again).
+		{ "reset", f => {
+			if (f.name != "RequestFriendScene(Clone)") return;
+			friendrequestmain r = f.GetComponent<friendrequestmain>();
+			foreach (Transform row in r.ListWin.transform) row.gameObject.SetActiveRecursively(false);
+			foreach (GameObject l in new[] { r.requestCountObj, r.friendCountObj }) l.GetComponent<UISysFontLabel>().Text = "";
+		} },
 		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown.
 		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); else if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx"); } },
 		// friendinfo.cs:107 / :110: the FSM opens the avatar / illustration picker, which fills its icons.

@@ -123,6 +123,8 @@ public class FriendsTests : GameTest
 		Assert.True(RunUntil(() => Text("count_friendMax") == "Friends 1 / 30"));
 		Assert.Equal("Bob", Text(Grid + "1/name"));
 		Assert.Equal(new[] { ann }, Server.Accounts[bob].Friends);
+		Assert.False(Find("RequestFriendScene(Clone)/ListWin/friend_list_1").active);
+		Assert.Equal("", Text("RequestFriendScene(Clone)/requestCountObj"));
 	}
 
 	[Fact]
@@ -136,6 +138,7 @@ public class FriendsTests : GameTest
 		Tap("RequestFriendScene(Clone)", "AcceptFriend_CANCEL", "RequestFriendScene(Clone)/ListWin/friend_list_1/1_no");
 		Assert.Empty(Server.Accounts[ann].Requests);
 		Assert.Empty(Server.Accounts[ann].Friends);
+		Assert.False(Find("RequestFriendScene(Clone)/ListWin/friend_list_1").active);
 	}
 
 	[Fact]
