@@ -42,7 +42,7 @@ public static class Player
 		go.SendMessage(method, value);
 	}
 
-	/// <summary>The object's subtree with its labels, sprites and sliders.</summary>
+	/// <summary>The object's subtree with its labels, sprites, sliders and the last event of its FSM.</summary>
 	public static string Show(string objectName)
 	{
 		GameObject go = Engine.FindByName(objectName);
@@ -64,6 +64,7 @@ public static class Player
 			else if (c is UISprite s) sb.Append(" sprite=").Append(s.spriteName);
 			else if (c is tk2dBaseSprite k) sb.Append(" sprite=").Append(k.CurrentSpriteName);
 			else if (c is UISlider sl) sb.Append(" slider=").Append(sl.sliderValue);
+			else if (c is PlayMakerFSM m && m.Fsm.Events.Count > 0) sb.Append(" fsm=").Append(m.Fsm.Events[m.Fsm.Events.Count - 1]);
 		}
 		sb.Append('\n');
 		foreach (Transform child in go.transform) Show(child.gameObject, depth + 1, sb);

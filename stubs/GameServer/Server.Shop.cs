@@ -26,7 +26,7 @@ namespace GameServer
 			return list;
 		}
 
-		/// <summary>TEST ONLY (or an operator): puts a mail with an attachment in the player's box (itemType 1 currency 1/2/8, 2 item).</summary>
+		/// <summary>The operator's `mail` line (or a test): puts a mail with an attachment in the player's box (itemType 1 currency 1/2/8, 2 item).</summary>
 		public void AddMail(string uuid, short itemType, int itemId, int itemCount, string title, string message)
 		{
 			lock (this)
