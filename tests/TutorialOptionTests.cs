@@ -210,7 +210,7 @@ public class TutorialOptionTests : GameTest
 	}
 
 	[Fact]
-	public void ContentVersion_NewerShowsUpdateAndPlayTimeSyncs()
+	public void ContentVersion_NewerIsUpdatedAndPlayTimeSyncs()
 	{
 		NewAccountInGarden("Cora");
 		string shipped = Server.ConVersionValue;
@@ -220,13 +220,20 @@ public class TutorialOptionTests : GameTest
 			Tap("main_btn", "touchOption");
 			Tap("main_btn", "touchMain");
 			Assert.Equal("New content 2.0.0 is ready. Update now?", Text("ContentVer(Clone)/msg"));
+			Tap("main", "SaveTime");
+			int played = Memory.Instance.LoadTutoData.Get(105);
+			Assert.True(played > 0);
+			Assert.Equal(played, Server.Accounts[Memory.Instance.uuid].Tutorial.Get(105));
+			// The update fetches the Database again (its listed version changed), and the garden no longer offers it.
+			Tap("ContentVer(Clone)", "GoUpdate");
+			Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
+			Assert.Contains("Contents Ver[2.0.0]", Label("title/VersionObj"));
+			Tap("title", "UserGameStart");
+			Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
+			Tap("main_btn", "touchOption");
+			Tap("main_btn", "touchMain");
+			Assert.Null(Find("ContentVer(Clone)"));
 		}
 		finally { Server.ConVersionValue = shipped; }
-		Tap("main", "SaveTime");
-		int played = Memory.Instance.LoadTutoData.Get(105);
-		Assert.True(played > 0);
-		Assert.Equal(played, Server.Accounts[Memory.Instance.uuid].Tutorial.Get(105));
-		Tap("ContentVer(Clone)", "GoUpdate");
-		Assert.True(RunUntil(() => Engine.LoadedLevel == Scenes.Title));
 	}
 }

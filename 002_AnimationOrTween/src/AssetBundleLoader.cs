@@ -19,7 +19,8 @@ public class AssetBundleLoader : MonoBehaviour
 	static int totalFiles;
 
 	/// <summary>
-	/// Downloads the bundles not yet in the data folder; a failed download calls arg_dlg_Error.
+	/// Downloads the bundles not yet in the data folder or listed with another version than the
+	/// one downloaded; a failed download calls arg_dlg_Error.
 	/// </summary>
 	public void LoadAssetBundles(delegate_ErrorHandler arg_dlg_Error)
 	{
@@ -57,14 +58,16 @@ public class AssetBundleLoader : MonoBehaviour
 			yield break;
 		}
 
-		List<string> files = new List<string>();
+		// A line a file, "name version"; the version downloaded last is kept per file.
+		List<string[]> files = new List<string[]>();
 		foreach (string line in www_PatchList.text.Split('\n')) {
-			string file = line.Trim();
-			if (file.Length > 0 && (arg_All || !File.Exists(BundlePath(file)))) files.Add(file);
+			string[] entry = line.Trim().Split(' ');
+			if (entry[0].Length > 0 && (arg_All || !File.Exists(BundlePath(entry[0])) || PlayerPrefs.GetString("bundle " + entry[0]) != entry[1])) files.Add(entry);
 		}
 		totalFiles = files.Count;
 
-		foreach (string file in files) {
+		foreach (string[] entry in files) {
+			string file = entry[0];
 			currentFile = file;
 			currentProgress = 0;
 			WWW www_Bundle = new WWW(url + file);
@@ -74,6 +77,7 @@ public class AssetBundleLoader : MonoBehaviour
 				yield break;
 			}
 			File.WriteAllBytes(BundlePath(file), www_Bundle.bytes);
+			PlayerPrefs.SetString("bundle " + file, entry[1]);
 			currentProgress = 100;
 			loadedFiles++;
 		}

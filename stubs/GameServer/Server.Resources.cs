@@ -3,7 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace GameServer
 {
@@ -12,7 +14,7 @@ namespace GameServer
 		/// <summary>The bundles AssetBundleLoader downloads at start: every bundle the game opens.</summary>
 		public List<string> PatchList = new List<string>();
 
-		byte[] databaseZip;
+		readonly Dictionary<string, byte[]> tables = new Dictionary<string, byte[]>();
 		static readonly byte[] emptyZip = Zip(new Dictionary<string, byte[]>());
 		static readonly byte[] blankPng = BlankPng(64);
 
@@ -54,14 +56,12 @@ namespace GameServer
 			get { return Path.Combine(AppContext.BaseDirectory, "Resources", "Database"); }
 		}
 
-		/// <summary>Zips the shipped tables into Database.unity3d (one entry "table.txt" each) and fills the defaults read from them.</summary>
+		/// <summary>Reads the shipped tables that Database.unity3d is zipped from and fills the defaults read from them.</summary>
 		void LoadResources()
 		{
-			Dictionary<string, byte[]> tables = new Dictionary<string, byte[]>();
 			if (Directory.Exists(DatabaseFolder))
 				foreach (string file in Directory.GetFiles(DatabaseFolder, "*.txt"))
 					tables[Path.GetFileName(file)] = File.ReadAllBytes(file);
-			databaseZip = Zip(tables);
 
 			if (ConVersionValue == null)
 			{
@@ -119,6 +119,15 @@ namespace GameServer
 			return rows;
 		}
 
+		/// <summary>Database.unity3d: the shipped tables (one entry "table.txt" each), the setting "Version" being the content version.</summary>
+		byte[] DatabaseZip()
+		{
+			Dictionary<string, byte[]> entries = new Dictionary<string, byte[]>(tables);
+			string setting = Encoding.UTF8.GetString(tables["setting.txt"]);
+			entries["setting.txt"] = Encoding.UTF8.GetBytes(Regex.Replace(setting, "(?m)^Version\t[^\r\n]*", "Version\t" + ConVersionValue));
+			return Zip(entries);
+		}
+
 		static byte[] Zip(Dictionary<string, byte[]> entries)
 		{
 			MemoryStream m = new MemoryStream();
@@ -133,8 +142,9 @@ namespace GameServer
 		{
 			if (file == "Version.cfg") return Text("<version value=\"" + VersionValue + "\"/>");
 			if (file == "Con_Version.cfg") return Text("<version value=\"" + ConVersionValue + "\"/>");
-			if (file == "PatchList.txt") return Text(string.Join("\n", PatchList) + "\n");
-			if (file == "Database.unity3d") return new Reply { Type = "application/octet-stream", Body = databaseZip };
+			// A line a file: its name and version (the Database's is the content version; the blank bundles never change).
+			if (file == "PatchList.txt") return Text(string.Join("", PatchList.Select(f => f + " " + (f == "Database.unity3d" ? ConVersionValue : "1") + "\n")));
+			if (file == "Database.unity3d") return new Reply { Type = "application/octet-stream", Body = DatabaseZip() };
 			if (file.EndsWith(".unity3d")) return new Reply { Type = "application/octet-stream", Body = emptyZip };
 			if (file.EndsWith(".png")) return new Reply { Type = "image/png", Body = blankPng };
 			return new Reply { Status = 404, Type = "text/plain", Body = utf8.GetBytes("not found: " + file) };

@@ -23,7 +23,7 @@ namespace GameServer
 	{
 		/// <summary>What Check/Version.cfg answers; the client goes on only when it equals its own CheckVersion.</summary>
 		public string VersionValue = Memory.Instance.CheckVersion;
-		/// <summary>What Con_Version.cfg answers; default the shipped setting "Version", which the main menu compares with.</summary>
+		/// <summary>The content version: what Con_Version.cfg answers and the served Database's setting "Version"; default the shipped one, which the main menu compares with.</summary>
 		public string ConVersionValue;
 
 		public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
