@@ -63,7 +63,8 @@ public static class Scenes
 				foreach (Type t in new[] { typeof(login_select_title), typeof(login_owlogin), typeof(login_findpass), typeof(login_answer), typeof(login_resetpass) }) fb.LoginSelectTitle.AddComponent(t);
 				fb.LoginSelectTitle.GetComponent<login_select_title>().alertWindow.AddComponent<alertWin>();
 				Root("Facebook_Result", typeof(Handler_Facebook_title));
-				Root("privacy", typeof(privacy_win));
+				// privacy_win.cs:22: the privacy window is asked until it was agreed.
+				if (PlayerPrefs.GetString("PrivacyAgreed") != "1") Root("privacy", typeof(privacy_win));
 				Root("Camera");
 				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				// title_main.cs:32-35: the notice window it cloned (unless hidden for today) holds title_notice.
@@ -129,7 +130,10 @@ public static class Scenes
 				Root("HeartLight", typeof(main_heartLight)).GetComponent<main_heartLight>().cooltime_id = 2;
 				// The rain gift's popup (congratulation_close.AcceptRain) and a ladybug (bug_ladybug, BugType 1); the story button is built with the story list below.
 				Root("congratulation", typeof(congratulation_close), typeof(PlayMakerFSM));
-				Root("ladybug", typeof(bug_ladybug), typeof(PlayMakerFSM)).GetComponent<bug_ladybug>().BugType = 1;
+				// bug_ladybug.cs:17: the ladybug's FSM timer calls SetPos (again after each "back" and "hide").
+				GameObject ladybug = Root("ladybug", typeof(bug_ladybug), typeof(PlayMakerFSM));
+				ladybug.GetComponent<bug_ladybug>().BugType = 1;
+				LadybugTimer(ladybug.GetComponent<PlayMakerFSM>());
 				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				// Wild event: wild_main's button is the scene's wild_btn; its panel prefab is found as "wild_Panel(Clone)" (wild_kickwin.cs:29),
 				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:22-60),
@@ -207,9 +211,10 @@ public static class Scenes
 		shopcatemenu cate = shop.CateMenu.GetComponent<shopcatemenu>();
 		cate.CetaMenu = new GameObject[6];
 		for (int i = 0; i < 6; i++) cate.CetaMenu[i] = cate.Grid.transform.FindChild("tab" + i).gameObject;
-		// shopmain.BuyItem's confirm window (its yes button: confirmBtn.PressConfirm) and ShowSeedDetail's panel with 3 normal and 3 rare cells.
+		// shopmain.BuyItem's confirm window (its yes button: confirmBtn.PressConfirm; its no: closebtn.CloseTouchNGUI) and ShowSeedDetail's panel with 3 normal and 3 rare cells.
 		shop.confirmWin.GetComponent<PlayMakerFSM>();
 		shop.confirmWin.GetComponent<confirmBtn>();
+		shop.confirmWin.GetComponent<closebtn>().NGUI = true;
 		shop_detail detail = shop.seedDetailPanel.GetComponent<shop_detail>();
 		detail.GetComponent<PlayMakerFSM>();
 		for (int i = 0; i < 3; i++) { detail.mlist_normal.transform.FindChild("m" + i); detail.mlist_rare.transform.FindChild("m" + i); }
@@ -330,8 +335,10 @@ public static class Scenes
 			f.transform.localPosition = new Vector3(f.transform.localPosition.x, f.transform.localPosition.y, 0);
 			foreach (Transform c in f.transform) c.SendMessage("ResetDragPanel", null, SendMessageOptions.DontRequireReceiver);
 		} },
-		// shopmain.cs:467: the shop's close button closes it.
-		{ "hide", f => { if (f.name == "shopPanel(Clone)") UnityEngine.Object.Destroy(f.gameObject); } },
+		// shopmain.cs:467: the shop's close button leaves the shop for the garden (mainmenu.touchMain closes the shop).
+		// bug_ladybug.cs:24/:128: the ladybug did not land, or was caught: its timer goes on.
+		{ "hide", f => { if (f.name == "shopPanel(Clone)") GameObject.Find("main_btn").SendMessage("touchMain"); else LadybugTimer(f); } },
+		{ "back", LadybugTimer },
 		// illustscene.cs:67: the viewer's FSM saves the screen.
 		{ "screenshot", f => f.SendMessage("ScreenSave") },
 		// flowergrowcomplete.cs:101/:128: the info window closes (CloseWindow); shop_detail.cs:165/:250, wild_detail.cs:41/:119/:235, wild_helplist.cs:106,
@@ -358,6 +365,8 @@ public static class Scenes
 		} },
 		// wild_main.cs:34: a wild mandrake is found; the find effect ends by calling MoveWildScene.
 		{ "wildget", f => f.SendMessage("MoveWildScene") },
+		// wild_main.cs:156: the find is saved; the effect shows it and ends by calling closeFx.
+		{ "set_ok", f => { if (f.name == "wildFxPanel") GameObject.Find("wildmain").SendMessage("closeFx"); } },
 		// title_notice.cs:37/:53: the notice window closes; wild_panel.cs:393: the wild panel's month-seed pass notice hides when the pass runs out.
 		{ "CloseWin", f => { if (f.name == "notice_panel") UnityEngine.Object.Destroy(f.transform.parent.gameObject); else if (f.name == "shop_month_seed") f.gameObject.SetActiveRecursively(false); } },
 		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
@@ -381,8 +390,12 @@ public static class Scenes
 			foreach (Transform row in r.ListWin.transform) row.gameObject.SetActiveRecursively(false);
 			foreach (GameObject l in new[] { r.requestCountObj, r.friendCountObj }) l.GetComponent<UISysFontLabel>().Text = "";
 		} },
-		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown.
-		{ "start", f => { if (f.name == "tutoAlert3(Clone)") Tutorial(7); else if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx"); } },
+		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown. main.cs:454: the "you got" popup is shown, then goes.
+		{ "start", f => {
+			if (f.name == "tutoAlert3(Clone)") Tutorial(7);
+			else if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx");
+			else if (f.name == "GetMailAlert(Clone)") f.StartCoroutine(After(2, () => UnityEngine.Object.Destroy(f.gameObject)));
+		} },
 		// friendinfo.cs:107 / :110: the FSM opens the avatar / illustration picker, which fills its icons.
 		{ "ShowIconAvata", f => f.GetComponentInChildren<friendinfo_setavata_list>().SendMessage("StartIconShow") },
 		{ "ShowIconIllust", f => f.GetComponentInChildren<friendinfo_setavata_illust>().SendMessage("StartIconShow") },
@@ -396,6 +409,17 @@ public static class Scenes
 	static IEnumerator EveryMinute(GameObject go, string method)
 	{
 		while (true) { yield return new WaitForSeconds(60); go.SendMessage(method); }
+	}
+
+	static IEnumerator After(float seconds, Action action)
+	{
+		yield return new WaitForSeconds(seconds);
+		action();
+	}
+
+	static void LadybugTimer(PlayMakerFSM f)
+	{
+		if (f.name == "ladybug") f.StartCoroutine(After(10, () => f.SendMessage("SetPos")));
 	}
 
 	static void Tutorial(int step)

@@ -188,8 +188,9 @@ public class GardenItemsTests : GameTest
 	public void CatchLadybug()
 	{
 		NewAccountInGarden("bug");
-		// One try in five lands (bug_ladybug.cs:21); a landed ladybug can be caught.
-		for (int i = 0; i < 100 && !Find("ladybug").GetComponent<PlayMakerFSM>().Fsm.Events.Contains("next"); i++) Tap("ladybug", "SetPos");
+		// Its timer tries now and then; one try in five lands (bug_ladybug.cs:21); a landed ladybug can be caught.
+		Assert.True(RunUntil(() => Find("ladybug").GetComponent<PlayMakerFSM>().Fsm.Events.Contains("next"), 30000));
+		Engine.Frame();
 		Tap("ladybug", "touchSpider");
 		Assert.True(RunUntil(() => User[1] == 55));
 		Assert.Equal(55, Account.Money);

@@ -109,6 +109,8 @@ public class GardenTests : GameTest
 	{
 		Account a = Garden(Growing);
 		Tap("pot1/1/flower", "TouchFlower");
+		// Showing the window reads its FSMs; the clone's stay its own.
+		Player.Show("flowerInfoWin(Clone)");
 		Tap("flowerInfoWin(Clone)", "seedInvenShow");
 		Assert.Equal("Seed 1", Text("seedList(Clone)/ListPanel/slot1/itemName"));
 		Assert.Equal("20", Label("seedList(Clone)/ListPanel/slot1/time"));

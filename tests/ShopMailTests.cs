@@ -55,6 +55,8 @@ public class ShopMailTests : GameTest
 		Assert.Equal("UI_btn_normal_03", Sprite(Shop + "/CateMenu/Grid/tab0/Background"));
 		Tap(Shop, "CloseWindow");
 		Assert.Null(Find(Shop));
+		OpenShop(null);
+		Assert.Single(Engine.Roots, g => g.name == Shop);
 	}
 
 	[Fact]
@@ -75,6 +77,10 @@ public class ShopMailTests : GameTest
 	{
 		Account a = Garden(x => { });
 		OpenShop("ViewCate1");
+		// No to the buy question: the window goes, nothing is bought.
+		Tap(Items + "item0", "BuyItem");
+		Tap("confirmWin(Clone)", "CloseTouchNGUI");
+		Assert.Null(Find("confirmWin(Clone)"));
 		Buy(0);
 		Assert.Equal("Purchase complete.", Alert());
 		Assert.Equal(15, Star());
@@ -221,6 +227,8 @@ public class ShopMailTests : GameTest
 		Assert.Equal("There is no mail here.", Alert());
 		Tap("mailPanel(Clone)", "CloseWin");
 		Assert.Null(Find("mailPanel(Clone)"));
+		Engine.Frames(60);
+		Assert.Null(Find("GetMailAlert(Clone)"));
 		Assert.False(Find("main/MailCount1").active);
 	}
 

@@ -185,6 +185,9 @@ public class TitleTests : GameTest
 		Tap("privacy", "AgreePrivacy");
 		Assert.Equal("1", Load.LoadString("PrivacyAgreed"));
 		Assert.Null(Find("privacy"));
+		Player.Start(Url, DataDir);
+		LaunchToTitle();
+		Assert.Null(Find("privacy"));
 	}
 
 	[Fact]

@@ -127,6 +127,10 @@ public class TutorialOptionTests : GameTest
 		Tap(Option + "/accountPanel", "ReDown");
 		LaunchToTitle();
 		Assert.True(File.GetLastWriteTimeUtc(Path.Combine(DataDir, "Database.unity3d")) > before);
+		Tap("title", "UserGameStart");
+		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
+		Tap("main_btn", "touchOption");
+		Assert.NotNull(Find(Option));
 	}
 
 	[Fact]

@@ -40,6 +40,7 @@ public class WildTests : GameTest
 		Engine.Frames(5);
 		Assert.Equal("2", Memory.Instance.wild_MandrakeData_1["state"]);
 		Assert.Contains("showIcon", Events("wild_btn"));
+		Assert.False(Find("wildFxPanel").active);
 	}
 
 	[Fact]

@@ -215,6 +215,7 @@ public class account : MonoBehaviour {
 		// data download.
 		msystem.DelFirstInstall();
 		Memory.Instance.redown=true;
+		Memory.Instance.toScene = "main";
 		
 		Application.LoadLevelAsync("update");
 		

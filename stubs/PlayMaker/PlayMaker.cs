@@ -10,7 +10,8 @@ public class PlayMakerFSM : MonoBehaviour
 	public string FsmName = "FSM";
 	Fsm fsm;
 
-	public Fsm Fsm { get { return fsm ?? (fsm = new Fsm { Owner = this }); } }
+	/// <summary>Made on first use; a copy (Instantiate) gets its own, as a copied component is its own.</summary>
+	public Fsm Fsm { get { return fsm != null && fsm.Owner == this ? fsm : (fsm = new Fsm { Owner = this }); } }
 	public FsmVariables FsmVariables { get { return Fsm.Variables; } }
 	public void SendEvent(string eventName) { Fsm.Event(eventName); }
 }
