@@ -172,6 +172,18 @@ public class GardenTests : GameTest
 	}
 
 	[Fact]
+	public void HarvestTheServerRefusesKeepsTheRipeFlower()
+	{
+		Account a = Garden(x => { });
+		a.Pods[1].Key = -1;
+		string[] before = msystem.LoadFlowerTime("1");
+		Tap("pot1/1/flower", "TouchFlower");
+		Assert.Equal(before, msystem.LoadFlowerTime("1"));
+		Assert.True(Find("pot1/1/flower").GetComponent<flower>().showCompFx);
+		Assert.Equal(0, a.BookNormal.Get(1));
+	}
+
+	[Fact]
 	public void HarvestFillingTheHeartGaugeGivesAHeart()
 	{
 		Account a = Garden(x => x.HeartExp = 98);

@@ -407,13 +407,13 @@ public class flower : MonoBehaviour {
 	{
 		Destroy(waitFX);
 		
-		System.DateTime tempEndtime = System.DateTime.Now.AddSeconds(flowerData.next_endTime_scalar);
-			
-		/// 받은 정보로 포트에 올리기
-		msystem.SaveFlowerTime( pot_key , flowerData.pod_id.ToString() , tempEndtime.ToString() , flowerData.next_id , flowerData.next_rare , flowerData.next_seed_type , flowerData.next_endTime_scalar.ToString() );
-
 		if( flowerData.is_success )
 		{
+			System.DateTime tempEndtime = System.DateTime.Now.AddSeconds(flowerData.next_endTime_scalar);
+			
+			/// 받은 정보로 포트에 올리기
+			msystem.SaveFlowerTime( pot_key , flowerData.pod_id.ToString() , tempEndtime.ToString() , flowerData.next_id , flowerData.next_rare , flowerData.next_seed_type , flowerData.next_endTime_scalar.ToString() );
+
 			msystem.SaveBookData(rareType , nowMandrakeID);
 
 			//save getcoin

@@ -91,7 +91,7 @@ public class flowerBuyPanel : MonoBehaviour {
 	
 	/// <summary>
 	/// 0 means success. 511 and 517 make the client fetch the server's currency or slot data again
-	/// and then alert the player. Any other code does nothing, so the overlay stays up.
+	/// and then alert the player. Any other code hides the overlay and shows alert 38.
 	/// </summary>
 	void SaveNewUserDataResult(BuyIllustResult result) {
 		switch (result.result)
@@ -113,6 +113,10 @@ public class flowerBuyPanel : MonoBehaviour {
 			break;
 		  case 517:
 			GetIllustData();
+			break;
+		  default:
+			GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+			GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38, null);
 			break;
 		}
 	}

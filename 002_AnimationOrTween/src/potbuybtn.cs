@@ -124,7 +124,7 @@ public class potbuybtn : MonoBehaviour {
 	private void PotBuyComplete(UpgradePodResult result)
 	{
 		// 0 applies the server's balances and pot level; 511 resyncs currency and 518 resyncs pot
-		// levels. Any other code leaves the connection indicator shown.
+		// levels. Any other code hides the connection indicator and shows alert 38.
 		switch(result.result)
 		{
 		case 0:
@@ -141,6 +141,10 @@ public class potbuybtn : MonoBehaviour {
 		break;
 		case 518:
 				GetPotLevelData();
+		break;
+		default:
+				GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+				GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38, null);
 		break;
 
 		}

@@ -400,7 +400,7 @@ public class potupgradeconfirm : MonoBehaviour {
 	private void PotUpgradeComplete(UpgradePodResult result)
 	{
 		// Same result handling as the buy window: 511 resyncs currency, 518 resyncs pot levels,
-		// and other codes leave the indicator up.
+		// and other codes hide the indicator and show alert 38.
 		switch(result.result)
 		{
 		case 0:
@@ -416,6 +416,10 @@ public class potupgradeconfirm : MonoBehaviour {
 		break;
 		case 518:
 				GetPotLevelData();
+		break;
+		default:
+				GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+				GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38, null);
 		break;
 			
 		}
