@@ -132,6 +132,8 @@ public class BookStoryTests : GameTest
 		Tap("StoryLoading(Clone)", "HideEvent");
 		Tap("StoryLoading(Clone)", "PagePrev");
 		Tap("StoryLoading(Clone)", "PageNext");
+		// The second character stays mirrored when its page comes again.
+		Assert.True(Find("StoryLoading(Clone)").GetComponent<eventScene>().eve_chara[1].GetComponent<tk2dAnimatedSprite>().scale.x < 0);
 		Tap("StoryLoading(Clone)", "PageNext");
 		Assert.Null(Find("StoryLoading(Clone)"));
 		Assert.Equal(50, Account.Money);

@@ -39,6 +39,7 @@ public class eventScene : MonoBehaviour {
 	Dictionary<int, Dictionary<string, string>> EventDetailDB;
 	
 	int nowEventPage;
+	int shownEventPage = -1;
 
 	soundControl _sound;
 	/// <summary>
@@ -131,12 +132,12 @@ public class eventScene : MonoBehaviour {
 		text = text.Replace ("/n", System.Environment.NewLine);
 		eve_text.GetComponent<UISysFontLabel> ().Text = text;
 
-		// "null" is the marker for an empty character slot in the page data; on page 0 every slot
-		// counts as empty before.
+		// "null" is the marker for an empty character slot in the page data; before the first page
+		// shown every slot counts as empty.
 		string[] preAni = new string[4]{"null","null","null","null"};
 		for (int i = 1; i <= 4; i++) {
-			if(nowPage>0){
-				preAni[i-1] = EventDetailDB [nowPage-1] ["eve_m"+i];
+			if(shownEventPage>=0){
+				preAni[i-1] = EventDetailDB [shownEventPage] ["eve_m"+i];
 			}
 			if(EventDetailDB [nowPage] ["eve_m"+i]=="null"){
 				eve_chara[i-1].SetActiveRecursively(false);
@@ -144,19 +145,21 @@ public class eventScene : MonoBehaviour {
 				eve_chara[i-1].SetActiveRecursively(true);
 				tk2dAnimatedSprite eve_anim = eve_chara[i-1].GetComponent<tk2dAnimatedSprite>() as tk2dAnimatedSprite;
 				eve_anim.anim = Memory.Instance.story_ani as tk2dSpriteAnimation;
-				// The animation restarts only when a slot's clip differs from the previous page,
+				// The animation restarts only when a slot's clip differs from the page shown before,
 				// so a character that stays keeps playing.
 				if(preAni[i-1].ToString() != EventDetailDB [nowPage] ["eve_m"+i])
 				{
 					eve_anim.Play(EventDetailDB [nowPage] ["eve_m"+i]);
 				}
 				
-				// FlipX is called on every page where flip is "y".
-				if(EventDetailDB [nowPage] ["flip_m"+i]=="y"){
+				// FlipX mirrors the sprite each call, so it is called only when the page's flip ("y")
+				// differs from the facing shown.
+				if((EventDetailDB [nowPage] ["flip_m"+i]=="y") != (eve_anim.scale.x < 0)){
 					eve_anim.FlipX ();
 				}
 			}
 		}
+		shownEventPage = nowPage;
 		CheckBtn (nowPage);
 	}
 

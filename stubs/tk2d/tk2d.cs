@@ -47,11 +47,11 @@ public class tk2dSpriteAnimation : MonoBehaviour { }
 public class tk2dAnimatedSprite : tk2dSprite
 {
 	public tk2dSpriteAnimation anim;
-	/// <summary>The clip playing and the flip, for a run to read.</summary>
+	/// <summary>The clip playing, for a run to read.</summary>
 	public string clipPlaying;
-	public bool flippedX;
 	public void Play(string name) { clipPlaying = name; }
-	public void FlipX() { flippedX = !flippedX; }
+	/// <summary>Mirrors the sprite: the sign of scale.x turns, as tk2d does.</summary>
+	public void FlipX() { scale.x = -scale.x; }
 }
 
 public class tk2dTextMesh : MonoBehaviour
