@@ -185,6 +185,23 @@ public class ShopMailTests : GameTest
 	}
 
 	[Fact]
+	public void MonthSeedTabHidesGetMandrakeAtPriceZeroAndCountsHoursOfDays()
+	{
+		Garden(x => x.CoolTimes[3] = new CoolTime { Id = 3, ItemId = 1, Start = DateTime.Now, EndTime = 3 * 86400 });
+		OwlDataAssetComponent.OwlDataAssetManager.Instance.UpdateDB(Bundle((table, text) => text.Replace("bbopki_mandrake\t10", "bbopki_mandrake\t0")), "setting");
+		try
+		{
+			OpenShop("ViewCate3");
+			const string Grid = Shop + "/list_panel_2/itemList/grid/";
+			Assert.False(Find(Grid + "0").active);
+			Assert.True(Find(Grid + "1").active);
+			Tap(Grid + "1", "BuyItem");
+			Assert.StartsWith("In use. Time left: 71:59:", Text("seedDetailPanel(Clone)/timeshow"));
+		}
+		finally { OwlDataAssetComponent.OwlDataAssetManager.Instance.UpdateDB(Bundle((table, text) => text), "setting"); }
+	}
+
+	[Fact]
 	public void AdWallOpensAndItsRewardMessageShows()
 	{
 		Garden(x => { });

@@ -51,7 +51,7 @@ public class shop_detail : MonoBehaviour {
 			if(comTime.TotalSeconds > 0 && loadRainTime[3] == setitemid)
 			{
 				useItem = true;
-				timeshow.GetComponent<UISysFontLabel>().Text = msystem.TextLoad(313).Replace("/t",string.Format("{0:d2}:{1:d2}:{2:d2}", comTime.Hours, comTime.Minutes, comTime.Seconds));
+				timeshow.GetComponent<UISysFontLabel>().Text = msystem.TextLoad(313).Replace("/t",string.Format("{0:d2}:{1:d2}:{2:d2}", (int)comTime.TotalHours, comTime.Minutes, comTime.Seconds));
 			}
 		}
 		
@@ -148,7 +148,7 @@ public class shop_detail : MonoBehaviour {
 			System.TimeSpan comTime = NowTime- ComPare;
 			if(comTime.TotalSeconds > 0 && loadRainTime[3] == setitemid)
 			{
-				timeshow.GetComponent<UISysFontLabel>().Text = msystem.TextLoad(313).Replace("/t",string.Format("{0:d2}:{1:d2}:{2:d2}", comTime.Hours, comTime.Minutes, comTime.Seconds));
+				timeshow.GetComponent<UISysFontLabel>().Text = msystem.TextLoad(313).Replace("/t",string.Format("{0:d2}:{1:d2}:{2:d2}", (int)comTime.TotalHours, comTime.Minutes, comTime.Seconds));
 			}  
             else
             {

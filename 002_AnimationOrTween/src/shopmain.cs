@@ -323,10 +323,10 @@ public class shopmain : MonoBehaviour {
         Dictionary<int, Dictionary<string, string>> tmp_ShopData = OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("month_seeditem", "show", "1");
 
         // The setting is read from index 0, so a missing "bbopki_mandrake" row throws here. When
-        // the value is "0", child "1" (the first grid child after slot 0) is hidden.
+        // the value is "0", child 0 (the get-mandrake slot, which the loop below skips) is hidden.
         if (OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("setting", "name", "bbopki_mandrake")[0]["value"] == "0")
         {
-            dataGrid.transform.FindChild("1").gameObject.SetActiveRecursively(false);
+            dataGrid.transform.GetChild(0).gameObject.SetActiveRecursively(false);
         }
 
         int dataIndex = 0;
