@@ -156,6 +156,8 @@ public class eventBtn : MonoBehaviour {
 			GetStoryData ();
 			break;
 		default:
+			GameObject.Find ("main").gameObject.GetComponent<ingame>().HideConnectionSever ();
+			GameObject.Find ("main").gameObject.GetComponent<ingame>().Alert (38, null);
 			break;
 		}
 	}

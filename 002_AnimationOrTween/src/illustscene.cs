@@ -97,9 +97,9 @@ public class illustscene : MonoBehaviour {
 	public void CaptureScreenShot(string arg_FileName, bool arg_Numbering){
 		if(arg_Numbering){
 			// With numbering the name gets a timestamp prefix, e.g.
-			// "2024_01_02_03_04_05_Mandrake.png"; the hh format is 12-hour. Without numbering the
+			// "2024_01_02_03_04_05_Mandrake.png"; the HH format is 24-hour. Without numbering the
 			// previous file name is reused.
-			m_str_FileName = System.DateTime.Now.ToString("yyyy_MM_dd_hh_mm_ss_") + arg_FileName;
+			m_str_FileName = System.DateTime.Now.ToString("yyyy_MM_dd_HH_mm_ss_") + arg_FileName;
 		}
 		Application.CaptureScreenshot(m_str_FileName);
 		StartCoroutine("WaitCapture");

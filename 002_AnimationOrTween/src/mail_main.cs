@@ -142,6 +142,7 @@ public class mail_main : MonoBehaviour {
             {
                 mail_list thismail = listItem.GetComponent<mail_list>();
                 thismail.mailid = 0;
+                thismail.itemrecv = false;
                 thismail.mailPanel = gameObject;
 				// Empty rows use a half-faded background and keep mailid 0, so a tap shows a
 				// notice only.

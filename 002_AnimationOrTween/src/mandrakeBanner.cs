@@ -34,7 +34,7 @@ public class mandrakeBanner : MonoBehaviour
     public void DestroyBundle()
     {
         // Passing true also unloads the loaded sprite collection, so the banner's sprites go with
-        // it.
-        get_AssetBundle.Unload(true);
+        // it; a bundle still loading (back pressed first) is not held yet.
+        if (get_AssetBundle != null) get_AssetBundle.Unload(true);
     }
 }
