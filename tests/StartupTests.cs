@@ -59,6 +59,11 @@ public class StartupTests : GameTest
 			Assert.Contains("showWin", Find("update/ServerDown").GetComponent<PlayMakerFSM>().Fsm.Events);
 
 			Server.VersionValue = Memory.Instance.CheckVersion;
+			string resources = Memory.Instance.serverUrl_Resource;
+			Memory.Instance.serverUrl_Resource = "http://127.0.0.1:1/";	// Version.cfg cannot be fetched: the window again
+			Tap("update/ServerDown", "CloseWin");
+			Assert.True(RunUntil(() => Find("update/ServerDown").GetComponent<PlayMakerFSM>().Fsm.Events.Count(e => e == "showWin") == 2, 30));
+			Memory.Instance.serverUrl_Resource = resources;
 			Tap("update/ServerDown", "CloseWin");
 			Assert.True(RunUntil(() => Find("agreeddownload(Clone)") != null, 30));
 		}

@@ -45,6 +45,12 @@ public class TitleTests : GameTest
 		Tap("nickname", "ConfirmNickName");
 		Assert.Equal(msystem.TextLoad(189), LastAlert());
 		Tap("nickname", "TypeNickName", "Mia");
+		string server = Memory.Instance.serverUrl;
+		Memory.Instance.serverUrl = "http://127.0.0.1:1/";	// the server is down: a few tries, then text 38
+		Tap("nickname", "ConfirmNickName");
+		Assert.True(RunUntil(() => LastAlert() == msystem.TextLoad(38)));
+		Memory.Instance.serverUrl = server;
+		Tap("title", "UserGameStart");
 		Tap("nickname", "ConfirmNickName");
 		Assert.True(RunUntil(() => Engine.LoadedLevel == "tutorial"));
 		Assert.Equal("Mia", Server.Accounts[Memory.Instance.uuid].Nickname);
@@ -73,7 +79,7 @@ public class TitleTests : GameTest
 		Assert.Equal(account.UserKey.ToString(), Memory.Instance.userkey);
 		Assert.Equal(account.UserData(), Memory.Instance.LoadUserData);
 		Assert.NotNull(Memory.Instance.LoadCoolTime[3]);
-		Assert.NotNull(Memory.Instance.wild_MandrakeData_1);
+		Assert.Equal("wild_pot_1", Memory.Instance.wild_MandrakeData_1["pot_image"]);
 	}
 
 	[Fact]
@@ -100,6 +106,11 @@ public class TitleTests : GameTest
 		Tap("LoginSelectTitle(Clone)", "Input_PW", "wrong1");
 		Tap("LoginSelectTitle(Clone)", "ConfirmOwlogin");
 		Assert.Equal(msystem.TextLoad(103), LastAlert());
+		// A reply with no uuid: text 278, and the connection popup goes.
+		Find("title").GetComponent<title_main>().ShowConnectionSever();
+		Find("title").SendMessage("LoadOwloginUUID", new UserUniqueKey());
+		Assert.Equal(msystem.TextLoad(278), LastAlert());
+		Assert.Equal(2000, Find("title/connectServer").transform.position.y);
 		Tap("LoginSelectTitle(Clone)", "Input_PW", "pass1");
 		Tap("LoginSelectTitle(Clone)", "ConfirmOwlogin");
 		Assert.True(RunUntil(() => Engine.LoadedLevel == "main"));
@@ -182,6 +193,8 @@ public class TitleTests : GameTest
 		LaunchToTitle();
 		Tap("privacy", "showPrivacy1");
 		Assert.Equal("http://127.0.0.1/privacy", Application.OpenedURLs.Last());
+		Tap("privacy", "showPrivacy2");
+		Assert.Equal("http://127.0.0.1/privacy2", Application.OpenedURLs.Last());
 		Tap("privacy", "AgreePrivacy");
 		Assert.Equal("1", Load.LoadString("PrivacyAgreed"));
 		Assert.Null(Find("privacy"));

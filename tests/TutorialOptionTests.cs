@@ -199,6 +199,18 @@ public class TutorialOptionTests : GameTest
 	}
 
 	[Fact]
+	public void Achievement_ClaimedElsewhereIsSyncedOnAnItemClaim()
+	{
+		GameServer.Account a = NewAccountInGarden("Ria", x => x.Tutorial.Set(105, 3600));
+		a.Tutorial.Set(205, 1);	// "Regular" (item reward) was claimed on another phone
+		Tap("main_btn", "touchOption");
+		Tap(Option, "ShowAchieve");
+		Tap("achieve_Panel(Clone)/listObj/achieve4", "GetReward");
+		Assert.True(RunUntil(() => LastAlert() == msystem.TextLoad(339), 60));
+		Assert.Equal(1, Memory.Instance.LoadTutoData.Get(205));
+	}
+
+	[Fact]
 	public void DeleteAccount_ClearsKeysAndRestarts()
 	{
 		OpenOptions();
@@ -217,7 +229,14 @@ public class TutorialOptionTests : GameTest
 	public void ContentVersion_NewerIsUpdatedAndPlayTimeSyncs()
 	{
 		NewAccountInGarden("Cora");
-		string shipped = Server.ConVersionValue;
+		string shipped = Server.ConVersionValue, resources = Memory.Instance.serverUrl_Resource;
+		Memory.Instance.serverUrl_Resource = "http://127.0.0.1:1/";	// Con_Version.cfg cannot be fetched: no update offered
+		Tap("main_btn", "touchOption");
+		Tap("main_btn", "touchMain");
+		Engine.Frames(10);
+		Assert.Empty(Engine.Errors);
+		Assert.Null(Find("ContentVer(Clone)"));
+		Memory.Instance.serverUrl_Resource = resources;
 		Server.ConVersionValue = "2.0.0";
 		try
 		{

@@ -23,6 +23,8 @@ public class achieve_main : MonoBehaviour {
 	string reward_item_count;
 	string returnitemkey;
 	string returnitemid;
+	string returntutokey;
+	string returntutoid;
 	
 	/// <summary>
 	/// MailPage moves between 1 and PageMax, but the list is rebuilt the same way whatever the
@@ -284,9 +286,9 @@ public class achieve_main : MonoBehaviour {
 			param.Add("uuid", Memory.Instance.uuid);
 
 			// Tutorial key and id are stored here because a 514 reply re-reads the tutorial value
-			// with them; the item branch stores the shop item key and id in the same fields.
-			returnitemkey = Memory.Instance.LoadTutoData.GetTableKey(tutoid).ToString();
-			returnitemid = tutoid.ToString();
+			// with them; the item branch stores them too, and the shop item key and id for a 515 reply.
+			returntutokey = Memory.Instance.LoadTutoData.GetTableKey(tutoid).ToString();
+			returntutoid = tutoid.ToString();
 			
 			param.Add("tutorial_key", Memory.Instance.LoadTutoData.GetTableKey(tutoid).ToString());
 			param.Add("tutorial_id", tutoid.ToString());
@@ -321,6 +323,8 @@ public class achieve_main : MonoBehaviour {
 			param.Add("tutorial_current_value", msystem.LoadTutoCount(tutoid).ToString());
 			param.Add("tutorial_next_value", (msystem.LoadTutoCount(tutoid)+1).ToString());
 			
+			returntutokey = Memory.Instance.LoadTutoData.GetTableKey(tutoid).ToString();
+			returntutoid = tutoid.ToString();
 			returnitemkey = Memory.Instance.LoadShopItem.GetTableKey(itemid).ToString();
 			returnitemid = itemid.ToString();
 			param.Add("item_table_key", Memory.Instance.LoadShopItem.GetTableKey(itemid).ToString());
@@ -427,8 +431,8 @@ public class achieve_main : MonoBehaviour {
 		Dictionary<string, string> param = new Dictionary<string, string>();
 		param.Add("user_key", Memory.Instance.userkey);
 		param.Add("uuid", Memory.Instance.uuid);
-		param.Add("tutorial_key", returnitemkey);
-		param.Add("tutorial_id", returnitemid);
+		param.Add("tutorial_key", returntutokey);
+		param.Add("tutorial_id", returntutoid);
 		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<GetTutorialResult>(url, param, GetTutorialDataResult, Fail_Connection);
 	}
 	void GetTutorialDataResult(GetTutorialResult result) {

@@ -35,15 +35,16 @@ public class VersionChecker : MonoBehaviour {
 		XmlDocument xmldoc_Server = new XmlDocument();
 		// A null resolver stops LoadXml from fetching external DTDs or entities.
 		xmldoc_Server.XmlResolver = null;
-		xmldoc_Server.LoadXml(www_PatchList.text);
+		// A failed fetch or a text that is not XML leaves the document empty.
+		try { xmldoc_Server.LoadXml(www_PatchList.text); } catch (XmlException) { }
 		
 
 		
 		XmlNodeList nlst_Version = xmldoc_Server.SelectNodes("//version");
 
-		// If the fetch fails or no version element exists, this throws and the callback is never
-		// invoked.
-		string Version = nlst_Version.Item(0).Attributes.GetNamedItem("value").Value;
+		// With no version value the check failed, and it reports as maintenance ("1", result 3).
+		XmlNode node_Value = nlst_Version.Count == 0 ? null : nlst_Version.Item(0).Attributes.GetNamedItem("value");
+		string Version = node_Value == null ? "1" : node_Value.Value;
 
 		// "0" and "1" are server flags checked before comparison, so a current version of "0" or
 		// "1" never reports a match.
@@ -75,11 +76,13 @@ public class VersionChecker : MonoBehaviour {
 		// 인터넷 상의 최신 버전을 확인한다.
 		XmlDocument xmldoc_Server = new XmlDocument();
 		xmldoc_Server.XmlResolver = null;
-		xmldoc_Server.LoadXml(www_PatchList.text);
+		try { xmldoc_Server.LoadXml(www_PatchList.text); } catch (XmlException) { }
 		
 		XmlNodeList nlst_Version = xmldoc_Server.SelectNodes("//version");
 		
-		string Version = nlst_Version.Item(0).Attributes.GetNamedItem("value").Value;
+		// With no version value the check failed, and it reports as a match (1): no update is offered.
+		XmlNode node_Value = nlst_Version.Count == 0 ? null : nlst_Version.Item(0).Attributes.GetNamedItem("value");
+		string Version = node_Value == null ? arg_CurrentVersion : node_Value.Value;
 		
 		if(arg_CurrentVersion.Equals(Version)) // 현재 버전과 인터넷상의 버전을 비교한다.
 		{

@@ -30,6 +30,7 @@ public class app_start : MonoBehaviour {
 	string GetIllustID;
 	bool patchStart;
 	AssetBundleLoader tmp_X;
+	int connect_count;
 	
 	public string publisherId;
 	[SerializeField]
@@ -118,8 +119,8 @@ public class app_start : MonoBehaviour {
 			Dictionary<string, string> Post_Vars = new Dictionary<string, string> ();
 			Post_Vars.Add ("uuid", Memory.Instance.uuid);
 
-			// On failure Fail_GetShopInfo calls SetIAPList again, so the request repeats without
-			// limit until it succeeds.
+			// On failure Fail_GetShopInfo calls SetIAPList again, up to 4 times in a row; the 5th
+			// failure shows the maintenance window, whose close starts the version check again.
 			GetComponent<HttpRequester_ForStructure>().Request_For_Structured<AccountInfo_v2>(
 				strServerUrl, Post_Vars, CheckPlayerType, Fail_GetShopInfo);
 
@@ -131,10 +132,16 @@ public class app_start : MonoBehaviour {
 	}
 	
 	void Fail_GetShopInfo(int result, string message){
-		SetIAPList();
+		++connect_count;
+		if(connect_count < 5){
+			SetIAPList();
+		}else{
+			ServerDown.GetComponent<serverdown>().ShowImage(2);
+		}
 	}
 	
 	void CheckPlayerType(AccountInfo_v2 playerType){
+		connect_count = 0;
 		// Account types 1 and 2 are treated alike; every other type counts as no linked account.
 		if (playerType.accountType == 1) {
 			Memory.Instance.userid = playerType.accountID;

@@ -82,6 +82,7 @@ public class login_resetpass : MonoBehaviour {
     void ResetPassFaile(int result, string msg)
     {      
         _mmain.mainPanel.GetComponent<title_main>().HideConnectionSever();
+        _mmain.Alert(38);
     }
 
     void ResetPass_Complete(SimpleResult result)

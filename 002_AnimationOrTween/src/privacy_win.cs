@@ -11,8 +11,7 @@ public privacy_win()
 	}
 	
 	void showPrivacy2 () {
-		// Opens the same privacy_link1 setting as showPrivacy1.
-		Application.OpenURL(OwlDataAssetManager.Instance.FindData("setting","name","privacy_link1")[0]["value"]);
+		Application.OpenURL(OwlDataAssetManager.Instance.FindData("setting","name","privacy_link2")[0]["value"]);
 	}
 	
 	void AgreePrivacy () {

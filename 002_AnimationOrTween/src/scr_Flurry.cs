@@ -10,8 +10,10 @@ public class scr_Flurry : MonoBehaviour
 		
 		using( AndroidJavaClass javaClass = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" ) )
 		{
-			 AndroidJavaObject javaObject = javaClass.GetStatic<AndroidJavaObject>( "currentActivity" );
-			 javaObject.Call( "Flurry_WriteLogEvent" , arg_Log );
+			using( AndroidJavaObject javaObject = javaClass.GetStatic<AndroidJavaObject>( "currentActivity" ) )
+			{
+				 javaObject.Call( "Flurry_WriteLogEvent" , arg_Log );
+			}
 		}
 	}
 	

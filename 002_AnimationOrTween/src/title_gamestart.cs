@@ -27,6 +27,10 @@ public class title_gamestart : MonoBehaviour {
 	/// result.
 	/// </summary>
 	bool creatuser;
+	/// <summary>
+	/// Failed account creations in a row; GetNewUUID is retried while it is under 5.
+	/// </summary>
+	int connect_count;
 	
 	void Start(){
 		CDPushServerManager.LaunchPushServer();
@@ -71,12 +75,16 @@ public class title_gamestart : MonoBehaviour {
 		);
 	}
     /// <summary>
-    /// This retries immediately with no limit and no delay, so a server that keeps failing loops
-    /// here indefinitely.
+    /// This retries at once, up to 4 times in a row; the 5th failure shows text 38.
     /// </summary>
     void Fail_CreateAccount(int result, string message) {
         GetComponent<title_main>().HideConnectionSever();
-        GetNewUUID();
+        ++connect_count;
+        if (connect_count < 5) {
+            GetNewUUID();
+        } else {
+            GetComponent<title_main>().Alert(38);
+        }
     }
 	
 	/// <summary>
@@ -84,6 +92,7 @@ public class title_gamestart : MonoBehaviour {
 	/// &lt;content&gt; root so LoadXml receives a single-rooted document.
 	/// </summary>
 	void SaveNewUUID(CreateAccountResult getuuid){
+		connect_count = 0;
 		Memory.Instance.uuid = getuuid.uuid;
 		Memory.Instance.userkey = getuuid.key.ToString();
 		msystem.SaveUUID(Memory.Instance.uuid,Memory.Instance.userkey);
@@ -184,6 +193,7 @@ public class title_gamestart : MonoBehaviour {
     }
 	void LoadOwloginUUID(UserUniqueKey getuuid){
 		if (string.IsNullOrEmpty (getuuid.uuid)) {
+            GetComponent<title_main>().HideConnectionSever();
             GetComponent<title_main>().Alert(278);
 		} else {
 			Memory.Instance.uuid = getuuid.uuid;
@@ -466,9 +476,9 @@ public class title_gamestart : MonoBehaviour {
 			//help_enable
 			Memory.Instance.wild_MandrakeData_1.Add("help_enable", "0");
 			//pot_image
-			Memory.Instance.wild_MandrakeData_1.Add("pot_image", "wild_flower_1");
+			Memory.Instance.wild_MandrakeData_1.Add("pot_image", "wild_pot_1");
 			//flower_image
-			Memory.Instance.wild_MandrakeData_1.Add("flower_image", "wild_pot_1");
+			Memory.Instance.wild_MandrakeData_1.Add("flower_image", "wild_flower_1");
 		}
 		
 		InstallCooltime();
