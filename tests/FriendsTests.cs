@@ -268,6 +268,24 @@ public class FriendsTests : GameTest
 	}
 
 	[Fact]
+	public void AFailedNicknameChangeCanBeTriedAgain()
+	{
+		string ann = InGarden("Ann");
+		OpenFriends();
+		Tap("friends(Clone)", "LoadUserDetail");
+		string url = Memory.Instance.serverUrl;
+		Memory.Instance.serverUrl = "http://127.0.0.1:1/";
+		Tap("FriendInfoEdit(Clone)", "ChangeName", "Anouk");
+		Assert.Equal("Could not connect to the server. Please try again.", Alert());
+		Assert.False(ES2.Exists(Memory.Instance.SavePath + "firstnickname"));
+		Memory.Instance.serverUrl = url;
+		Tap("FriendInfoEdit(Clone)", "ChangeName", "Anouk");
+		Assert.Equal("Your profile was saved.", Alert());
+		Assert.Equal("Anouk", Server.Accounts[ann].Nickname);
+		Assert.Equal("Anouk", ES2.Load<string>(Memory.Instance.SavePath + "firstnickname"));
+	}
+
+	[Fact]
 	public void PickAnAvatarAndAnIllustration()
 	{
 		string ann = InGarden("Ann");

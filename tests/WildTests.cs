@@ -57,9 +57,12 @@ public class WildTests : GameTest
 	[Fact]
 	public void PutHeartsIntoOwnPlant()
 	{
-		GameServer.Account a = Garden("giver", x => { Plant(x, 3); x.Heart = 10; });
+		GameServer.Account a = Garden("giver", x => { Plant(x, 3, 30 * 60); x.Heart = 10; });
 		OpenWild();
 		Tap("wild_Panel(Clone)", "GetWildMandrakeClick");
+		// 30 hours left: the days count into the hours.
+		Assert.StartsWith("Moon Seed is growing. Time left: 29:5", Text("wild_Panel(Clone)/info_msg"));
+		Assert.StartsWith("Moon Seed is growing. Time left: 29:5", Text("info_detail(Clone)/info_msg"));
 		Tap("info_detail(Clone)", "ChangeSetCount", "0.5");
 		Tap("info_detail(Clone)", "FushHeart");
 		Assert.Equal(8, a.Wild.CurrentGauge);
@@ -121,13 +124,49 @@ public class WildTests : GameTest
 		Tap("wild_Panel(Clone)/friends/grid/friend0", "GiveHelpBtn");
 		Assert.Equal(8, friend.Wild.CurrentGauge);
 		string[] got = Text("help_result_panel(Clone)/image/msg").Split(' ');
-		Tap("help_result_panel(Clone)", "CloseResult");
+		Tap("wild_Panel(Clone)", "CloseResult");
 		Assert.Null(Find("help_result_panel(Clone)"));
 		int n = int.Parse(got[0]);
 		Assert.Equal(got[1] == "coins" ? coins + n : coins, a.Money);
 		Assert.Equal(got[1] == "stars" ? stars + n : stars, a.Star);
 		Assert.Equal(a.Money, msystem.LoadUserData()[1]);
 		Assert.Equal(a.Star, msystem.LoadUserData()[2]);
+	}
+
+	static int Alerts() { return Engine.Roots.Count(r => r.name == "alertWinFlower(Clone)"); }
+
+	/// <summary>The server goes down: the request is tried again a few times, then text 38 shows and the connection overlay goes.</summary>
+	static void GivesUp(int alerts)
+	{
+		Memory.Instance.serverUrl = "http://127.0.0.1:1/";
+		Assert.True(RunUntil(() => Alerts() == alerts + 1 && Find("connectSeverOBJ(Clone)") == null));
+		Assert.Equal("Could not connect to the server. Please try again.", Alert());
+	}
+
+	[Fact]
+	public void FindWithTheServerDown()
+	{
+		Garden("offline-finder");
+		Memory.Instance.month_event_prob1 = Memory.Instance.month_event_prob6 = 10000;
+		Player.Tap("pot1/1/flower", "TouchFlower");
+		Assert.True(RunUntil(() => Memory.Instance.checkWildMandrake));
+		GivesUp(Alerts());
+		Assert.False(Find("wildFxPanel").active);
+	}
+
+	[Fact]
+	public void WildScreenWithTheServerDown()
+	{
+		// The friends' plants are asked once more when the plant's time is found run out; the server is down by then.
+		Garden("offline", x => Plant(x, 6, -1));
+		Player.Tap("main_btn", "touchWildMandrake");
+		Assert.True(RunUntil(() => Find("wild_Panel(Clone)") != null && Find("wild_Panel(Clone)/myInfoWin").active));
+		GivesUp(Alerts());
+		// Opened again while the server is down.
+		Tap("main_btn", "touchMain");
+		int alerts = Alerts();
+		Player.Tap("main_btn", "touchWildMandrake");
+		GivesUp(alerts);
 	}
 
 	[Fact]

@@ -21,6 +21,7 @@ public class findfriendmain : MonoBehaviour
 	
 	private XmlNode getXmlData;
 	private int currentpage;
+	private int shownpage;
 	private GameObject listpageNext;
 	private GameObject listpagePrev;
 	private GameObject listPage;
@@ -262,14 +263,15 @@ public class findfriendmain : MonoBehaviour
 	private void ListNext()
 	{
 		GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
-		// The page is changed before the request, so a failed request leaves currentpage already
-		// moved.
+		// The page is changed before the request; a failed request puts back the page shown.
+		shownpage = currentpage;
 		currentpage ++;
 		ChagePage();
 	}
 	private void ListPrev()
 	{
 		GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
+		shownpage = currentpage;
 		currentpage --;
 		ChagePage();
 	}
@@ -285,6 +287,7 @@ public class findfriendmain : MonoBehaviour
 	
 	private void Fail_ChangePage()
 	{
+		currentpage = shownpage;
 		GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 		GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38,null);	
 	}

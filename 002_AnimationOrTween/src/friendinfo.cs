@@ -19,6 +19,7 @@ public class friendinfo : MonoBehaviour {
     
 	private int loginstate;
 	private string user_nickname;
+	private string new_nickname;
 	private string user_avata;
 	private string user_mcount;
 	private string user_comment;
@@ -120,15 +121,12 @@ public class friendinfo : MonoBehaviour {
 	}
 	private void ChangeName(string inputname){
 		if(inputname.Length > 0){
-			if(user_nickname != inputname){
+			if(WWW.UnEscapeURL(user_nickname) != inputname){
 				// LoadUserData is indexed by the currency index; if the player cannot pay, the
 				// shop for that currency opens instead.
 				if(msystem.LoadUserData()[getprice_data[0]] >= getprice_data[1]){
 		        GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
-				user_nickname = inputname;
-				// The new name is saved locally before the server confirms, so a failed change
-				// still leaves the saved name changed.
-				ES2.Save(user_nickname, Memory.Instance.SavePath + "firstnickname", msystem.ES2SaveSetting("firstnickname"));
+				new_nickname = inputname;
 
 				ChangeNick();
 				}else{
@@ -196,7 +194,7 @@ public class friendinfo : MonoBehaviour {
         dic.Add("use_coin","0");
         dic.Add("use_star",getprice_data[1].ToString());
         }
-        dic.Add("nick",WWW.EscapeURL( user_nickname, System.Text.Encoding.UTF8 ) );
+        dic.Add("nick",WWW.EscapeURL( new_nickname, System.Text.Encoding.UTF8 ) );
 		GetComponent<HttpRequester_ForStructure>().Request_For_Structured< ChangeNickResult >(url ,dic, new HttpRequester_ForStructure.Response_Success_Function<ChangeNickResult>(ChangeNickComplete),new HttpRequester_ForStructure.Response_Error_Function( Fail_connect));	}
 	private void Fail_connect(int result , string msg){
 		GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
@@ -206,6 +204,8 @@ public class friendinfo : MonoBehaviour {
 		if( result.result == 0 ){
 			GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 			GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().UseCoinSE();
+			// The new name is saved locally only once the server has taken it.
+			ES2.Save(new_nickname, Memory.Instance.SavePath + "firstnickname", msystem.ES2SaveSetting("firstnickname"));
 			// Passes result.use_star together with the currency index from getprice_data[0],
 			// whichever currency was charged.
 			GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.use_star,false ,getprice_data[0], false);

@@ -36,6 +36,7 @@ public class friendsmain : MonoBehaviour {
 	private GameObject present_count;
 	private string[] friend_UUID_All;
 	private int AllTakeCount;
+	private int connect_count;
 	private int  count;
 	private GameObject friend_list;
 	private XmlDocument friendXml;
@@ -125,16 +126,24 @@ public class friendsmain : MonoBehaviour {
 		UnityEngine.GameObject.Find("main").gameObject.GetComponent<ingame>().GetComponent<HttpRequester>().Request_Form(url, parameters, GetUserData, Fail_UserDB);
 	}
 	/// <summary>
-	/// Retries without limit or delay, so the screen keeps requesting for as long as the server
-	/// fails.
+	/// Retries at once, up to four times in a row; then the connection error is shown.
 	/// </summary>
 	void Fail_UserDB()
 	{
-		ConnectUserDB();
+		++connect_count;
+		if (connect_count < 5)
+		{
+			ConnectUserDB();
+		}
+		else
+		{
+			Fail_Connection(999, "fail user data");
+		}
 	}
 
 	void GetUserData(XmlDocument xmlUserData)
 	{
+		connect_count = 0;
 		GameObject mydata;
 		
 		// The player's own data always goes into grid child 0.
@@ -164,10 +173,20 @@ public class friendsmain : MonoBehaviour {
 	}
 	void Fail_ShowFriendList()
 	{
-		ShowFriendList();
+		++connect_count;
+		if (connect_count < 5)
+		{
+			ShowFriendList();
+		}
+		else
+		{
+			Fail_Connection(999, "fail friend list");
+		}
 	}
 	void GetFriendList(XmlDocument xmlFriendList)
 	{
+		connect_count = 0;
+		AllTakeCount = 0;
 		friendXml = xmlFriendList;
 		// This local string hides the friend_count field. Only the label and Memory.friendcount
 		// use it.
@@ -240,7 +259,15 @@ public class friendsmain : MonoBehaviour {
 	}
 	void Fail_ShowRequestFriend()
 	{
-		ShowRequestFriend();
+		++connect_count;
+		if (connect_count < 5)
+		{
+			ShowRequestFriend();
+		}
+		else
+		{
+			Fail_Connection(999, "fail request count");
+		}
 	}
 	/// <summary>
 	/// Reads the count positionally as the second child of the second top-level node, so a change
@@ -248,6 +275,7 @@ public class friendsmain : MonoBehaviour {
 	/// </summary>
 	void GetRequestCount(XmlDocument xmlData)
 	{
+		connect_count = 0;
 		XmlNode getXmlData = xmlData.ChildNodes[1];
 
 		int count = Convert.ToInt32(getXmlData.ChildNodes[1].InnerText);
@@ -343,6 +371,7 @@ public class friendsmain : MonoBehaviour {
 		{
 			present_take.SetActiveRecursively(true);
 			present_take.GetComponent<friend_present>().take_uuid = fuuid;
+			AllTakeCount++;
 		}
 	}
 	
@@ -501,8 +530,7 @@ public class friendsmain : MonoBehaviour {
 		}
 		else
 		{
-			// AllTakeCount is never assigned here and stays 0. That makes this check only whether
-			// the pot count is already above the maximum.
+			// AllTakeCount is the number of friends with a gift waiting, one watering can each.
 			if(msystem.GetShopItemCount(Memory.Instance.WateringPotSlotID)+AllTakeCount <= Memory.Instance.wateringPotMax)
 			{
 				GameObject.Find ("main").gameObject.GetComponent<ingame>().ShowConnectionSever();

@@ -90,8 +90,8 @@ public class wild_detail : UnityEngine.MonoBehaviour
 		
 		if(rTime.TotalSeconds>0) {
 			convertMsg = msystem.TextLoad(226).Replace("/s", OwlDataAssetComponent.OwlDataAssetManager.Instance.GetDataById("month_seed", "name", Memory.Instance.wild_MandrakeData_1["seed_id"]));
-			// Only Hours, Minutes and Seconds go into the text, so whole days are not shown.
-			_msg1.Text =  convertMsg.Replace("/t", string.Format ("{0:D2}:{1:D2}:{2:D2}", rTime.Hours, rTime.Minutes, rTime.Seconds));
+			// Whole days count into the hours, e.g. 30 hours left shows 30:00:00.
+			_msg1.Text =  convertMsg.Replace("/t", string.Format ("{0:D2}:{1:D2}:{2:D2}", (int)rTime.TotalHours, rTime.Minutes, rTime.Seconds));
 			startTime  = true;
 		} else {
 			convertMsg = msystem.TextLoad(242).Replace("/s", OwlDataAssetComponent.OwlDataAssetManager.Instance.GetDataById("month_seed", "name", Memory.Instance.wild_MandrakeData_1["seed_id"]));
@@ -108,7 +108,7 @@ public class wild_detail : UnityEngine.MonoBehaviour
 				// Redraws the text only when the rounded remaining seconds change, not every
 				// frame.
 				if(prevChangeTime != Convert.ToInt32(rTime.TotalSeconds)) {
-					_msg1.Text = convertMsg.Replace("/t", string.Format ("{0:D2}:{1:D2}:{2:D2}", rTime.Hours, rTime.Minutes, rTime.Seconds));
+					_msg1.Text = convertMsg.Replace("/t", string.Format ("{0:D2}:{1:D2}:{2:D2}", (int)rTime.TotalHours, rTime.Minutes, rTime.Seconds));
 					prevChangeTime = Convert.ToInt32(rTime.TotalSeconds);
 				}
 			} else {
@@ -140,7 +140,7 @@ public class wild_detail : UnityEngine.MonoBehaviour
 		
 		rTime = dTime - DateTime.Now;
 		
-		_msg1.Text = convertMsg.Replace("/t", string.Format("{0:D2}:{1:D2}:{2:D2}", rTime.Hours, rTime.Minutes, rTime.Seconds));
+		_msg1.Text = convertMsg.Replace("/t", string.Format("{0:D2}:{1:D2}:{2:D2}", (int)rTime.TotalHours, rTime.Minutes, rTime.Seconds));
 		
 		UILabel valueLabel = msg2.GetComponent<UILabel>();
 		valueLabel.text =  string.Format("{0}/{1}", currentHeartPoint, Memory.Instance.wild_MandrakeData_1["max_gauge"]);
@@ -190,7 +190,7 @@ public class wild_detail : UnityEngine.MonoBehaviour
 			// Checks the owned hearts again against the choice before calling the server.
 			if(msystem.LoadUserData()[8] >= heart_select) {
 				UnityEngine.GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
-				Memory.Instance.wild_MandrakeData_1["current_gauge"] = (currentHeartPoint + 1).ToString();
+				Memory.Instance.wild_MandrakeData_1["current_gauge"] = (currentHeartPoint + heart_select).ToString();
 				
 				GiveHeartPlus();
 			} else {
@@ -218,6 +218,7 @@ public class wild_detail : UnityEngine.MonoBehaviour
 	{
 		// Hides the connection indicator shown in FushHeart before alerting.
 		UnityEngine.GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+		Memory.Instance.wild_MandrakeData_1["current_gauge"] = currentHeartPoint.ToString();
 		UnityEngine.GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38, null);
 	}
 	

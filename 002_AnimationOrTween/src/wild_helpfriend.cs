@@ -6,6 +6,7 @@ public class wild_helpfriend : MonoBehaviour {
 	
 	public GameObject help_result_panel;
 	
+	GameObject resultPanel;
 	GameObject result_icon;
 	GameObject result_msg;
 	string f_wild_flower_key;
@@ -59,6 +60,7 @@ public class wild_helpfriend : MonoBehaviour {
 			GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.star, true, 2, false);
 
 			GameObject newPanel = Instantiate(help_result_panel, new Vector3(-800, 0, -400), Quaternion.identity) as GameObject;
+			resultPanel = newPanel;
 			result_icon = newPanel.transform.FindChild("image").gameObject.transform.FindChild("icon").gameObject;
 			result_msg = newPanel.transform.FindChild("image").gameObject.transform.FindChild("msg").gameObject;
 
@@ -115,6 +117,6 @@ public class wild_helpfriend : MonoBehaviour {
 	
 	
 	void CloseResult(){
-		help_result_panel.GetComponent<PlayMakerFSM>().Fsm.Event("next");
+		resultPanel.GetComponent<PlayMakerFSM>().Fsm.Event("next");
 	}
 }

@@ -10,6 +10,7 @@ public class wild_main : MonoBehaviour
 	public GameObject wild_btn;
 	
 	GameObject wPanel;
+	int connect_count;
 
 	void Start(){
 		ShowNewIcon();
@@ -142,13 +143,21 @@ public class wild_main : MonoBehaviour
 	/// </summary>
 	private void Fail_AddWildMandrake(int result, string msg)
 	{
-		AddWildMandrake();
+		++connect_count;
+		if(connect_count<5){
+			AddWildMandrake();
+		}else{
+			GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+			wildFxPanel.SetActiveRecursively(false);
+			GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38, null);
+		}
 	}
 	
 	private void ResultWildMandrake(RequestAddWildFlowerResult wildresult)
 	{
 		// Hides the connection indicator shown by ShowWildPanel or MoveWildScene.
 		GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+		connect_count=0;
 		if(wildresult.added){
 			// The state comes from the server, so the local event state follows the server after a
 			// find.

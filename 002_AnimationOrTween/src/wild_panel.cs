@@ -33,6 +33,7 @@ public class wild_panel : MonoBehaviour {
     string GetMandrake_Rare;
     string GetMandrake_Sprite;
     bool show_quick_bonus;
+    int connect_count;
 
 	public void StartWild() {
         myInfoWin.SetActiveRecursively(false);
@@ -87,10 +88,17 @@ public class wild_panel : MonoBehaviour {
     }
 
     void Fail_GetWildMandrakeInfo(int result, string msg) {
-        GetWildMandrakeInfo();
+        ++connect_count;
+        if (connect_count < 5) {
+            GetWildMandrakeInfo();
+        } else {
+            GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+            GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38);
+        }
     }
 
     void SetWildMandrakeInfo(MyWildFlowerList wilddata) {
+        connect_count = 0;
         Memory.Instance.wild_MandrakeData_1["key"] = wilddata.list[0].wild_flower_key.ToString();
         Memory.Instance.wild_MandrakeData_1["state"] = wilddata.list[0].state.ToString();
         Memory.Instance.wild_MandrakeData_1["slot"] = wilddata.list[0].slot.ToString();
@@ -253,7 +261,7 @@ public class wild_panel : MonoBehaviour {
     int currentHeartPoint;
 
     void ShowInfoMsg() {
-        _msg1.Text = convertMsg.Replace("/t", string.Format("{0:D2}:{1:D2}:{2:D2}", rTime.Hours, rTime.Minutes, rTime.Seconds));
+        _msg1.Text = convertMsg.Replace("/t", string.Format("{0:D2}:{1:D2}:{2:D2}", (int)rTime.TotalHours, rTime.Minutes, rTime.Seconds));
     }
 
     void GetFriendData() {
@@ -265,11 +273,18 @@ public class wild_panel : MonoBehaviour {
     }
 
     void Fail_GetFriendData(int result, string msg) {
-        GetFriendData();
+        ++connect_count;
+        if (connect_count < 5) {
+            GetFriendData();
+        } else {
+            GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+            GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38);
+        }
     }
 
     void ShowFriendList(FriendWildFlowerList friendData) {
         int count = 0;
+        connect_count = 0;
 
         Memory.Instance.recv_FriendList = new Dictionary<int, Dictionary<string, string>>();
 
