@@ -159,6 +159,10 @@ public class GardenItemsTests : GameTest
 		Assert.Equal(12, Account.CoolTimes[2].ItemId);
 		Assert.Equal(20 - 10 - 2 - 5, User[2]);
 		Assert.Equal(User[2], Account.Star);
+		// No sprinkler row stored: one is set up and its cool-time starts.
+		Memory.Instance.LoadCoolTime[1] = null;
+		Find("RainBtn").GetComponent<main_rainSystem>().SetRain();
+		Assert.Equal("1", msystem.LoadCoolTime(1)[3]);
 	}
 
 	[Fact]
@@ -171,6 +175,11 @@ public class GardenItemsTests : GameTest
 		Tap("congratulation", "AcceptRain");
 		Assert.True(RunUntil(() => Account.Pods[1].EndTime == Math.Max(0, end - Memory.Instance.rainReduceTime * 60)));
 		Assert.NotNull(Find("rainFx(Clone)"));
+		// Offline: a few retries, then the alert, and no overlay left on screen.
+		Memory.Instance.serverUrl = "http://127.0.0.1:1/";
+		Tap("congratulation", "AcceptRain");
+		Assert.True(RunUntil(() => Find("alertWinFlower(Clone)") != null && Find("connectSeverOBJ(Clone)") == null));
+		Assert.Equal(msystem.TextLoad(38), LastAlert());
 	}
 
 	[Fact]

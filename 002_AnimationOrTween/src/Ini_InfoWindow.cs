@@ -134,10 +134,13 @@ public class ini_infowindow : MonoBehaviour
 			// Bar width is 24 plus the elapsed fraction times 426, from 24 to 450; half elapsed
 			// gives 213 + 24 = 237.
 			totalTime = Mathf.FloorToInt ( (System.Convert.ToSingle(tTime.TotalSeconds - cTime.TotalSeconds) / System.Convert.ToSingle(tTime.TotalSeconds)) * 426 ) + 24;
-			// Clamp for a clock that is set before the start time, which would make the fraction
-			// greater than 1.
+			// Clamp to 24..450 for a clock that is set before the start time, which makes the
+			// fraction negative.
 			if(totalTime > 450){
 				totalTime = 450;
+			}
+			else if(totalTime < 24){
+				totalTime = 24;
 			}
 			_timebar.dimensions = new Vector2(totalTime, 24);
 		}
@@ -204,6 +207,10 @@ public class ini_infowindow : MonoBehaviour
                       break;
                   }
               }
+          }
+          else
+          {
+              _main.Alert(38);
           }
     }   
     

@@ -111,7 +111,7 @@ public class bug_ladybug : MonoBehaviour {
 		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<IncShortEventResult>(url, Items, SaveCoinComplete, Fail_SaveCoin);
 	}
 	void Fail_SaveCoin (int result, string msg) {
-		
+		GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38, null);
 	}
 	void SaveCoinComplete (IncShortEventResult result) {
 		GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.money, true, 1, false);

@@ -7,12 +7,13 @@ public class daily_reward_main : MonoBehaviour {
 	public GameObject ok_btn;
 	
 	Dictionary<int, Dictionary<string,string>> DRewardList = new Dictionary<int, Dictionary<string,string>>();
+	private int connect_count;
 	public void StartWindow(Dictionary<int, Dictionary<string,string>> getList) {
 		DRewardList = getList;
 		
 		msg.GetComponent<UISysFontLabel>().Text = msystem.TextLoad(351).Replace("/d", Memory.Instance.DDayCount.ToString());
 		
-		GameObject rw = new GameObject();
+		GameObject rw;
 		string str = string.Empty;
 		for(int i = 0; i < 7; i ++) {
 			rw = grid.transform.GetChild(i).gameObject;
@@ -83,10 +84,17 @@ public class daily_reward_main : MonoBehaviour {
 	void Fail_connect (int result, string message) {
 		// connect false
 		GameObject.Find("main").GetComponent<ingame>().HideConnectionSever();
-		SetDailyReward();
+		++connect_count;
+		if (connect_count < 5) {
+			SetDailyReward();
+		}
+		else {
+			GameObject.Find("main").GetComponent<ingame>().Alert(38, null);
+		}
 	}
 	
 	void DailyResultComplete (AcquireDailyRewardResult result) {
+		connect_count = 0;
 		GameObject.Find("main").GetComponent<ingame>().HideConnectionSever();
 		if(result.result == 0) {
 			// 지급된 상품이 재화일 때만 재화 지급

@@ -69,6 +69,7 @@ public class ingame : MonoBehaviour
 
     AssetBundle get_AssetBundle;
     bool nowLoadAssetBundle;
+    int connect_count;
     /***********************************************
      * 
      * 초기 설정
@@ -165,14 +166,19 @@ public class ingame : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Retries immediately with no delay or cap, so a server that keeps failing keeps this chain
-	/// looping.
+	/// Retries at once, up to four times; the fifth failure in a row shows the connection alert.
 	/// </summary>
 	void Fail_MainCheckMail(int result, string message) {
-		MainCheckMail();
+		++connect_count;
+		if(connect_count < 5) {
+			MainCheckMail();
+		} else {
+			Alert(38, null);
+		}
 	}
 	
 	void CheckMailCount(MailInfo mcount) {
+		connect_count = 0;
 		if(mcount.item_not_recv_count>0) {
 			MailCount1.SetActiveRecursively(true);
 			MailCount2.SetActiveRecursively(true);
@@ -470,8 +476,8 @@ public class ingame : MonoBehaviour
 		// fields carry the local change.
 		parameters.Add( "tutorial_current_value", Memory.Instance.LoadTutoData.Get(tutoid).ToString() );
 		
-		// The local save happens before the request, so a failed request keeps the local mark
-		// while the overlay stays up, since the failure handler does not hide it.
+		// The local save happens before the request, so a failed request keeps the local mark;
+		// the failure handler hides the overlay and shows the connection alert.
 		msystem.SaveTutoData(tutoid, 1);
 		
 		parameters.Add( "tutorial_next_value", Memory.Instance.LoadTutoData.Get(tutoid).ToString() );
@@ -480,6 +486,8 @@ public class ingame : MonoBehaviour
 	}
 	
 	void Fail_SaveTutorialData(int result, string msg) {
+		HideConnectionSever();
+		Alert(38, null);
 	}
 	
 	void SaveTutorialComplete(TutorialIncValueResult result) {
@@ -501,6 +509,7 @@ public class main_reduceflowertime : MonoBehaviour {
 	public int		potid	=	0;
 	GameObject		rainFx;
 	public GameObject[]	flowerObj	=	new GameObject[16];
+	int				connect_count;
 	
 	void Start() {
 		rainFx				=	GetComponent<ingame>().rainFx;
@@ -523,10 +532,17 @@ public class main_reduceflowertime : MonoBehaviour {
 	}
 	
 	void Fail_FlowerReduceTime(int result, string message) {
-		FlowerReduceTime();
+		GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
+		++connect_count;
+		if(connect_count < 5) {
+			FlowerReduceTime();
+		} else {
+			GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38, null);
+		}
 	}
 	
 	public void RainTimeAccept(ReduceTimeResult result) {
+		connect_count = 0;
 		for(int i=0; i<result.flowerDatas.Count; i++) {
 			string	pod_key				=	result.flowerDatas[i].pod_key.ToString();
 			string	pod_id				=	result.flowerDatas[i].podid.ToString();

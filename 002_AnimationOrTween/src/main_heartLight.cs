@@ -189,5 +189,9 @@ public class main_heartLight : MonoBehaviour {
               _main.HeartFxShow();
               SetInstallItem();
           }
+          else
+          {
+              _main.Alert(38);
+          }
     }
 }

@@ -42,8 +42,8 @@ public class main_rainSystem : MonoBehaviour
 		string[] getRainInfo = msystem.LoadCoolTime(1);
 		if(getRainInfo==null)
         {
-			// This reads index 3 of the same result that was just null, so it relies on
-			// LoadCoolTime(1) giving a row here.
+			// No row yet: one is set with the default sprinkler (item 1), then its cool-time starts.
+			msystem.SetCoolTime(1, "1");
 			msystem.ResetCoolTime( 1, msystem.LoadCoolTime(1)[3].ToInt());
 			getRainInfo = msystem.LoadCoolTime(1);
 		}
@@ -80,6 +80,9 @@ public class main_rainSystem : MonoBehaviour
             totalTime = Mathf.FloorToInt ( (System.Convert.ToSingle(tTime.TotalSeconds - cTime.TotalSeconds) / System.Convert.ToSingle(tTime.TotalSeconds)) * 90 ) + 10;
             if(totalTime > 100){
 				totalTime = 100;
+			}
+			else if(totalTime < 10){
+				totalTime = 10;
 			}				
 			_timebar.dimensions = new Vector2(totalTime, 10);
 			resetOk = false;

@@ -17,9 +17,8 @@ public class watering_use_text : MonoBehaviour
         int restTime = UseCount * (int)Memory.Instance.WateringTime;
         
         System.TimeSpan mtt = new System.TimeSpan(0, restTime, 0);
-        // Hours does not include whole days, so totals of 24 hours or more show fewer hours than
-        // the real total.
-        string useTimeText = msystem.TextLoad(128).Replace("/h", mtt.Hours.ToString());
+        // TotalHours keeps whole days, so a total of 24 hours or more shows all its hours.
+        string useTimeText = msystem.TextLoad(128).Replace("/h", ((int)mtt.TotalHours).ToString());
         useTimeText = useTimeText.Replace("/m", mtt.Minutes.ToString());
         
         GetComponent<UISysFontLabel>().Text = useTimeText;
