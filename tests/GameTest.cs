@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +58,8 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static GameObject Find(string name) { return Engine.FindByName(name); }
+	/// <summary>The alert windows on screen.</summary>
+	protected static int Alerts() { return Engine.Roots.Count(g => g.name == "alertWinFlower(Clone)"); }
 	protected static string Text(string name) { return Find(name).GetComponent<UISysFontLabel>().Text; }
 	protected static string Label(string name) { return Find(name).GetComponent<UILabel>().text; }
 

@@ -198,17 +198,16 @@ public class GardenTests : GameTest
 	public void TutorialSaveAndDailyRewardOfflineSayNoConnection()
 	{
 		Garden(x => { });
-		Func<int> alerts = () => Engine.Roots.Count(g => g.name == "alertWinFlower(Clone)");
 		Tap("main_btn", "touchHouse");
 		Assert.True(RunUntil(() => Find("connectSeverOBJ(Clone)") == null));
 		Memory.Instance.serverUrl = "http://127.0.0.1:1/";
 		// The lesson's save fails: its overlay goes and the alert shows.
 		while (Find("tutoWin(Clone)") != null) Tap("tutoWin(Clone)", "NextTalkPage");
-		Assert.True(RunUntil(() => alerts() == 1 && Find("connectSeverOBJ(Clone)") == null));
+		Assert.True(RunUntil(() => Alerts() == 1 && Find("connectSeverOBJ(Clone)") == null));
 		Assert.Equal(msystem.TextLoad(38), Alert());
 		// The reward request keeps failing: a few retries, then the alert.
 		Tap("DailyRewardWindow(Clone)", "GetRewardItem");
-		Assert.True(RunUntil(() => alerts() == 2 && Find("connectSeverOBJ(Clone)") == null));
+		Assert.True(RunUntil(() => Alerts() == 2 && Find("connectSeverOBJ(Clone)") == null));
 		Assert.Equal(msystem.TextLoad(38), Alert());
 	}
 }

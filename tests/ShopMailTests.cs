@@ -22,7 +22,6 @@ public class ShopMailTests : GameTest
 	}
 
 	static string Alert() { return Engine.Roots.Last(g => g.name == "alertWinFlower(Clone)").transform.FindChild("msg").GetComponent<UISysFontLabel>().Text; }
-	static int Alerts() { return Engine.Roots.Count(g => g.name == "alertWinFlower(Clone)"); }
 	static string Sprite(string name) { return Find(name).GetComponent<UISprite>().spriteName; }
 	static int Star() { return msystem.LoadUserData()[2]; }
 

@@ -133,8 +133,6 @@ public class WildTests : GameTest
 		Assert.Equal(a.Star, msystem.LoadUserData()[2]);
 	}
 
-	static int Alerts() { return Engine.Roots.Count(r => r.name == "alertWinFlower(Clone)"); }
-
 	/// <summary>The server goes down: the request is tried again a few times, then text 38 shows and the connection overlay goes.</summary>
 	static void GivesUp(int alerts)
 	{
