@@ -1,13 +1,12 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
 public class WebInterface : MonoBehaviour
 {
-	private void ActivateWebView( object url )
+	private void ActivateWebView( string url )
 	{
-		WebMediator.LoadUrl((string)RuntimeServices.Coerce(url, typeof(string)));
+		WebMediator.LoadUrl(url);
 		WebMediator.Show();
 	}
 

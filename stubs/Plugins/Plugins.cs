@@ -1,4 +1,4 @@
-// Stand-ins for the native plug-ins: AdMob, Tapjoy, WebMediator (web view), SmoothMoves and Boo.Lang.Runtime. They record what is asked; no ad or web page is shown.
+// Stand-ins for the native plug-ins: AdMob, Tapjoy, WebMediator (web view) and SmoothMoves. They record what is asked; no ad or web page is shown.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,12 +38,4 @@ public static class WebMediator
 namespace SmoothMoves
 {
 	public class BoneAnimation : MonoBehaviour { }
-}
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static object Coerce(object value, Type toType) { return Convert.ChangeType(value, toType); }
-	}
 }
