@@ -29,7 +29,7 @@ public class app_start : MonoBehaviour {
 	bool check;
 	string GetIllustID;
 	bool patchStart;
-	AssetBundleLoader tmp_X;
+	AssetBundleLoader loader;
 	int connect_count;
 	
 	public string publisherId;
@@ -119,10 +119,10 @@ public class app_start : MonoBehaviour {
 			Dictionary<string, string> Post_Vars = new Dictionary<string, string> ();
 			Post_Vars.Add ("uuid", Memory.Instance.uuid);
 
-			// On failure Fail_GetShopInfo calls SetIAPList again, up to 4 times in a row; the 5th
+			// On failure Fail_GetAccountInfo calls SetIAPList again, up to 4 times in a row; the 5th
 			// failure shows the maintenance window, whose close starts the version check again.
 			GetComponent<HttpRequester_ForStructure>().Request_For_Structured<AccountInfo_v2>(
-				strServerUrl, Post_Vars, CheckPlayerType, Fail_GetShopInfo);
+				strServerUrl, Post_Vars, CheckPlayerType, Fail_GetAccountInfo);
 
 		}else {
 			Memory.Instance.facebookCheck = false;
@@ -131,7 +131,7 @@ public class app_start : MonoBehaviour {
 		}
 	}
 	
-	void Fail_GetShopInfo(int result, string message){
+	void Fail_GetAccountInfo(int result, string message){
 		++connect_count;
 		if(connect_count < 5){
 			SetIAPList();
@@ -173,26 +173,26 @@ public class app_start : MonoBehaviour {
 		
 		// Update polls this loader for progress, so it must be set before check is read with
 		// patchStart true.
-		tmp_X = GetComponent<AssetBundleLoader>();
+		loader = GetComponent<AssetBundleLoader>();
 	}
 
 	void Update(){
 		if(patchStart && !check){
-			if(tmp_X.GetCurrentLoadingFile_Name() != null){
+			if(loader.GetCurrentLoadingFile_Name() != null){
 				char[] delimiter = new char[] {'.'};
 				// Only the part before the first dot is shown, e.g. "Voice.unity3d" shows as
 				// "Voice".
-				string[] vals = tmp_X.GetCurrentLoadingFile_Name().Split(delimiter);
+				string[] vals = loader.GetCurrentLoadingFile_Name().Split(delimiter);
 				
 				fileName.GetComponent<UISysFontLabel>().Text = msystem.TextLoad(141).Replace("/f", vals[0]);
 				// Loader progress runs 0 to 100 and the slider 0 to 1.
-				PrograssBar.GetComponent<UISlider>().sliderValue = tmp_X.GetCurrentLoadingFile_Progress() / 100.0f;
-				fileCount.GetComponent<UILabel>().text = tmp_X.GetLoadedFileNumber() + " / " + tmp_X.GetTotalFileNumberToLoad();
+				PrograssBar.GetComponent<UISlider>().sliderValue = loader.GetCurrentLoadingFile_Progress() / 100.0f;
+				fileCount.GetComponent<UILabel>().text = loader.GetLoadedFileNumber() + " / " + loader.GetTotalFileNumberToLoad();
 			}
 			
 			// check makes the database step start only once per download; if the total to load is
 			// zero it starts on the first frame.
-			if(tmp_X.GetLoadedFileNumber() == tmp_X.GetTotalFileNumberToLoad() && !check) {
+			if(loader.GetLoadedFileNumber() == loader.GetTotalFileNumberToLoad() && !check) {
 				LoadCopyDatabase();
 				check = true;
 			}
@@ -230,9 +230,7 @@ public class app_start : MonoBehaviour {
 		// is left out.
 		dam.UpdateDB(getDBList, "DBlist");
 		
-		List<string> tmp_GetDateList = OwlDataAssetManager.Instance.GetStringDataAll("DBlist", "db_name");
-		
-		foreach(string InputString in tmp_GetDateList){
+		foreach(string InputString in OwlDataAssetManager.Instance.GetStringDataAll("DBlist", "db_name")){
 			if(InputString != "shop") {
 				dam.UpdateDB(getDBList, InputString);
 			}
@@ -429,10 +427,10 @@ public class app_start : MonoBehaviour {
 		
 		PrograssBar.GetComponent<UISlider>().sliderValue = 0.5f;
 		
-		LoadInterfaceOjbect();
+		LoadInterfaceObject();
 	}
 	
-	void LoadInterfaceOjbect(){
+	void LoadInterfaceObject(){
 		Memory.Instance.ShopPanel = Resources.Load("shopPanel") as GameObject;
 
 		// The remaining panels load in PlayMaker states; each Load method sends the event for the
