@@ -12,7 +12,7 @@ public class achieve_main : MonoBehaviour {
 	
 	public GameObject listObj;
 	
-	private int MailPage;
+	private int Page;
 	
 	private GameObject ShowConnectServer;
 	
@@ -27,7 +27,7 @@ public class achieve_main : MonoBehaviour {
 	string returntutoid;
 	
 	/// <summary>
-	/// MailPage moves between 1 and PageMax, but the list is rebuilt the same way whatever the
+	/// Page moves between 1 and PageMax, but the list is rebuilt the same way whatever the
 	/// page.
 	/// </summary>
 	int PageMax = 4;
@@ -41,7 +41,7 @@ public class achieve_main : MonoBehaviour {
 			new Dictionary<int, Dictionary<string, string>>();
 	
 	void Start () {
-		MailPage = 1;
+		Page = 1;
 		CheckAchieveList();
 	}
 	
@@ -86,7 +86,7 @@ public class achieve_main : MonoBehaviour {
 	/// indicator and destroys this window.
 	/// </summary>
 	void ResultAchieve(int result, string msg){
-		if(result == 0) {
+		if(result == (int)GlobalConsts.ErrorNumber.Success) {
 			ShowList();
 		} else{
 			GameObject.Find("main").gameObject.GetComponent<PlayMakerFSM>().Fsm.Event("move_in");
@@ -247,8 +247,8 @@ public class achieve_main : MonoBehaviour {
 	{
 		GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysTouchSE();
 		
-		if(MailPage > 1){
-			MailPage--;
+		if(Page > 1){
+			Page--;
 			
 			// Scrolls the panel back to y 432 before the list is rebuilt.
 			listObj.transform.parent.gameObject.GetComponent<SpringPanel>().target.y = 432; //MaxHeight:432
@@ -261,8 +261,8 @@ public class achieve_main : MonoBehaviour {
 	void PageNext(tk2dButton source) {
 		GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysTouchSE();
 		
-		if(MailPage < PageMax){
-			MailPage++;
+		if(Page < PageMax){
+			Page++;
 			listObj.transform.parent.gameObject.GetComponent<SpringPanel>().target.y = 432; //MaxHeight:432
 			listObj.transform.parent.gameObject.GetComponent<SpringPanel>().enabled = true;
 			
@@ -302,9 +302,9 @@ public class achieve_main : MonoBehaviour {
 			int heart = 0;
 			// Only the matching currency gets itemcount; the other two are sent as 0.
 			switch(itemid){
-			case 1: money = itemcount; break;
-			case 2: star = itemcount; break;
-			case 8: heart = itemcount; break;
+			case (int)ItemType.COIN: money = itemcount; break;
+			case (int)ItemType.STAR: star = itemcount; break;
+			case (int)ItemType.HEART: heart = itemcount; break;
 			}
 			param.Add("money", money.ToString());
 			param.Add("star", star.ToString());
@@ -341,44 +341,42 @@ public class achieve_main : MonoBehaviour {
 	/// </summary>
 	void GetRewardMoney(TutorialRewardForCurrencyResult result) {
 		switch(result.result) {
-		case 0:
+		case (int)GlobalConsts.ErrorNumber.Success:
 			GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.money, true, 1, false);
 			GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.star, true, 2, false);
 			GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.heart, true, 8, false);
 			
 			msystem.SaveTutoData(result.tutorial_id, 1);
 			
-			string tempStr = msystem.GetItemString(reward_item_type, reward_item_id, reward_item_count);
-			GameObject.Find("main").gameObject.GetComponent<ingame>().ShowGetItemAlert(tempStr);
+			GameObject.Find("main").gameObject.GetComponent<ingame>().ShowGetItemAlert(msystem.GetItemString(reward_item_type, reward_item_id, reward_item_count));
 			
 			CheckAchieveList();
 			break;
 		// 동기화 일치 오류
-		case 511: // currency
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY: // currency
 			GetUserData();
 			break;
-		case 514: // tutorial
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_TUTORIAL: // tutorial
 			GetTutorialData();
 			break;
 		}
 	}
 	void GetRewardItems(TutorialRewardForItemResult result) {
 		switch(result.result) {
-		case 0:
+		case (int)GlobalConsts.ErrorNumber.Success:
 			msystem.SetShopItem(result.item_id, true, result.item_count);
 			msystem.SaveTutoData(result.tutorial_id, 1);
 			
-			string tempStr = msystem.GetItemString(reward_item_type, reward_item_id, reward_item_count);
-			GameObject.Find("main").gameObject.GetComponent<ingame>().ShowGetItemAlert(tempStr);
+			GameObject.Find("main").gameObject.GetComponent<ingame>().ShowGetItemAlert(msystem.GetItemString(reward_item_type, reward_item_id, reward_item_count));
 			
 			CheckAchieveList();
 			break;
 		// 동기화 일치 오류
 		
-		case 515: // item
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_INVENTORY: // item
 			GetItemData();
 			break;
-		case 514: // tutorial
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_TUTORIAL: // tutorial
 			GetTutorialData();
 			break;
 		}
