@@ -13,11 +13,8 @@ public class CDPushServerManager : MonoBehaviour {
 	/// </summary>
 	public static string GetPushToken()
 	{
-		string returnString="";
-		AndroidJavaClass cls_UnityPlayer =new AndroidJavaClass("com.syderex.mandrakegirls2.jpn.CD_IAPCore");
-		AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		returnString = cls_UnityPlayer.CallStatic<string>("GetPushToken");
-		
-		return returnString;
+		AndroidJavaClass cls_IAPCore =new AndroidJavaClass("com.syderex.mandrakegirls2.jpn.CD_IAPCore");
+		AndroidJavaObject obj_Activity = cls_IAPCore.GetStatic<AndroidJavaObject>("currentActivity");
+		return cls_IAPCore.CallStatic<string>("GetPushToken");
 	}
 }
