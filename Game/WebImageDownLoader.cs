@@ -16,10 +16,9 @@ public class WebImageDownLoader : MonoBehaviour
 		// A failed request is dropped without calling the callback.
 		if (www.error != null) {
 		} else {
-			int length = www.bytes.Length;
 			// Downloads of 10,000 bytes or fewer never reach the callback, so a caller gets no
 			// signal either way.
-			if (length > 10000) {
+			if (www.bytes.Length > 10000) {
 				arg_dlg_Return (www.texture);
 			}
 		}
