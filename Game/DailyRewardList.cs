@@ -12,8 +12,8 @@ public struct DailyRewardList
 	/// 531 is the result code for an unchanged version.
 	/// </summary>
 	public enum Result{
-		Success = 0,
-		DAILYREWARD_SAME_VERSION = 531
+		Success = (int)GlobalConsts.ErrorNumber.Success,
+		DAILYREWARD_SAME_VERSION = (int)GlobalConsts.ErrorNumber.DAILYREWARD_SAME_VERSION
 	}
 	
 	public List<DailyReward> rewardList;
