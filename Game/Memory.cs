@@ -37,7 +37,7 @@ public class Memory {
 	public string nowVersion = "release";
 	public string SavePath = "save.txt?tag=";
 	public string CryptOcode = "mandrake";
-	public int WateringPotSlotID = 140;
+	public int WateringPotSlotID = (int)ItemType.WATERINGCAN;
 	public int rainReduceTime = 5;
 	public float heart_gage = 1f;
 	public float musicvolum_max = 1f;
