@@ -175,10 +175,6 @@ public struct RecvMailForCurrencyResult
 	public enum Result {
 		Success = (Int32)GlobalConsts.ErrorNumber.Success,
 		NEED_SYNC_CURRENCY = (Int32)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY,
-		/// <summary>
-		/// NEED_SNYC_MAIL keeps the spelling of the ErrorNumber member it is cast from; renaming
-		/// one without the other will not compile.
-		/// </summary>
 		NEED_SNYC_MAIL = (Int32)GlobalConsts.ErrorNumber.NEED_SNYC_MAIL,
 	}
 	public Int32 result;
