@@ -47,7 +47,7 @@ public class bookicon : MonoBehaviour {
 			Memory.Instance.mandrakeDetail = iconSpriteName;
 			Memory.Instance.mandrakeRare = type;
 			GameObject main = GameObject.Find("main").gameObject;
-			GameObject detailInMain = (main.GetComponent<ingame>() as ingame).mandrakeDetailObj;
+			GameObject detailInMain = main.GetComponent<ingame>().mandrakeDetailObj;
 			GameObject mandrakeDetailObj = Instantiate(detailInMain,new Vector3(3200,0,-400), Quaternion.identity) as GameObject;
 			mandrakeDetail script = mandrakeDetailObj.GetComponent<mandrakeDetail>();
 			

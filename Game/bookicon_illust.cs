@@ -41,7 +41,7 @@ public class bookicon_illust : MonoBehaviour {
 			GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysTouchSE();
 			Memory.Instance.ShowIllust = iconID;
 			GameObject main = GameObject.Find("main").gameObject;
-			GameObject illustParent = (main.GetComponent<ingame>() as ingame).illustObj;
+			GameObject illustParent = main.GetComponent<ingame>().illustObj;
 			GameObject illustObj = Instantiate(illustParent,new Vector3(3200,0,-500), Quaternion.identity) as GameObject;
 			illustscene script = illustObj.GetComponent<illustscene>();
 			

@@ -143,7 +143,7 @@ public class eventScene : MonoBehaviour {
 				eve_chara[i-1].SetActiveRecursively(false);
 			}else{
 				eve_chara[i-1].SetActiveRecursively(true);
-				tk2dAnimatedSprite eve_anim = eve_chara[i-1].GetComponent<tk2dAnimatedSprite>() as tk2dAnimatedSprite;
+				tk2dAnimatedSprite eve_anim = eve_chara[i-1].GetComponent<tk2dAnimatedSprite>();
 				eve_anim.anim = Memory.Instance.story_ani as tk2dSpriteAnimation;
 				// The animation restarts only when a slot's clip differs from the page shown before,
 				// so a character that stays keeps playing.

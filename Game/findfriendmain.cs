@@ -318,7 +318,7 @@ public class findfriendmain : MonoBehaviour
 	private void AcceptFriendOk(XmlDocument xmlData)
 	{
 		// Reads the code attribute of the first error element; "0" means the request was accepted.
-		string errcode = (string)xmlData.SelectNodes("//error").Item(0).Attributes.GetNamedItem("code").Value;
+		string errcode = xmlData.SelectNodes("//error").Item(0).Attributes.GetNamedItem("code").Value;
 
 		GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 		if(errcode == "0")

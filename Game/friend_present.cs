@@ -91,7 +91,7 @@ public class friend_present : MonoBehaviour {
 		dic.Add("tutorial_current_value",msystem.LoadTutoCount(104).ToString());
 		// Sends the current count and count + 1 so the server can apply the step only from the
 		// expected value; with a count of 3 it sends 3 and 4.
-		dic.Add("tutorial_next_value",((int)(msystem.LoadTutoCount(104) + 1)).ToString());
+		dic.Add("tutorial_next_value",(msystem.LoadTutoCount(104) + 1).ToString());
 		
 		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<TutorialIncValueResult>(url, dic, new HttpRequester_ForStructure.Response_Success_Function<TutorialIncValueResult>(PresentSendComplete), new HttpRequester_ForStructure.Response_Error_Function(Fail_Connection));
 	}
