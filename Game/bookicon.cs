@@ -37,8 +37,7 @@ public class bookicon : MonoBehaviour {
 	}
 	
 	int ShowBookCount (int type, int id) {
-		int count = msystem.LoadBookData(type, id);
-		return count;
+		return msystem.LoadBookData(type, id);
 	}
 	
 	void ShowInfo () {

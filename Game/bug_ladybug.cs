@@ -65,7 +65,6 @@ public class bug_ladybug : MonoBehaviour {
 			showSpider = false;
 			Instantiate(die_particle, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);	
 			
-			GameObject icn_coin = icon_coin;
 			if (BugType == 1) {
 				getcoin = 5;
 				gettype = 1;
@@ -77,7 +76,7 @@ public class bug_ladybug : MonoBehaviour {
 				msystem.SaveTutoData(101,1);
 			}
 			
-			GameObject newCoin = (GameObject)Instantiate(icn_coin, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
+			GameObject newCoin = (GameObject)Instantiate(icon_coin, new Vector3(transform.position.x, transform.position.y, transform.position.z), Quaternion.identity);
 			
 			coin_touch script = newCoin.GetComponent<coin_touch>();
 			script.type = gettype;

@@ -269,8 +269,7 @@ public class flowergrowcomplete : MonoBehaviour
         
         // Turns the slider position back into an item count; for example 4 steps gives max 3, and
         // a value of 0.67 rounds to 2.
-        int useCount = Mathf.RoundToInt(maxCount * currentCount);
-        useWaterItemCount = useCount;
+        useWaterItemCount = Mathf.RoundToInt(maxCount * currentCount);
         if(waterpotItem_count > 0){
             if (useWaterItemCount > 0)
             {
