@@ -297,19 +297,19 @@ public class eventScene : MonoBehaviour {
 	
 	public void ResultPageView(int result_no){
 		string text = string.Empty;
-		string startOrEnd = "start";
+		string resultEvent = "start";
 
 		UnityEngine.GameObject.Find ("soundControl").gameObject.GetComponent<soundControl> ().LevelUpSE ();
 		switch (result_no){
 		case 0:
 			text = msystem.TextLoad (107);
-			GameObject busi = event_result.transform.FindChild ("image_3").gameObject;
+			GameObject roomObj = event_result.transform.FindChild ("image_3").gameObject;
 			tk2dSpriteCollectionData cd = Memory.Instance.house_room_collection as tk2dSpriteCollectionData;
-			busi.GetComponent<tk2dBaseSprite>().SwitchCollectionAndSprite(cd,0);
-			busi.GetComponent<tk2dBaseSprite>().spriteId = busi.GetComponent<tk2dBaseSprite>().GetSpriteIdByName("room_"+ResultListValue [result_no]);
+			roomObj.GetComponent<tk2dBaseSprite>().SwitchCollectionAndSprite(cd,0);
+			roomObj.GetComponent<tk2dBaseSprite>().spriteId = roomObj.GetComponent<tk2dBaseSprite>().GetSpriteIdByName("room_"+ResultListValue [result_no]);
 			// Only the room reward sends the "showhouse" event to the FSM; the other pages send
 			// "start".
-			startOrEnd = "showhouse";
+			resultEvent = "showhouse";
 			break;
 		case 1:
 			text = msystem.TextLoad(153);
@@ -324,7 +324,7 @@ public class eventScene : MonoBehaviour {
 		}
 		event_result.transform.FindChild ("background_1").gameObject.transform.FindChild ("name").gameObject.GetComponent<UISysFontLabel>().Text = text;
 		event_result.SetActiveRecursively(true);
-		event_result.GetComponent<PlayMakerFSM>().Fsm.Event(startOrEnd);
+		event_result.GetComponent<PlayMakerFSM>().Fsm.Event(resultEvent);
 
 		// The room reward tutorial is marked to open when the scene ends, if it has not been seen
 		// yet.
@@ -374,10 +374,10 @@ public class eventScene : MonoBehaviour {
 		// The field is overwritten with the new clone, and the ID is fixed at 2001 whatever
 		// loadTutoID holds.
 		tutoWin = Instantiate(tutoWin,new Vector3(1120,480,-420),Quaternion.identity)as GameObject;
-		tutorial_main tutoseeen = tutoWin.GetComponent<tutorial_main> ();
-		tutoseeen.tutoID = 2001;
-		tutoseeen.tutoType = 2;
-		tutoseeen.ShowTutorial ();
+		tutorial_main tutoMain = tutoWin.GetComponent<tutorial_main> ();
+		tutoMain.tutoID = 2001;
+		tutoMain.tutoType = 2;
+		tutoMain.ShowTutorial ();
 
 		get_AssetBundle.Unload(true);
 		Destroy (this.gameObject);
