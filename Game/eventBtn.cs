@@ -193,10 +193,10 @@ public class eventBtn : MonoBehaviour {
 		fields.Add ("user_key", Memory.Instance.userkey);
 		fields.Add ("uuid", Memory.Instance.uuid);
 		fields.Add ("story_group_idx",Memory.Instance.eventTypeGlobal.ToString ());
-		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<GetStoryResult>(request_url, fields, GetIllustResult,Fail_Connection);
+		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<GetStoryResult>(request_url, fields, GetStoryDataResult,Fail_Connection);
 	}
 	
-	void GetIllustResult(GetStoryResult result){
+	void GetStoryDataResult(GetStoryResult result){
 		// Replaces the cached progress string for the group the server names, which may differ
 		// from eventTypeGlobal.
 		Memory.Instance.LoadEventData [(int)result.story_group_idx] = result.story;
