@@ -266,16 +266,16 @@ public class findfriendmain : MonoBehaviour
 		// The page is changed before the request; a failed request puts back the page shown.
 		shownpage = currentpage;
 		currentpage ++;
-		ChagePage();
+		ChangePage();
 	}
 	private void ListPrev()
 	{
 		GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
 		shownpage = currentpage;
 		currentpage --;
-		ChagePage();
+		ChangePage();
 	}
-	private void ChagePage()
+	private void ChangePage()
 	{
 		string addr = Memory.Instance.serverUrl + "ajax_GetFoundedUsers.aspx";
 		Dictionary<string, string> oData = new Dictionary<string, string>();
