@@ -74,14 +74,14 @@ public class flowergrowcomplete : MonoBehaviour
     }
     
 	
-	public void SelectTitle(string sss) {
+	public void SelectTitle(string flowerNumber) {
 		
-		// sss is a 1-based flower number with four flowers to each group. For example 6 gives
+		// flowerNumber is 1-based, with four flowers to each group. For example 6 gives
 		// group ceil(6/4)=2 and position 6-4=2, so the title reads "<group 2 name>-2".
-		double tempV = System.Convert.ToDouble(sss);
+		double tempV = System.Convert.ToDouble(flowerNumber);
 		
 		int tempV2 = (int)System.Math.Ceiling(tempV/4);
-        int PreFlowerId = System.Convert.ToInt32(sss) - ((tempV2-1)*4);
+        int PreFlowerId = System.Convert.ToInt32(flowerNumber) - ((tempV2-1)*4);
 		string titleName = msystem.TextLoad(tempV2);
 		
 		SelectTitleTxt.GetComponent<UISysFontLabel>().Text = titleName + "-" + PreFlowerId;
