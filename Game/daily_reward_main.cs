@@ -96,7 +96,7 @@ public class daily_reward_main : MonoBehaviour {
 	void DailyResultComplete (AcquireDailyRewardResult result) {
 		connect_count = 0;
 		GameObject.Find("main").GetComponent<ingame>().HideConnectionSever();
-		if(result.result == 0) {
+		if(result.result == (int)GlobalConsts.ErrorNumber.Success) {
 			// 지급된 상품이 재화일 때만 재화 지급
 			if (result.item_type == 1) {
 				// Coin

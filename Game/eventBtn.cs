@@ -105,7 +105,7 @@ public class eventBtn : MonoBehaviour {
 		// 511 and 516 resync currency or story progress from the server and then alert; the player
 		// has to tap again to retry the purchase.
 		switch (result.result) {
-		case 0:
+		case (int)GlobalConsts.ErrorNumber.Success:
 			GameObject.Find ("HeartGagePanel").gameObject.GetComponent<PlayMakerFSM>().Fsm.Event("back");
 			Memory.Instance.revieweven="false";
 			_main.ShowConnectionSever();
@@ -148,11 +148,11 @@ public class eventBtn : MonoBehaviour {
 
 			break;
 			
-		case 511:
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY:
 			GetUserData();
 			break;
 		
-		case 516: // need story data
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_STORY: // need story data
 			GetStoryData ();
 			break;
 		default:

@@ -96,7 +96,7 @@ public class flowerBuyPanel : MonoBehaviour {
 	void SaveNewUserDataResult(BuyIllustResult result) {
 		switch (result.result)
 		{
-		case 0:
+		case (int)GlobalConsts.ErrorNumber.Success:
 			msystem.SaveIllustData(illustID);
 			// The balances come back from the server and are stored as they are, indexes 1 (coins)
 			// and 2 (gems).
@@ -108,10 +108,10 @@ public class flowerBuyPanel : MonoBehaviour {
 			GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 			Destroy(gameObject);
 			break;
-		  case 511:
+		  case (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY:
 			GetUserData();
 			break;
-		  case 517:
+		  case (int)GlobalConsts.ErrorNumber.NEED_SYNC_ILLUST:
 			GetIllustData();
 			break;
 		  default:

@@ -101,7 +101,7 @@ public class flower_seed : MonoBehaviour {
 	/// Any nonzero result is shown as the same connection alert as a network failure.
 	/// </summary>
 	void SeedFlowerCompleteBuy(ChangeSeedForCurrencyResult result) {
-		if(result.result == 0){
+		if(result.result == (int)GlobalConsts.ErrorNumber.Success){
 		
 			GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.money, false, 1, false);
 			GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.star, false, 2, false);
@@ -113,7 +113,7 @@ public class flower_seed : MonoBehaviour {
 	}
 	
 	void SeedFlowerCompleteItem(ChangeSeedForItemResult result) {
-		if(result.result == 0){
+		if(result.result == (int)GlobalConsts.ErrorNumber.Success){
 			
 			// Takes one seed item from the local inventory only after the server has accepted the
 			// change.

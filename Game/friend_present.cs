@@ -43,7 +43,7 @@ public class friend_present : MonoBehaviour {
 		GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38);
 	}
 	private void PresentTakeConfirm(RecvPresentFromFriendResult result){
-		if(result.result == 0){
+		if(result.result == (int)GlobalConsts.ErrorNumber.Success){
 			// The item the server returned is stored locally only on result 0, so a failed receive
 			// changes nothing here.
 			msystem.SetShopItem(result.item_id, true);
@@ -97,7 +97,7 @@ public class friend_present : MonoBehaviour {
 	}
 	private void PresentSendComplete(TutorialIncValueResult result){
 		
-						if(result.result == 0){
+						if(result.result == (int)GlobalConsts.ErrorNumber.Success){
 					GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(67);
 						   // Local tutorial data is saved only when the increment succeeded; the
 						   // friend view reloads either way.

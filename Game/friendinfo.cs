@@ -201,7 +201,7 @@ public class friendinfo : MonoBehaviour {
 		GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38);
 	}
 	private void ChangeNickComplete(ChangeNickResult result){
-		if( result.result == 0 ){
+		if( result.result == (int)GlobalConsts.ErrorNumber.Success ){
 			GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 			GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().UseCoinSE();
 			// The new name is saved locally only once the server has taken it.
@@ -213,7 +213,7 @@ public class friendinfo : MonoBehaviour {
 			// Reloading refreshes the labels and sprites from the server after the rename.
 			ConnectUserDB();
 		}
-		else if( result.result == 532 ){
+		else if( result.result == (int)GlobalConsts.ErrorNumber.SAME_NICK ){
 			GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 			GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysAlertSE();
 			GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(356);
