@@ -32,10 +32,9 @@ public class friend_present : MonoBehaviour {
         dic_receive.Add("user_key",Memory.Instance.userkey);
         dic_receive.Add("uuid",Memory.Instance.uuid);
         dic_receive.Add("uuid_friend",take_uuid);
-        // Item id 140 is sent both as its table key and as a literal id; the two must stay on the
-        // same item.
-        dic_receive.Add("item_table_key",Memory.Instance.LoadShopItem.GetTableKey(140).ToString());
-        dic_receive.Add("item_id","140");
+        // The watering pot is sent both as its table key and as its item id.
+        dic_receive.Add("item_table_key",Memory.Instance.LoadShopItem.GetTableKey(Memory.Instance.WateringPotSlotID).ToString());
+        dic_receive.Add("item_id",Memory.Instance.WateringPotSlotID.ToString());
         GetComponent<HttpRequester_ForStructure>().Request_For_Structured<RecvPresentFromFriendResult>(url_receive, dic_receive, PresentTakeConfirm, Fail_Connection);
 	}
 	private void Fail_Connection( int result , string msg ){
