@@ -37,8 +37,7 @@ public class bookicon : MonoBehaviour {
 	}
 	
 	int ShowBookCount (int type, int id) {
-		int count = msystem.LoadBookData(type, id);
-		return count;
+		return msystem.LoadBookData(type, id);
 	}
 	
 	void ShowInfo () {
@@ -47,7 +46,7 @@ public class bookicon : MonoBehaviour {
 			Memory.Instance.mandrakeDetail = iconSpriteName;
 			Memory.Instance.mandrakeRare = type;
 			GameObject main = GameObject.Find("main").gameObject;
-			GameObject detailInMain = (main.GetComponent<ingame>() as ingame).mandrakeDetailObj;
+			GameObject detailInMain = main.GetComponent<ingame>().mandrakeDetailObj;
 			GameObject mandrakeDetailObj = Instantiate(detailInMain,new Vector3(3200,0,-400), Quaternion.identity) as GameObject;
 			mandrakeDetail script = mandrakeDetailObj.GetComponent<mandrakeDetail>();
 			

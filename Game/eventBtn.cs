@@ -105,7 +105,7 @@ public class eventBtn : MonoBehaviour {
 		// 511 and 516 resync currency or story progress from the server and then alert; the player
 		// has to tap again to retry the purchase.
 		switch (result.result) {
-		case 0:
+		case (int)GlobalConsts.ErrorNumber.Success:
 			GameObject.Find ("HeartGagePanel").gameObject.GetComponent<PlayMakerFSM>().Fsm.Event("back");
 			Memory.Instance.revieweven="false";
 			_main.ShowConnectionSever();
@@ -148,11 +148,11 @@ public class eventBtn : MonoBehaviour {
 
 			break;
 			
-		case 511:
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY:
 			GetUserData();
 			break;
 		
-		case 516: // need story data
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_STORY: // need story data
 			GetStoryData ();
 			break;
 		default:
@@ -193,10 +193,10 @@ public class eventBtn : MonoBehaviour {
 		fields.Add ("user_key", Memory.Instance.userkey);
 		fields.Add ("uuid", Memory.Instance.uuid);
 		fields.Add ("story_group_idx",Memory.Instance.eventTypeGlobal.ToString ());
-		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<GetStoryResult>(request_url, fields, GetIllustResult,Fail_Connection);
+		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<GetStoryResult>(request_url, fields, GetStoryDataResult,Fail_Connection);
 	}
 	
-	void GetIllustResult(GetStoryResult result){
+	void GetStoryDataResult(GetStoryResult result){
 		// Replaces the cached progress string for the group the server names, which may differ
 		// from eventTypeGlobal.
 		Memory.Instance.LoadEventData [(int)result.story_group_idx] = result.story;

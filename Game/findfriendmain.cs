@@ -266,16 +266,16 @@ public class findfriendmain : MonoBehaviour
 		// The page is changed before the request; a failed request puts back the page shown.
 		shownpage = currentpage;
 		currentpage ++;
-		ChagePage();
+		ChangePage();
 	}
 	private void ListPrev()
 	{
 		GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
 		shownpage = currentpage;
 		currentpage --;
-		ChagePage();
+		ChangePage();
 	}
-	private void ChagePage()
+	private void ChangePage()
 	{
 		string addr = Memory.Instance.serverUrl + "ajax_GetFoundedUsers.aspx";
 		Dictionary<string, string> oData = new Dictionary<string, string>();
@@ -318,7 +318,7 @@ public class findfriendmain : MonoBehaviour
 	private void AcceptFriendOk(XmlDocument xmlData)
 	{
 		// Reads the code attribute of the first error element; "0" means the request was accepted.
-		string errcode = (string)xmlData.SelectNodes("//error").Item(0).Attributes.GetNamedItem("code").Value;
+		string errcode = xmlData.SelectNodes("//error").Item(0).Attributes.GetNamedItem("code").Value;
 
 		GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 		if(errcode == "0")

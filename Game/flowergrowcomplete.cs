@@ -74,14 +74,14 @@ public class flowergrowcomplete : MonoBehaviour
     }
     
 	
-	public void SelectTitle(string sss) {
+	public void SelectTitle(string flowerNumber) {
 		
-		// sss is a 1-based flower number with four flowers to each group. For example 6 gives
+		// flowerNumber is 1-based, with four flowers to each group. For example 6 gives
 		// group ceil(6/4)=2 and position 6-4=2, so the title reads "<group 2 name>-2".
-		double tempV = System.Convert.ToDouble(sss);
+		double tempV = System.Convert.ToDouble(flowerNumber);
 		
 		int tempV2 = (int)System.Math.Ceiling(tempV/4);
-        int PreFlowerId = System.Convert.ToInt32(sss) - ((tempV2-1)*4);
+        int PreFlowerId = System.Convert.ToInt32(flowerNumber) - ((tempV2-1)*4);
 		string titleName = msystem.TextLoad(tempV2);
 		
 		SelectTitleTxt.GetComponent<UISysFontLabel>().Text = titleName + "-" + PreFlowerId;
@@ -269,8 +269,7 @@ public class flowergrowcomplete : MonoBehaviour
         
         // Turns the slider position back into an item count; for example 4 steps gives max 3, and
         // a value of 0.67 rounds to 2.
-        int useCount = Mathf.RoundToInt(maxCount * currentCount);
-        useWaterItemCount = useCount;
+        useWaterItemCount = Mathf.RoundToInt(maxCount * currentCount);
         if(waterpotItem_count > 0){
             if (useWaterItemCount > 0)
             {

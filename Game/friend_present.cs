@@ -32,10 +32,9 @@ public class friend_present : MonoBehaviour {
         dic_receive.Add("user_key",Memory.Instance.userkey);
         dic_receive.Add("uuid",Memory.Instance.uuid);
         dic_receive.Add("uuid_friend",take_uuid);
-        // Item id 140 is sent both as its table key and as a literal id; the two must stay on the
-        // same item.
-        dic_receive.Add("item_table_key",Memory.Instance.LoadShopItem.GetTableKey(140).ToString());
-        dic_receive.Add("item_id","140");
+        // The watering pot is sent both as its table key and as its item id.
+        dic_receive.Add("item_table_key",Memory.Instance.LoadShopItem.GetTableKey(Memory.Instance.WateringPotSlotID).ToString());
+        dic_receive.Add("item_id",Memory.Instance.WateringPotSlotID.ToString());
         GetComponent<HttpRequester_ForStructure>().Request_For_Structured<RecvPresentFromFriendResult>(url_receive, dic_receive, PresentTakeConfirm, Fail_Connection);
 	}
 	private void Fail_Connection( int result , string msg ){
@@ -43,7 +42,7 @@ public class friend_present : MonoBehaviour {
 		GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(38);
 	}
 	private void PresentTakeConfirm(RecvPresentFromFriendResult result){
-		if(result.result == 0){
+		if(result.result == (int)GlobalConsts.ErrorNumber.Success){
 			// The item the server returned is stored locally only on result 0, so a failed receive
 			// changes nothing here.
 			msystem.SetShopItem(result.item_id, true);
@@ -91,13 +90,13 @@ public class friend_present : MonoBehaviour {
 		dic.Add("tutorial_current_value",msystem.LoadTutoCount(104).ToString());
 		// Sends the current count and count + 1 so the server can apply the step only from the
 		// expected value; with a count of 3 it sends 3 and 4.
-		dic.Add("tutorial_next_value",((int)(msystem.LoadTutoCount(104) + 1)).ToString());
+		dic.Add("tutorial_next_value",(msystem.LoadTutoCount(104) + 1).ToString());
 		
 		GetComponent<HttpRequester_ForStructure>().Request_For_Structured<TutorialIncValueResult>(url, dic, new HttpRequester_ForStructure.Response_Success_Function<TutorialIncValueResult>(PresentSendComplete), new HttpRequester_ForStructure.Response_Error_Function(Fail_Connection));
 	}
 	private void PresentSendComplete(TutorialIncValueResult result){
 		
-						if(result.result == 0){
+						if(result.result == (int)GlobalConsts.ErrorNumber.Success){
 					GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(67);
 						   // Local tutorial data is saved only when the increment succeeded; the
 						   // friend view reloads either way.
