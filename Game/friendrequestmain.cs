@@ -25,9 +25,9 @@ public class friendrequestmain : MonoBehaviour {
 	string[] FriendUUID = new string[5];
 	
 	public void StartRequestFriend() {
-        listpageNext = (GameObject)PageInfo.transform.FindChild("page_obj").gameObject.transform.FindChild("friend_page_next").gameObject;
-        listpagePrev = (GameObject)PageInfo.transform.FindChild("page_obj").gameObject.transform.FindChild("friend_page_prev").gameObject;
-        listPage = (GameObject)PageInfo.transform.FindChild("page_obj").gameObject.transform.FindChild("friend_page").gameObject;
+        listpageNext = PageInfo.transform.FindChild("page_obj").gameObject.transform.FindChild("friend_page_next").gameObject;
+        listpagePrev = PageInfo.transform.FindChild("page_obj").gameObject.transform.FindChild("friend_page_prev").gameObject;
+        listPage = PageInfo.transform.FindChild("page_obj").gameObject.transform.FindChild("friend_page").gameObject;
         PageInfo.transform.FindChild("page_obj").gameObject.SetActiveRecursively(false);
 		
 		uuid = Memory.Instance.uuid;
@@ -94,7 +94,7 @@ public class friendrequestmain : MonoBehaviour {
 			{
 				int friendid = i - 2; //For UUID index
                 int x = i - 1; //For fiendlist naming
-				friendlistObj[friendid] = (GameObject)ListWin.transform.FindChild("friend_list_" + x).gameObject;
+				friendlistObj[friendid] = ListWin.transform.FindChild("friend_list_" + x).gameObject;
 				friendlistObj[friendid].gameObject.SetActiveRecursively(true);
 
                 if (x <= addfriendnum) {
@@ -104,7 +104,7 @@ public class friendrequestmain : MonoBehaviour {
 				    friendlistObj[friendid].transform.FindChild("friend_username").GetComponent<UISysFontLabel>().Text = WWW.UnEscapeURL(friendname);
 					string friend_mandrake = getXmlData.ChildNodes[i].ChildNodes[3].InnerText;
 					friendlistObj[friendid].transform.FindChild("friend_getmandrake").GetComponent<UILabel>().text = friend_mandrake;
-					GameObject friendpicset = (GameObject)friendlistObj[friendid].transform.FindChild("friend_avata1").gameObject;
+					GameObject friendpicset = friendlistObj[friendid].transform.FindChild("friend_avata1").gameObject;
 					string target_sprite_name = OwlDataAssetComponent.OwlDataAssetManager.Instance.GetDataById("iconlist_Mandrake", "icon_name", avatar_id);
 					tk2dSpriteCollectionData resources_friendpic_collection = Memory.Instance.mandrake_icon_collection as tk2dSpriteCollectionData;
 					// Switching to the collection first is needed so the name lookup below
@@ -174,10 +174,10 @@ public class friendrequestmain : MonoBehaviour {
     	form.Add("UUID_Player", uuid);
         form.Add("UUID_Friend", FriendUUID[getid - 1]);
         form.Add("Confirm", "YES");
-		GetComponent<HttpRequester>().Request_Form(url, form, AcceptActionYES, Fail_ConfirmFreindYes);
+		GetComponent<HttpRequester>().Request_Form(url, form, AcceptActionYES, Fail_ConfirmFriendYes);
 	}
 
-    void Fail_ConfirmFreindYes() { //UI
+    void Fail_ConfirmFriendYes() { //UI
         GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever();
 		GameObject.Find("main").gameObject.GetComponent<ingame>().Alert (38);
     }
@@ -198,9 +198,8 @@ public class friendrequestmain : MonoBehaviour {
 	}
 	
 	void AcceptFriend_CANCEL(GameObject btn) {
-        string tmp_id = btn.transform.name;
         // Only the first character is read, so the button name must start with the row digit 1-5.
-        getid = Convert.ToInt32(tmp_id.Substring(0, 1));
+        getid = Convert.ToInt32(btn.transform.name.Substring(0, 1));
 		GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
 		ConfirmFriendNo();
 	}
