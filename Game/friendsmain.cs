@@ -309,19 +309,19 @@ public class friendsmain : MonoBehaviour {
 		// The string "null" is the marker for no login time. Any other value must parse as
 		// minutes.
 		if (lastLogin != "null") {
-			int dayDistnace = 0;
+			int dayDistance = 0;
 			float minutes = Convert.ToSingle(lastLogin);
 			String timeText = string.Empty;
 
 			// Turns minutes into whole days, for example 3000 minutes gives floor(2.08) = 2 days.
-			dayDistnace = Mathf.FloorToInt(minutes/60/24);
+			dayDistance = Mathf.FloorToInt(minutes/60/24);
 
-			if (dayDistnace < 1) {
+			if (dayDistance < 1) {
 				timeText = string.Format("{0}{1}", msystem.TextLoad (251), msystem.TextLoad (257));
-			} else if (dayDistnace >= 1 && dayDistnace < 8) {
+			} else if (dayDistance >= 1 && dayDistance < 8) {
 				// Covers days 1 to 7. The day count replaces "/c" in text 258.
-				timeText = string.Format("{0}{1}", msystem.TextLoad (251), msystem.TextLoad (258).Replace ("/c", dayDistnace.ToString()));
-			} else if (dayDistnace >= 8) {
+				timeText = string.Format("{0}{1}", msystem.TextLoad (251), msystem.TextLoad (258).Replace ("/c", dayDistance.ToString()));
+			} else if (dayDistance >= 8) {
 				timeText = string.Format("{0}{1}", msystem.TextLoad (251), msystem.TextLoad (371));
 			}
 
@@ -331,8 +331,8 @@ public class friendsmain : MonoBehaviour {
 		
 		string Set_Avata = OwlDataAssetComponent.OwlDataAssetManager.Instance.GetDataById("iconlist_Mandrake", "icon_name", avata);
 		GameObject display_avata = Slot.transform.FindChild("avata").gameObject;
-			tk2dSpriteCollectionData firendAvataCol = Memory.Instance.mandrake_icon_collection as tk2dSpriteCollectionData;
-			display_avata.GetComponent<tk2dBaseSprite>().SwitchCollectionAndSprite(firendAvataCol ,0);
+			tk2dSpriteCollectionData friendAvataCol = Memory.Instance.mandrake_icon_collection as tk2dSpriteCollectionData;
+			display_avata.GetComponent<tk2dBaseSprite>().SwitchCollectionAndSprite(friendAvataCol ,0);
 			int thisAvatarId = display_avata.GetComponent<tk2dBaseSprite>().GetSpriteIdByName(Set_Avata);
 			display_avata.GetComponent<tk2dBaseSprite>().spriteId = thisAvatarId;
 		
@@ -550,8 +550,8 @@ public class friendsmain : MonoBehaviour {
 		Dictionary<string,string> parameters = new Dictionary<string, string>();
 		parameters.Add("user_key", Memory.Instance.userkey);
 		parameters.Add("uuid", Memory.Instance.uuid);
-		parameters.Add("item_table_key", Memory.Instance.LoadShopItem.GetTableKey(140).ToString());
-		parameters.Add("item_id", "140");
+		parameters.Add("item_table_key", Memory.Instance.LoadShopItem.GetTableKey(Memory.Instance.WateringPotSlotID).ToString());
+		parameters.Add("item_id", Memory.Instance.WateringPotSlotID.ToString());
 
 		this.GetComponent<HttpRequester_ForStructure>().Request_For_Structured<RecvPresentFromFriendAllResult>(url, parameters, PresentTakeConfirmAll, Fail_Connection);
 	}
