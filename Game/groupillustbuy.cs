@@ -22,14 +22,14 @@ public class groupillustbuy : MonoBehaviour
 	
 	private Dictionary<string, string>	LoadGroupData = new Dictionary<string, string>();
 	private Dictionary<string, string>	LoadIllustData = new Dictionary<string, string>();
-	private GameObject					illustPirceOBJ;
+	private GameObject					illustPriceOBJ;
 	
 	public void SetIllustIcon()
 	{
 		tk2dSpriteCollectionData loadCollection = Memory.Instance.illust_icon_collection as tk2dSpriteCollectionData;
         GetComponent<tk2dBaseSprite>().SwitchCollectionAndSprite(loadCollection, 0);
 		
-		illustPirceOBJ = transform.FindChild("illust_price").gameObject;
+		illustPriceOBJ = transform.FindChild("illust_price").gameObject;
 		// The group row is reloaded on every call, so it always reflects the current
 		// Memory.Instance.GroupDetail.
 		LoadGroupData = OwlDataAssetComponent.OwlDataAssetManager.Instance.GetDataRow("mandrakeGroup" , Memory.Instance.GroupDetail.ToString());
@@ -50,27 +50,22 @@ public class groupillustbuy : MonoBehaviour
 		{
 			if (unLockCheck() == true)
 			{
-				int tmpSpriteID = (int)GetComponent<tk2dBaseSprite>().GetSpriteIdByName(LoadIllustData["illust_icon"]);
-				GetComponent<tk2dBaseSprite>().spriteId = tmpSpriteID;
+				GetComponent<tk2dBaseSprite>().spriteId = GetComponent<tk2dBaseSprite>().GetSpriteIdByName(LoadIllustData["illust_icon"]);
 				
 				// The unlocked text is the title, then a second line with text 88 followed by the
 				// artist.
 				discriptValue = LoadIllustData["title"] + Environment.NewLine + msystem.TextLoad(88) + " " + LoadIllustData["artist"];
 				
-				illustPirceOBJ.SetActiveRecursively(false);
+				illustPriceOBJ.SetActiveRecursively(false);
 			}
 			else
 			{
-				int tmpSpriteID = 0;
-				tmpSpriteID = (int)GetComponent<tk2dBaseSprite>().GetSpriteIdByName("illust_btn_buy_1");
-				GetComponent<tk2dBaseSprite>().spriteId = tmpSpriteID;
+				GetComponent<tk2dBaseSprite>().spriteId = GetComponent<tk2dBaseSprite>().GetSpriteIdByName("illust_btn_buy_1");
 				
 				// Progress reads cleared/required, e.g. two of three filled event slots cleared
 				// gives "1/2" only when one slot is "null".
-				string tmpString = string.Format("{0}/{1}" , getUnLockCount() , getUnLockTotalCount());
-				
-				illustPirceOBJ.GetComponent<tk2dTextMesh>().text = tmpString;
-				illustPirceOBJ.GetComponent<tk2dTextMesh>().Commit();
+				illustPriceOBJ.GetComponent<tk2dTextMesh>().text = string.Format("{0}/{1}" , getUnLockCount() , getUnLockTotalCount());
+				illustPriceOBJ.GetComponent<tk2dTextMesh>().Commit();
 			}
 			
 			illustDiscriptObj.GetComponent<UISysFontLabel>().Text = discriptValue;

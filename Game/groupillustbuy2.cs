@@ -22,14 +22,14 @@ public class groupillustbuy2 : MonoBehaviour
 	
 	private Dictionary<string, string>	LoadGroupData = new Dictionary<string, string>();
 	private Dictionary<string, string>	LoadIllustData = new Dictionary<string, string>();
-	private GameObject					illustPirceOBJ;
+	private GameObject					illustPriceOBJ;
 	
 	public void SetIllustIcon()
 	{
 		tk2dSpriteCollectionData loadCollection = Memory.Instance.illust_icon_collection as tk2dSpriteCollectionData;
         GetComponent<tk2dBaseSprite>().SwitchCollectionAndSprite(loadCollection, 0);
 		
-		illustPirceOBJ = transform.FindChild("illust_price").gameObject;
+		illustPriceOBJ = transform.FindChild("illust_price").gameObject;
 		LoadGroupData = OwlDataAssetComponent.OwlDataAssetManager.Instance.GetDataRow("mandrakeGroup" , Memory.Instance.GroupDetail.ToString());
 		
 		// Uses illust_info2, which is what separates this button from the first one.
@@ -49,25 +49,20 @@ public class groupillustbuy2 : MonoBehaviour
 		{
 			if (unLockCheck() == true)
 			{
-				int tmpSpriteID = (int)GetComponent<tk2dBaseSprite>().GetSpriteIdByName(LoadIllustData["illust_icon"]);
-				GetComponent<tk2dBaseSprite>().spriteId = tmpSpriteID;
+				GetComponent<tk2dBaseSprite>().spriteId = GetComponent<tk2dBaseSprite>().GetSpriteIdByName(LoadIllustData["illust_icon"]);
 				
 				discriptValue = LoadIllustData["title"] + Environment.NewLine + msystem.TextLoad(88) + " " + LoadIllustData["artist"];
 				
-				illustPirceOBJ.SetActiveRecursively(false);
+				illustPriceOBJ.SetActiveRecursively(false);
 			}
 			else
 			{
-				int tmpSpriteID = 0;
-				tmpSpriteID = (int)GetComponent<tk2dBaseSprite>().GetSpriteIdByName("illust_btn_buy_1");
-				GetComponent<tk2dBaseSprite>().spriteId = tmpSpriteID;
+				GetComponent<tk2dBaseSprite>().spriteId = GetComponent<tk2dBaseSprite>().GetSpriteIdByName("illust_btn_buy_1");
 				
 				// Shows cleared/required counts of type 3 events, where "null" slots count toward
 				// neither number.
-				string tmpString = string.Format("{0}/{1}" , getUnLockCount() , getUnLockTotalCount());
-				
-				illustPirceOBJ.GetComponent<tk2dTextMesh>().text = tmpString;
-				illustPirceOBJ.GetComponent<tk2dTextMesh>().Commit();
+				illustPriceOBJ.GetComponent<tk2dTextMesh>().text = string.Format("{0}/{1}" , getUnLockCount() , getUnLockTotalCount());
+				illustPriceOBJ.GetComponent<tk2dTextMesh>().Commit();
 			}
 			
 			illustDiscriptObj.GetComponent<UISysFontLabel>().Text = discriptValue;
