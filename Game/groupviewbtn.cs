@@ -14,12 +14,12 @@ public class groupviewbtn : MonoBehaviour {
         Memory.Instance.GroupDetail = System.Convert.ToInt32(Groupid);
       
 
-        GameObject opneRoom = transform.parent.gameObject;
+        GameObject openRoom = transform.parent.gameObject;
         // The house main panel sits four levels above the room object, so this breaks if the
         // hierarchy changes.
-        mPanel = opneRoom.transform.parent.gameObject.transform.parent.gameObject.transform.parent.gameObject.transform.parent.gameObject;
-        opneRoom.GetComponent<PlayMakerFSM>().Fsm.Event("view");
-        mPanel.GetComponent<mandrakehousemain>().openRoom = opneRoom;
+        mPanel = openRoom.transform.parent.gameObject.transform.parent.gameObject.transform.parent.gameObject.transform.parent.gameObject;
+        openRoom.GetComponent<PlayMakerFSM>().Fsm.Event("view");
+        mPanel.GetComponent<mandrakehousemain>().openRoom = openRoom;
 
 
         // A z of exactly -101 skips the bell sound.
