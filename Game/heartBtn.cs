@@ -11,8 +11,8 @@ public class heartBtn : MonoBehaviour {
 	/// </summary>
 	public void HeartBuyFx()
 	{
-		GameObject heartFX = Instantiate(heartBuyFX, new Vector3(320,920,-150),Quaternion.identity) as GameObject;
-        GameObject heartMove = Instantiate(heartMoveFX, new Vector3(transform.position.x,transform.position.y,transform.position.z-10), Quaternion.identity) as GameObject;
+		Instantiate(heartBuyFX, new Vector3(320,920,-150),Quaternion.identity);
+        Instantiate(heartMoveFX, new Vector3(transform.position.x,transform.position.y,transform.position.z-10), Quaternion.identity);
 
 	}
 }
