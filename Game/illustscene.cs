@@ -40,8 +40,7 @@ public class illustscene : MonoBehaviour {
 	}
 	
 	void ChangeIllustImage (){
-		int tempIllustID = ChangeIllustOBJ.GetComponent<tk2dBaseSprite>().GetSpriteIdByName("illust_" + Memory.Instance.ShowIllust.ToString());
-		ChangeIllustOBJ.GetComponent<tk2dBaseSprite>().spriteId = tempIllustID;
+		ChangeIllustOBJ.GetComponent<tk2dBaseSprite>().spriteId = ChangeIllustOBJ.GetComponent<tk2dBaseSprite>().GetSpriteIdByName("illust_" + Memory.Instance.ShowIllust.ToString());
 		GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysPageSE();
 		
 		Dictionary<string, string> getIllustInfo = OwlDataAssetManager.Instance.GetDataRow("illustInfo", Memory.Instance.ShowIllust.ToString());
