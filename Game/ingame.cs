@@ -386,7 +386,7 @@ public class ingame : MonoBehaviour
 			if(point[7]>0) {
 				// The gauge is the point fraction of a level, for example 25 of 100 gives 0.25;
 				// zero or less shows an empty gauge.
-				heartptChange		=	(float)((float)point[7] / (float)heart_max);
+				heartptChange		=	(float)point[7] / (float)heart_max;
 			}
 			if(fake==false) { 
 				_heartText.text		=	point[8].ToString();
