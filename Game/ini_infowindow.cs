@@ -130,7 +130,7 @@ public class ini_infowindow : MonoBehaviour
 			TimeSpan tTime = coolTime.Subtract(coolTimeStart);
 			// Hours is the hour part only, so a cooldown of a day or more loses its days in this
 			// text.
-			Object_timeText.GetComponent<UISysFontLabel>().Text =  string.Format("{0:D2}:{1:D2}:{2:D2}",  (int)cTime.Hours, (int)cTime.Minutes, (int)cTime.Seconds);
+			Object_timeText.GetComponent<UISysFontLabel>().Text =  string.Format("{0:D2}:{1:D2}:{2:D2}",  cTime.Hours, cTime.Minutes, cTime.Seconds);
 			// Bar width is 24 plus the elapsed fraction times 426, from 24 to 450; half elapsed
 			// gives 213 + 24 = 237.
 			totalTime = Mathf.FloorToInt ( (System.Convert.ToSingle(tTime.TotalSeconds - cTime.TotalSeconds) / System.Convert.ToSingle(tTime.TotalSeconds)) * 426 ) + 24;
@@ -282,7 +282,7 @@ public class ini_infowindow : MonoBehaviour
 		req_param.Add("uuid",Memory.Instance.uuid);		
         req_param.Add("id",nextIniItem[0]["cooltimeid"]);		
 		req_param.Add("item_id",nextIniItem[0]["id"]);
-		req_param.Add("key_category",1.ToString());
+		req_param.Add("key_category",((int)ChangeCoolTimeKeyCategoryType.ITEM_ID).ToString());
         // A price type other than "1" or "2" sends neither money nor star.
         if(getIniItemDB[0]["up_price_type"] == "1")
         {
