@@ -94,7 +94,7 @@ public class mail_main : MonoBehaviour {
                 thismail.mailPanel = gameObject;
                 thismail.itemrecv = getMail.mails[i].is_item_recv;
 
-                // delta_time is treated as minutes: under 60 shows the minutes (mended: it showed 0), e.g. 150
+                // delta_time is treated as minutes: under 60 shows the minutes, e.g. 150
                 // gives 2 in the hour unit, and 1500 gives 25 hours, then 1 in the day unit.
                 int inttime = Mathf.FloorToInt(System.Convert.ToSingle(getMail.mails[i].delta_time));
 				int strtime = 173;
