@@ -165,7 +165,7 @@ public class login_panel : MonoBehaviour {
 
 		// Result 0 stores the new id and sets the flag before SetFacebookIcon reads it; windowmode
 		// is reset so CloseWin closes the whole panel.
-		if(result ==0){ // 0 : SUCCESS
+		if(result ==(int)GlobalConsts.ErrorNumber.Success){ // 0 : SUCCESS
 			GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(307);
 			Memory.Instance.userid = setuserid;
 			Memory.Instance.facebookCheck = true;			

@@ -116,7 +116,7 @@ public class mail_list : MonoBehaviour {
     {
         switch (result.result)
         {
-            case 0:
+            case (int)GlobalConsts.ErrorNumber.Success:
                 // The third argument is the same index used in the user data array: 1 money, 2
                 // star, 8 heart.
                 GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.money, true, 1, false);
@@ -126,10 +126,10 @@ public class mail_list : MonoBehaviour {
                 GameObject.Find("main").gameObject.GetComponent<ingame>().ShowGetItemAlert(get_item_msg);
                 mailPanel.GetComponent<mail_main>().ShowList();
                 break;
-            case 511:
+            case (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY:
                 GetUserData();
                 break;
-            case 513:
+            case (int)GlobalConsts.ErrorNumber.NEED_SNYC_MAIL:
                 GetMailData();
                 break;
         }
@@ -144,16 +144,16 @@ public class mail_list : MonoBehaviour {
     {
         switch (result.result)
         {
-            case 0:
+            case (int)GlobalConsts.ErrorNumber.Success:
                 msystem.SetShopItem(result.item_id, true, result.item_count);
                 get_item_msg = msystem.GetItemString(2, result.item_id, result.item_count.ToString());
                 GameObject.Find("main").gameObject.GetComponent<ingame>().ShowGetItemAlert(get_item_msg);
                 mailPanel.GetComponent<mail_main>().ShowList();
                 break;
-            case 515:
+            case (int)GlobalConsts.ErrorNumber.NEED_SYNC_INVENTORY:
                 GetItemData();
                 break;
-            case 513:
+            case (int)GlobalConsts.ErrorNumber.NEED_SNYC_MAIL:
                 GetMailData();
                 break;
         }

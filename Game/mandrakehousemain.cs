@@ -190,7 +190,7 @@ public class mandrakehousemain : MonoBehaviour
 	
 	private void	GetRewardReview(TutorialRewardForCurrencyResult result)
 	{
-		if(result.result == 0)
+		if(result.result == (int)GlobalConsts.ErrorNumber.Success)
         {
             // Tutorial 150 is saved as done first so the offer never shows again.
             msystem.SaveTutoData(result.tutorial_id, 1);
