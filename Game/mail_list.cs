@@ -65,13 +65,13 @@ public class mail_list : MonoBehaviour {
 
             switch (itemid)
             {
-                case 1:
+                case (int)ItemType.COIN:
                     money = itemCount;
                     break;
-                case 2:
+                case (int)ItemType.STAR:
                     star = itemCount;
                     break;
-                case 8:
+                case (int)ItemType.HEART:
                     heart = itemCount;
                     break;
             }

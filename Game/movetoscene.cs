@@ -17,16 +17,16 @@ public movetoscene()
 		// For any other price type iName stays empty, so the message substitutes an empty name.
 		switch(priceType)
 		{
-			case 1:
+			case (int)ItemType.COIN:
 				iName = msystem.TextLoad(75);
 			break;
-			case 2:
+			case (int)ItemType.STAR:
 				iName = msystem.TextLoad(76);
 			break;
-			case 8:
+			case (int)ItemType.HEART:
 				iName = msystem.TextLoad(77);
 			break;
-			case 140:
+			case (int)ItemType.WATERINGCAN:
 				iName = msystem.TextLoad(61);
 			break;
 		}
@@ -40,16 +40,16 @@ public movetoscene()
 		// For any other price type shopCate keeps its previous value.
 		switch(priceType)
 		{
-			case 1:
+			case (int)ItemType.COIN:
 				Memory.Instance.shopCate = 2;
 			break;
-			case 2:
+			case (int)ItemType.STAR:
 				Memory.Instance.shopCate = 0;
 			break;
-			case 8:
+			case (int)ItemType.HEART:
 				Memory.Instance.shopCate = 1;
 			break;
-			case 140:
+			case (int)ItemType.WATERINGCAN:
 				Memory.Instance.shopCate = 5;
 			break;
 		}
