@@ -204,8 +204,7 @@ public static class msystem
             i = 2;
         }
         // The second element is 1-based so the caller can append it directly to "get_mid_rare_".
-        int[] ret = new int[] {arrayProb[i], i + 1};
-        return ret;
+        return new int[] {arrayProb[i], i + 1};
     }
     //씨앗으로 재배된 맨드라고라 획득
     public static int[] SetRandomMandrakeSeed(int mandrakeID, int getType)
@@ -522,8 +521,7 @@ public static class msystem
     
     public static bool CheckFirstInstall()
     {
-        bool exists = ES2.Exists(Memory.Instance.SavePath + "firstInstall", ES2SaveSetting("firstInstall") );
-        return exists;
+        return ES2.Exists(Memory.Instance.SavePath + "firstInstall", ES2SaveSetting("firstInstall") );
     }
     public static void SaveFirstInstall()
     {
@@ -621,8 +619,7 @@ public static class msystem
     //상점 아이템 키 획득
     public static string LoadShopItemKey(int shopItemId)
     {
-        string key = Memory.Instance.LoadShopItem.GetTableKey(shopItemId).ToString();
-        return key;
+        return Memory.Instance.LoadShopItem.GetTableKey(shopItemId).ToString();
     }
     //포트 레벨업
     public static void PotLevelUp(int potid, int potlv)
@@ -718,8 +715,7 @@ public static class msystem
     public static int CheckStoryCount(int etype) {
         int result = 0;
         char[] sel = new char[] {'_'};
-        string temp = Memory.Instance.LoadEventData[etype];
-        string[] events = temp.Split(sel);
+        string[] events = Memory.Instance.LoadEventData[etype].Split(sel);
         for(int i=1; i<events.GetLength(0); i++) {
             // Only the flag "1" is counted, while CheckEvent treats any non-"0" as seen.
             if(events[i] == "1") {
@@ -843,8 +839,7 @@ public static class msystem
         Dictionary<int, Dictionary<string, string>> event2 = OwlDataAssetManager.Instance.FindData("event2", "show", "1");
         Dictionary<int, Dictionary<string, string>> event3 = OwlDataAssetManager.Instance.FindData("event3", "show", "1");
             
-        int fullCount = event1.Count + event2.Count + event3.Count;
-        return fullCount;
+        return event1.Count + event2.Count + event3.Count;
     }
     
     //보유 스토리 개수 검사
@@ -1220,11 +1215,11 @@ public static class msystem
         {
             switch(itemkind)
             {
-                case 1:
+                case (int)ItemType.COIN:
                     return TextLoad(201).Replace("/c", count);
-                case 2:
+                case (int)ItemType.STAR:
                     return TextLoad(202).Replace("/c", count);
-                case 8:
+                case (int)ItemType.HEART:
                     return TextLoad(203).Replace("/c", count);
                 default:
                     return null;
@@ -1234,7 +1229,7 @@ public static class msystem
         {
             switch (itemkind)
             {
-                case 140:
+                case (int)ItemType.WATERINGCAN:
                     return TextLoad(204).Replace("/c", count);
                 default:
                     // Kinds 99 or below are treated as seed ids; other kinds give null.
