@@ -119,8 +119,8 @@ public class optionmain : MonoBehaviour
 		
 		 GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysTouchSE();
 		GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
-	 	GameObject aa = Instantiate(help_Panel , new Vector3(3200,0,-440) , Quaternion.identity) as GameObject;
-		aa.GetComponent<help_main>().StartHelp();
+	 	GameObject helpObj = Instantiate(help_Panel , new Vector3(3200,0,-440) , Quaternion.identity) as GameObject;
+		helpObj.GetComponent<help_main>().StartHelp();
 	}
 	
 	
@@ -192,7 +192,7 @@ public class optionmain : MonoBehaviour
 	{
 		GameObject.Find("main").gameObject.GetComponent<ingame>().HideConnectionSever ();
 		
-		if( result == 0 )
+		if( result == (int)GlobalConsts.ErrorNumber.Success )
 		{		
 			GameObject.Find("main").gameObject.GetComponent<ingame>().Alert(194,null);
 			
@@ -232,7 +232,7 @@ public class optionmain : MonoBehaviour
 
 	void DeleteUserAccount(DeleteAccountResult result)
 	{
-		if (result.result == 0)
+		if (result.result == (int)GlobalConsts.ErrorNumber.Success)
 		{
 			 Save.DeleteAll();
             Memory.Instance.userid = null;
