@@ -127,7 +127,7 @@ public class potbuybtn : MonoBehaviour {
 		// levels. Any other code hides the connection indicator and shows alert 38.
 		switch(result.result)
 		{
-		case 0:
+		case (int)GlobalConsts.ErrorNumber.Success:
 				GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.money, false, 1, false);
 				GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.star, false, 2, false);
 				msystem.PotLevelUp(result.pod_number, result.pod_level);
@@ -135,11 +135,11 @@ public class potbuybtn : MonoBehaviour {
 				this.GetComponent<PlayMakerFSM>().Fsm.Variables.GetFsmInt("potid").Value = potID;
 				this.GetComponent<PlayMakerFSM>().Fsm.Event("use");
 		break;
-		case 511:
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY:
 				// The resync handlers show alert 339 and do not retry the purchase.
 				GetUserData();
 		break;
-		case 518:
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_POD_LEVEL:
 				GetPotLevelData();
 		break;
 		default:

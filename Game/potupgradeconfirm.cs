@@ -403,7 +403,7 @@ public class potupgradeconfirm : MonoBehaviour {
 		// and other codes hide the indicator and show alert 38.
 		switch(result.result)
 		{
-		case 0:
+		case (int)GlobalConsts.ErrorNumber.Success:
 				GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.money, false, 1, false);
 				GameObject.Find("main").gameObject.GetComponent<ingame>().ChangeUserData(result.star, false, 2, false);
 				msystem.PotLevelUp(result.pod_number, result.pod_level);
@@ -411,10 +411,10 @@ public class potupgradeconfirm : MonoBehaviour {
 				this.GetComponent<PlayMakerFSM>().Fsm.Variables.GetFsmInt("potid").Value = potID;
 				this.GetComponent<PlayMakerFSM>().Fsm.Event("use");
 		break;
-		case 511:
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_CURRENCY:
 				GetUserData();
 		break;
-		case 518:
+		case (int)GlobalConsts.ErrorNumber.NEED_SYNC_POD_LEVEL:
 				GetPotLevelData();
 		break;
 		default:
