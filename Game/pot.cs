@@ -46,8 +46,7 @@ public class pot : MonoBehaviour
         // pot's boost icon, which is found by its name in the scene.
         if (Memory.Instance.secretProb_boost[potId - 1] == 0)
         {
-            string tempName = string.Format("secretBoost_{0}", potId.ToString());
-            boost_icon = GameObject.Find(tempName).gameObject;
+            boost_icon = GameObject.Find(string.Format("secretBoost_{0}", potId.ToString())).gameObject;
             Destroy(boost_icon);
         }
         
@@ -76,8 +75,7 @@ public class pot : MonoBehaviour
 
     void ChangeSprite(string spriteName)
     {
-        int spriteId = _sprite.GetSpriteIdByName(spriteName);
-        _sprite.spriteId = spriteId;
+        _sprite.spriteId = _sprite.GetSpriteIdByName(spriteName);
     }
 
     void LoadPot()

@@ -168,8 +168,7 @@ public class potupgradeconfirm : MonoBehaviour {
 	/// Returns {currency index, amount}.
 	/// </summary>
 	public int[] getPrice(int _potID, int pot_open, bool nowbuy){
-		string tempstr = getkey(_potID, pot_open, nowbuy);
-		return msystem.GetPriceData(tempstr);
+		return msystem.GetPriceData(getkey(_potID, pot_open, nowbuy));
 	}
 
 	/// <summary>
