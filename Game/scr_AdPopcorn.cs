@@ -9,7 +9,7 @@ public class scr_AdPopcorn : MonoBehaviour {
 	/// </summary>
 	public void Initialize (string arg_GameObjectName
 	                          ,string arg_str_fn_CloseWallEvent
-	                          ,string arg_str_ReawrdEndEvent
+	                          ,string arg_str_RewardEndEvent
 	                          ,string arg_UUID
 	                          )
 	{
@@ -19,7 +19,7 @@ public class scr_AdPopcorn : MonoBehaviour {
 		using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 
-			jo.Call("InitializeAdPopcorn", arg_GameObjectName, arg_str_fn_CloseWallEvent, arg_str_ReawrdEndEvent, arg_UUID);
+			jo.Call("InitializeAdPopcorn", arg_GameObjectName, arg_str_fn_CloseWallEvent, arg_str_RewardEndEvent, arg_UUID);
 		}
 	
 	}

@@ -19,8 +19,8 @@ public class serverdown : MonoBehaviour {
 	public void ReloadTexture(int type)
 	{
 		// For example type 2 gives {resource url}{bundle folder}/Notice/check_2.png.
-		string dowmloadURL = string.Format("{0}{1}/Notice/check_{2}.png",Memory.Instance.serverUrl_Resource, Memory.Instance.AssetBundlesFolder, type.ToString());
-		GetComponent<WebImageDownLoader>().Load(dowmloadURL, dlg_ReloadTexture);
+		string downloadURL = string.Format("{0}{1}/Notice/check_{2}.png",Memory.Instance.serverUrl_Resource, Memory.Instance.AssetBundlesFolder, type.ToString());
+		GetComponent<WebImageDownLoader>().Load(downloadURL, dlg_ReloadTexture);
 	}
 	
 	/// <summary>
