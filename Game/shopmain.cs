@@ -65,7 +65,7 @@ public class shopmain : MonoBehaviour {
         // The bundle is loaded only once. Later opens skip straight to the catalogue request.
         if (get_AssetBundle_WF == null)
         {
-            GetComponent<AssetBundleLoader>().GetSingleAssetBundle("Wild_Flower_v2.unity3d", LoadWildFlwerEnd);
+            GetComponent<AssetBundleLoader>().GetSingleAssetBundle("Wild_Flower_v2.unity3d", LoadWildFlowerEnd);
         }
         else
         {
@@ -73,7 +73,7 @@ public class shopmain : MonoBehaviour {
         }
     }
 
-    void LoadWildFlwerEnd(AssetBundle tmp_AssetBundle)
+    void LoadWildFlowerEnd(AssetBundle tmp_AssetBundle)
     {
         Memory.Instance.wild_flower_collection = tmp_AssetBundle.Load("wildflower_v2", typeof(tk2dSpriteCollectionData));
         col_wf = Memory.Instance.wild_flower_collection as tk2dSpriteCollectionData;
@@ -156,16 +156,16 @@ public class shopmain : MonoBehaviour {
         switch (Memory.Instance.shopCate)
         {
             case 0:
-                selTab = 2;
+                selTab = (int)ItemType.STAR;
                 break;
             case 1:
-                selTab = 8;
+                selTab = (int)ItemType.HEART;
                 break;
             case 2:
-                selTab = 1;
+                selTab = (int)ItemType.COIN;
                 break;
             case 5:
-                selTab = 140;
+                selTab = (int)ItemType.WATERINGCAN;
                 break;
         }
 
@@ -218,30 +218,30 @@ public class shopmain : MonoBehaviour {
                 itemIcon.spriteName = ShopDataALL[dataIndex]["icon"];
                 itemIcon.MakePixelPerfect();
 
-                int tmp_itemType = 0;
+                int tmp_itemTextId = 0;
                 // These get_type values map to display text ids: coin→75, star→76, heart→77,
                 // watering can→61. The same mapping is repeated in BuyItem and must be kept in
                 // step with it.
                 if (ShopDataALL[dataIndex]["get_type"] == "1")
                 {
-                    tmp_itemType = 75;
+                    tmp_itemTextId = 75;
 
                 }
                 else if (ShopDataALL[dataIndex]["get_type"] == "2")
                 {
-                    tmp_itemType = 76;
+                    tmp_itemTextId = 76;
                 }
                 else if (ShopDataALL[dataIndex]["get_type"] == "8")
                 {
-                    tmp_itemType = 77;
+                    tmp_itemTextId = 77;
                 }
                 else if (ShopDataALL[dataIndex]["get_type"] == "140")
                 {
-                    tmp_itemType = 61;
+                    tmp_itemTextId = 61;
                 }
                 // The "/n" sequence in server descriptions is treated as a line break. For
                 // example, get_value 500 with coin adds "(500 <text 75>)".
-                string tmp_desc = ShopDataALL[dataIndex]["discript"].Replace("/n", System.Environment.NewLine) + System.Environment.NewLine + "(" + ShopDataALL[dataIndex]["get_value"] + " " + msystem.TextLoad(tmp_itemType) + ")";
+                string tmp_desc = ShopDataALL[dataIndex]["discript"].Replace("/n", System.Environment.NewLine) + System.Environment.NewLine + "(" + ShopDataALL[dataIndex]["get_value"] + " " + msystem.TextLoad(tmp_itemTextId) + ")";
                 item_obj.transform.FindChild("item").gameObject.GetComponent<UISysFontLabel>().Text = tmp_desc;
 
                 //new logo
@@ -377,7 +377,6 @@ public class shopmain : MonoBehaviour {
                 }
 
 
-                string tmp_bank_val = string.Empty;
                 if (bIsProcess && tmp_itemid == tmp_ShopData[dataIndex]["id"])
                 {
                     priceObj.SetActiveRecursively(false);
@@ -426,25 +425,25 @@ public class shopmain : MonoBehaviour {
         returnitemkey = Memory.Instance.LoadShopItem.GetTableKey(140).ToString();
         returnitemid = "140";
 
-        int tmp_itemType = 0;
+        int tmp_itemTextId = 0;
         if (ShopDataALL[shopItemid]["get_type"] == "1")
         {
-            tmp_itemType = 75;
+            tmp_itemTextId = 75;
 
         }
         else if (ShopDataALL[shopItemid]["get_type"] == "2")
         {
-            tmp_itemType = 76;
+            tmp_itemTextId = 76;
         }
         else if (ShopDataALL[shopItemid]["get_type"] == "8")
         {
-            tmp_itemType = 77;
+            tmp_itemTextId = 77;
         }
         else if (ShopDataALL[shopItemid]["get_type"] == "140")
         {
-            tmp_itemType = 61;
+            tmp_itemTextId = 61;
         }
-        string alertMsg = ShopDataALL[shopItemid]["discript"].Replace("/n", System.Environment.NewLine) + System.Environment.NewLine + "(" + ShopDataALL[shopItemid]["get_value"] + " " + msystem.TextLoad(tmp_itemType) + ")";
+        string alertMsg = ShopDataALL[shopItemid]["discript"].Replace("/n", System.Environment.NewLine) + System.Environment.NewLine + "(" + ShopDataALL[shopItemid]["get_value"] + " " + msystem.TextLoad(tmp_itemTextId) + ")";
         alertMsg += System.Environment.NewLine + System.Environment.NewLine + msystem.TextLoad(6);
 
         // The spawn position is fixed in world space. The confirm window carries the slot in its
@@ -854,7 +853,7 @@ public class shopmain : MonoBehaviour {
     public void ShowSeedDetail(int itemid)
     { 
         GameObject.Find("main").gameObject.GetComponent<ingame>().ShowConnectionSever();
-        GameObject AlertWin = (GameObject)Instantiate(seedDetailPanel, new Vector3(2400f, 0, -350), Quaternion.identity) as GameObject;
+        GameObject AlertWin = (GameObject)Instantiate(seedDetailPanel, new Vector3(2400f, 0, -350), Quaternion.identity);
         shop_detail t_shopdetail = AlertWin.GetComponent<shop_detail>();
         t_shopdetail.shopMain = gameObject;
         t_shopdetail.ShowPanel(itemid);
