@@ -45,9 +45,9 @@ public class shop_detail : MonoBehaviour {
 		if(msystem.LoadCoolTime(3)!=null)
 		{
 			loadRainTime = msystem.LoadCoolTime(3);
-			System.DateTime NowTime = System.DateTime.Parse(loadRainTime[2]);
+			System.DateTime EndTime = System.DateTime.Parse(loadRainTime[2]);
 			System.DateTime ComPare = System.DateTime.Now;
-			System.TimeSpan comTime = NowTime- ComPare;
+			System.TimeSpan comTime = EndTime- ComPare;
 			if(comTime.TotalSeconds > 0 && loadRainTime[3] == setitemid)
 			{
 				useItem = true;
@@ -143,9 +143,9 @@ public class shop_detail : MonoBehaviour {
 	{
          if(useItem)
         {
-            System.DateTime NowTime = System.DateTime.Parse(loadRainTime[2]);
+            System.DateTime EndTime = System.DateTime.Parse(loadRainTime[2]);
 			System.DateTime ComPare = System.DateTime.Now;
-			System.TimeSpan comTime = NowTime- ComPare;
+			System.TimeSpan comTime = EndTime- ComPare;
 			if(comTime.TotalSeconds > 0 && loadRainTime[3] == setitemid)
 			{
 				timeshow.GetComponent<UISysFontLabel>().Text = msystem.TextLoad(313).Replace("/t",string.Format("{0:d2}:{1:d2}:{2:d2}", (int)comTime.TotalHours, comTime.Minutes, comTime.Seconds));
@@ -204,11 +204,11 @@ public class shop_detail : MonoBehaviour {
         data.Add("item_id",setitemid);
         if(loadRainTime != null && loadRainTime[3] == setitemid)
         {
-            data.Add("key_category",2.ToString());
+            data.Add("key_category",((int)ChangeCoolTimeKeyCategoryType.EXPIRE_TIME).ToString());
         }
         else
         {
-            data.Add("key_category",1.ToString());
+            data.Add("key_category",((int)ChangeCoolTimeKeyCategoryType.ITEM_ID).ToString());
         }
         if(priceType == 1)
         {
