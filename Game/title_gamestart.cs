@@ -158,7 +158,7 @@ public class title_gamestart : MonoBehaviour {
     }
 	/// <summary>
 	/// An empty uuid in a successful response counts as a failed login. The connection popup is
-	/// hidden first (mended: it stayed on screen), as in FacebookLoginFaile.
+	/// hidden first, as in FacebookLoginFaile.
 	/// </summary>
 	void LoadFacebookUUID(UserUniqueKey getuuid){
 		if (string.IsNullOrEmpty (getuuid.uuid)) {
