@@ -176,13 +176,13 @@ public class title_gamestart : MonoBehaviour {
 		}
 	}
     /// <summary>
-    /// Server errors 500 and 504 get text 103. Every other non-zero result gets text 278. Both
-    /// paths clear the user id.
+    /// NotExistAccountFromID and WrongPassword get text 103. Every other non-zero result gets text
+    /// 278. Both paths clear the user id.
     /// </summary>
     void OwloginFaile(int result,string msg) {
         GetComponent<title_main>().HideConnectionSever();
         if (result != 0) {
-            if (result == 504 || result == 500) {
+            if (result == (int)GlobalConsts.ErrorNumber.WrongPassword || result == (int)GlobalConsts.ErrorNumber.NotExistAccountFromID) {
                 Memory.Instance.userid = string.Empty;
                 GetComponent<title_main>().Alert(103);
             } else {
@@ -229,12 +229,12 @@ public class title_gamestart : MonoBehaviour {
 		);
 	}
 	/// <summary>
-	/// result 201 means the user is blocked, and the chain stops at the block screen. Any other
-	/// result, including an error, carries on.
+	/// result Invalid_UUID means the user is blocked, and the chain stops at the block screen. Any
+	/// other result, including an error, carries on.
 	/// </summary>
 	void ResultBlockUser(int result,string message){
 		//유저 블럭 처리
-		if(result == 201){
+		if(result == (int)GlobalConsts.ErrorNumber.Invalid_UUID){
 			GetComponent<title_main>().HideDownloadData();
 			GetComponent<title_main>().ShowBlockUser();			
 		}else{
