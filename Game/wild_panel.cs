@@ -302,7 +302,7 @@ public class wild_panel : MonoBehaviour {
                     count++;
                 }
 
-                if (friendData.friends[i].list[0].state == 3 && friendData.friends[i].list[0].expire > 0) {
+                if (friendData.friends[i].list[0].state == (short)WildFlower.State.RequestedHelping && friendData.friends[i].list[0].expire > 0) {
                     GameObject nick = item.transform.FindChild("name").gameObject;
                     GameObject gauge = item.transform.FindChild("heart_pt").gameObject;
                     GameObject help = item.transform.FindChild("help").gameObject;
