@@ -462,7 +462,7 @@ public class wild_panel : MonoBehaviour {
         int coin = System.Convert.ToInt32(OwlDataAssetManager.Instance.GetDataById("mandrakeList", prob_coin, MandId));
 
         GetMandrake_Sprite = OwlDataAssetManager.Instance.GetDataById("mandrakeList", prob_val, MandId);
-        GetMandrake_Id = MandId.ToString();
+        GetMandrake_Id = MandId;
         GetMandrake_Rare = rare.ToString();
         GetMandrake_Coin = coin.ToString();
         GetMandrake_TableKey = msystem.LoadBookTableKey(rare, MandId.ToInt()).ToString();
@@ -631,7 +631,7 @@ public class wild_panel : MonoBehaviour {
 
             GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().WildMandrakeRunSE();
 
-            if (OwlDataAssetManager.Instance.GetDataById("mandrakeList", "voice_on", MandId.ToString()) == "1") {
+            if (OwlDataAssetManager.Instance.GetDataById("mandrakeList", "voice_on", MandId) == "1") {
                 GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().GetMandrakeSE(MandId.ToInt() - 1);
             }
 

@@ -40,13 +40,13 @@ public class wild_poticons : MonoBehaviour {
 				// Book data type 0 is checked for the normal icon and type 1 for the rare one; a
 				// count above zero shows the collectible, otherwise an empty placeholder.
 				if(msystem.LoadBookData(0, idMatch1) > 0){
-					icon_n.spriteId = icon_n.GetSpriteIdByName(OwlDataAssetManager.Instance.GetDataById("mandrakeList", "sprite_normal", ((int)idMatch1).ToString()));
+					icon_n.spriteId = icon_n.GetSpriteIdByName(OwlDataAssetManager.Instance.GetDataById("mandrakeList", "sprite_normal", idMatch1.ToString()));
 				}else{
 					icon_n.spriteId = icon_n.GetSpriteIdByName("Book_icon_empty");
 				}
 				
 				if(msystem.LoadBookData(1, idMatch1) > 0){
-					icon_r.spriteId = icon_r.GetSpriteIdByName(OwlDataAssetManager.Instance.GetDataById("mandrakeList", "sprite_rare", ((int)idMatch1).ToString()));
+					icon_r.spriteId = icon_r.GetSpriteIdByName(OwlDataAssetManager.Instance.GetDataById("mandrakeList", "sprite_rare", idMatch1.ToString()));
 				}else{
 					icon_r.spriteId = icon_r.GetSpriteIdByName("Book_icon_empty_r");
 				}
