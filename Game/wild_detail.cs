@@ -176,8 +176,7 @@ public class wild_detail : UnityEngine.MonoBehaviour
 		heart_select 	  = 0;
 		HeartSelectUseCount = 0;
 		HeartSelectUseCount = UnityEngine.Mathf.RoundToInt(HeartSelectMaxHave*Cvalue);
-		string saleMsg = msystem.TextLoad(233).Replace("/c", HeartSelectUseCount.ToString());
-		_msg3.Text = saleMsg.ToString();
+		_msg3.Text = msystem.TextLoad(233).Replace("/c", HeartSelectUseCount.ToString());
 		
 		sel_gauge_cnt.GetComponent<UILabel>().text = HeartSelectUseCount.ToString();
 		heart_select = HeartSelectUseCount;

@@ -110,8 +110,7 @@ public class wild_helpfriend : MonoBehaviour {
 		}
 		
 		char[] combineChar = new char[] {'_'};
-		string[] resultArray = d[0]["result_"+resultBorder].Split(combineChar);
-		return resultArray;
+		return d[0]["result_"+resultBorder].Split(combineChar);
 	}
 	
 	
