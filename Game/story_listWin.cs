@@ -168,14 +168,14 @@ public class story_listWin : MonoBehaviour {
 		MndIds[2] = MGrpDB[0]["mandrake3"];	
 		
 		int checkMndIds = 0; 
-			foreach (string evt in MndIds)
+			foreach (string mndId in MndIds)
         {
          	// A "null" slot counts as owned, so a group with fewer than three entries can still
          	// pass.
-         	if(evt!="null")
+         	if(mndId!="null")
 			{
 				// Each entry must be a key in mdataKey, otherwise the lookup throws.
-				if(msystem.LoadBookData(0,Memory.Instance.mdataKey[evt])>0)
+				if(msystem.LoadBookData(0,Memory.Instance.mdataKey[mndId])>0)
 				{
 					checkMndIds++;
 				}

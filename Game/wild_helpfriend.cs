@@ -83,10 +83,10 @@ public class wild_helpfriend : MonoBehaviour {
 	{
 		Dictionary<int,Dictionary<string,string>> d = OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("month_result", "id", seedid);
 		
-		int allPor = 0;
+		int allProb = 0;
 		for(int i=1; i<=5; i++){
 			if(d[0]["result_prob_"+i] != "0"){
-				allPor = allPor + d[0]["result_prob_"+i].ToInt();
+				allProb = allProb + d[0]["result_prob_"+i].ToInt();
 			}
 		}
 		int probabilityA = d[0]["result_prob_1"].ToInt();
@@ -95,7 +95,7 @@ public class wild_helpfriend : MonoBehaviour {
 		int probabilityD = probabilityC + d[0]["result_prob_4"].ToInt();
 		int probabilityE = probabilityD + d[0]["result_prob_5"].ToInt();
 		
-		int randomBorder = Random.Range(1, allPor+1);
+		int randomBorder = Random.Range(1, allProb+1);
 		int resultBorder = 0;
 		if(0 < randomBorder && probabilityA >= randomBorder){
 			resultBorder = 1;
@@ -109,8 +109,8 @@ public class wild_helpfriend : MonoBehaviour {
 			resultBorder = 5;
 		}
 		
-		char[] combineChar = new char[] {'_'};
-		return d[0]["result_"+resultBorder].Split(combineChar);
+		char[] delimiter = new char[] {'_'};
+		return d[0]["result_"+resultBorder].Split(delimiter);
 	}
 	
 	

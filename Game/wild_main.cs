@@ -256,18 +256,18 @@ public class wild_main : MonoBehaviour
 	private int BonusHeart(int type, string seedid){
 		int result=0;
 		if(type==0){
-			int connect_count=msystem.GetAllMandrakeCount();
+			int mandrake_count=msystem.GetAllMandrakeCount();
 			// For example, 45 plants give 4, and 3 of this seed add 1 for a total of 5, which is
 			// also the maximum of 7 minus 2.
-			if(connect_count>=5 && connect_count<10){
+			if(mandrake_count>=5 && mandrake_count<10){
 				result=1;
-			}else if(connect_count>=10 && connect_count<20){
+			}else if(mandrake_count>=10 && mandrake_count<20){
 				result=2;
-			}else if(connect_count>=20 && connect_count<40){
+			}else if(mandrake_count>=20 && mandrake_count<40){
 				result=3;
-			}else if(connect_count>=40 && connect_count<80){
+			}else if(mandrake_count>=40 && mandrake_count<80){
 				result=4;
-			}else if(connect_count>=80){
+			}else if(mandrake_count>=80){
 				result=5;
 			}
 			int seedCount=msystem.GetSeedMandrakeCount(seedid);
