@@ -9,7 +9,7 @@ public class wild_kickwin : MonoBehaviour {
 	//Priceの変更 
 	public void ShowKickWin(int priceType, string pricevalue){
 
-		if(priceType == 1)
+		if(priceType == (int)ItemType.COIN)
 		{
 			//散らす画面のアイコンをIcoinにする
 			priceicon.GetComponent<UISprite>().spriteName = "UI_coin_so";

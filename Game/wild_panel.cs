@@ -569,7 +569,7 @@ public class wild_panel : MonoBehaviour {
         parameters.Add("user_key", Memory.Instance.userkey);
         parameters.Add("wild_flower_key", Memory.Instance.wild_MandrakeData_1["key"]);
 
-        if (msystem.GetPriceData("wild_kick_price")[0] == 1) {
+        if (msystem.GetPriceData("wild_kick_price")[0] == (int)ItemType.COIN) {
             parameters.Add("money", msystem.GetPriceData("wild_kick_price")[1].ToString());
             parameters.Add("star", "0");
         } else {
