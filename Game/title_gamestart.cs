@@ -151,7 +151,7 @@ public class title_gamestart : MonoBehaviour {
     /// </summary>
     void FacebookLoginFaile(int result, string msg) {
         GetComponent<title_main>().HideConnectionSever();
-        if (result != 0) {
+        if (result != (int)GlobalConsts.ErrorNumber.Success) {
             Memory.Instance.userid = string.Empty;
             GetComponent<title_main>().Alert(197);
         }
@@ -181,7 +181,7 @@ public class title_gamestart : MonoBehaviour {
     /// </summary>
     void OwloginFaile(int result,string msg) {
         GetComponent<title_main>().HideConnectionSever();
-        if (result != 0) {
+        if (result != (int)GlobalConsts.ErrorNumber.Success) {
             if (result == (int)GlobalConsts.ErrorNumber.WrongPassword || result == (int)GlobalConsts.ErrorNumber.NotExistAccountFromID) {
                 Memory.Instance.userid = string.Empty;
                 GetComponent<title_main>().Alert(103);
