@@ -52,13 +52,13 @@ public class wild_panel : MonoBehaviour {
     tk2dSpriteCollectionData col_wf;
     void LoadWildFlowerStart() {
         if (get_AssetBundle_WF == null) {
-            GetComponent<AssetBundleLoader>().GetSingleAssetBundle("Wild_Flower_v2.unity3d", LoadWildFlwerEnd);
+            GetComponent<AssetBundleLoader>().GetSingleAssetBundle("Wild_Flower_v2.unity3d", LoadWildFlowerEnd);
         } else {
             GetWildMandrakeInfo();
         }
     }
 
-    void LoadWildFlwerEnd(AssetBundle tmp_AssetBundle) {
+    void LoadWildFlowerEnd(AssetBundle tmp_AssetBundle) {
         Memory.Instance.wild_flower_collection = tmp_AssetBundle.Load(string.Format("wildflower_v2"), typeof(tk2dSpriteCollectionData));
         col_wf = Memory.Instance.wild_flower_collection as tk2dSpriteCollectionData;
 
