@@ -52,13 +52,13 @@ public class wild_panel : MonoBehaviour {
     tk2dSpriteCollectionData col_wf;
     void LoadWildFlowerStart() {
         if (get_AssetBundle_WF == null) {
-            GetComponent<AssetBundleLoader>().GetSingleAssetBundle("Wild_Flower_v2.unity3d", LoadWildFlwerEnd);
+            GetComponent<AssetBundleLoader>().GetSingleAssetBundle("Wild_Flower_v2.unity3d", LoadWildFlowerEnd);
         } else {
             GetWildMandrakeInfo();
         }
     }
 
-    void LoadWildFlwerEnd(AssetBundle tmp_AssetBundle) {
+    void LoadWildFlowerEnd(AssetBundle tmp_AssetBundle) {
         Memory.Instance.wild_flower_collection = tmp_AssetBundle.Load(string.Format("wildflower_v2"), typeof(tk2dSpriteCollectionData));
         col_wf = Memory.Instance.wild_flower_collection as tk2dSpriteCollectionData;
 
@@ -302,7 +302,7 @@ public class wild_panel : MonoBehaviour {
                     count++;
                 }
 
-                if (friendData.friends[i].list[0].state == 3 && friendData.friends[i].list[0].expire > 0) {
+                if (friendData.friends[i].list[0].state == (short)WildFlower.State.RequestedHelping && friendData.friends[i].list[0].expire > 0) {
                     GameObject nick = item.transform.FindChild("name").gameObject;
                     GameObject gauge = item.transform.FindChild("heart_pt").gameObject;
                     GameObject help = item.transform.FindChild("help").gameObject;
@@ -462,7 +462,7 @@ public class wild_panel : MonoBehaviour {
         int coin = System.Convert.ToInt32(OwlDataAssetManager.Instance.GetDataById("mandrakeList", prob_coin, MandId));
 
         GetMandrake_Sprite = OwlDataAssetManager.Instance.GetDataById("mandrakeList", prob_val, MandId);
-        GetMandrake_Id = MandId.ToString();
+        GetMandrake_Id = MandId;
         GetMandrake_Rare = rare.ToString();
         GetMandrake_Coin = coin.ToString();
         GetMandrake_TableKey = msystem.LoadBookTableKey(rare, MandId.ToInt()).ToString();
@@ -569,7 +569,7 @@ public class wild_panel : MonoBehaviour {
         parameters.Add("user_key", Memory.Instance.userkey);
         parameters.Add("wild_flower_key", Memory.Instance.wild_MandrakeData_1["key"]);
 
-        if (msystem.GetPriceData("wild_kick_price")[0] == 1) {
+        if (msystem.GetPriceData("wild_kick_price")[0] == (int)ItemType.COIN) {
             parameters.Add("money", msystem.GetPriceData("wild_kick_price")[1].ToString());
             parameters.Add("star", "0");
         } else {
@@ -631,7 +631,7 @@ public class wild_panel : MonoBehaviour {
 
             GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().WildMandrakeRunSE();
 
-            if (OwlDataAssetManager.Instance.GetDataById("mandrakeList", "voice_on", MandId.ToString()) == "1") {
+            if (OwlDataAssetManager.Instance.GetDataById("mandrakeList", "voice_on", MandId) == "1") {
                 GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().GetMandrakeSE(MandId.ToInt() - 1);
             }
 
