@@ -502,7 +502,7 @@ public class friendsmain : MonoBehaviour {
 	
 	void PresentSendComplete(TutorialIncValueResult result)
 	{
-	    if(result.result ==0) {
+	    if(result.result ==(int)GlobalConsts.ErrorNumber.Success) {
 			UnityEngine.GameObject.Find ("main").gameObject.GetComponent<ingame>().Alert(1, msystem.TextLoad(18).Replace("/c", sendcount.ToString()));
 			// The local tutorial value is saved only after the server accepts the increase.
 			msystem.SaveTutoData(104, sendcount);
@@ -558,7 +558,7 @@ public class friendsmain : MonoBehaviour {
 	
 	void PresentTakeConfirmAll(RecvPresentFromFriendAllResult result)
 	{
-	    if(result.result ==0) {
+	    if(result.result ==(int)GlobalConsts.ErrorNumber.Success) {
 			
 			if(result.item_count > 0)
 			{

@@ -89,7 +89,7 @@ public class get_mandrake_pot : MonoBehaviour {
 	
 	void GetMandrakeBBOPKI(IncMandrakeCurrencyResult result)
 	{
-		if (result.result == 0)
+		if (result.result == (int)GlobalConsts.ErrorNumber.Success)
 		{
 			GameObject Skill_Fx_Complete = Instantiate(Get_Fx, new Vector3(transform.position.x, transform.position.y, transform.position.z-50), Quaternion.identity) as GameObject;
 			Skill_Fx_Complete.GetComponent<get_mandrake_fx>().StartMandFx(result.mandrake_id);

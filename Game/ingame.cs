@@ -244,7 +244,7 @@ public class ingame : MonoBehaviour
 	void LoadDailyRewardListResult(DailyRewardList result) {
 		Dictionary<int, Dictionary<string, string>> Rewardlist = new Dictionary<int, Dictionary<string, string>>();
 		// Any nonzero result shows no reward window and is not retried.
-		if(result.result==0) {
+		if(result.result==(int)GlobalConsts.ErrorNumber.Success) {
 			// Entries are keyed by their list position from 0, not by the day field, so the window
 			// sees them in server order.
 			for(int i=0; i<result.rewardList.Count; i++) {
@@ -491,7 +491,7 @@ public class ingame : MonoBehaviour
 	}
 	
 	void SaveTutorialComplete(TutorialIncValueResult result) {
-		if( result.result == 0 ) {
+		if( result.result == (int)GlobalConsts.ErrorNumber.Success ) {
 			Debug.Log("SaveTutorialComplete");
 		} else {
 			Debug.Log("SaveTutorialFail");

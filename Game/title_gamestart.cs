@@ -229,12 +229,12 @@ public class title_gamestart : MonoBehaviour {
 		);
 	}
 	/// <summary>
-	/// result Invalid_UUID means the user is blocked, and the chain stops at the block screen. Any
-	/// other result, including an error, carries on.
+	/// result 201 means the user is blocked, and the chain stops at the block screen. Any other
+	/// result, including an error, carries on.
 	/// </summary>
 	void ResultBlockUser(int result,string message){
 		//유저 블럭 처리
-		if(result == (int)GlobalConsts.ErrorNumber.Invalid_UUID){
+		if(result == 201){
 			GetComponent<title_main>().HideDownloadData();
 			GetComponent<title_main>().ShowBlockUser();			
 		}else{
