@@ -10,8 +10,4 @@ public class Handler_Facebook_ingame : MonoBehaviour
 		// throws.
 		GameObject.Find("optionWindow(Clone)").GetComponent("optionmain").SendMessage("ResultFacebook",Value);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -10,8 +10,4 @@ public class Handler_Facebook_title : MonoBehaviour
 		// and this throws.
 		GameObject.Find("Facebook_Login").GetComponent("title_fblogin").SendMessage("ResultFacebook",Value);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -42,8 +42,4 @@ public class PurchaseResult : MonoBehaviour
 		// ResultConsumeEnd.
 		GetComponent("shopmain").SendMessage("ResultConsumeEnd",Data);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

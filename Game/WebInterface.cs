@@ -59,8 +59,4 @@ public class WebInterface : MonoBehaviour
 			ProcessMessages();
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -17,8 +17,4 @@ public class result_AdPopcorn : MonoBehaviour
 		print("AD POPCORN! Ok");
 		GetComponent("shopmain").SendMessage("ResultSendAdPopcornSucc");
 	}
-
-	public virtual void Main()
-	{
-	}
 }
