@@ -1,10 +1,6 @@
 using UnityEngine;
 
 public class alertCloseBtn : MonoBehaviour {
-public alertCloseBtn()
-	{
-		
-	}
 	// Use this for initialization
 	void Start () {
 		GetComponent<tk2dButton>().ButtonDownEvent += BackBtn;

@@ -4,10 +4,6 @@ using UnityEngine;
 /// Closes the alert by destroying its own GameObject.
 /// </summary>
 public class alertWin : MonoBehaviour {
-public alertWin()
-	{
-		
-	}
 	private void CloseWin()
 	{
 		Destroy(gameObject);

@@ -6,10 +6,6 @@ using UnityEngine;
 public class coin_touch : MonoBehaviour {
     public int type;
     public int getcoin;
-public coin_touch()
-	{
-		
-	}
 	// Use this for initialization
 	void Start () {
 		GetComponent<PlayMakerFSM>().Fsm.Event("kill");

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class confirmBtn : MonoBehaviour {
 	public bool tk2dBtn;
-public confirmBtn()
-	{
-		
-	}
 	// Use this for initialization
 	void Start () {
 		// With tk2dBtn off, PressConfirm must be invoked by message.

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class congratulation_close : MonoBehaviour {
 public bool touched;
-public congratulation_close()
-	{
-		
-	}
 	/// <summary>
 	/// CloseWin does nothing until this has set touched.
 	/// </summary>

@@ -1,10 +1,6 @@
 using UnityEngine;
 
 public class go_update : MonoBehaviour {
-	public go_update()
-	{
-		
-	}
 	void GoUpdate () {
 		GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysTouchSE();
 		GameObject.Find("main").gameObject.GetComponent<ingame>().UnloadMandrakeFx();

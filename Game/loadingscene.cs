@@ -1,11 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Only the constructor is here; this holds no logic.
+/// This holds no logic.
 /// </summary>
 public class loadingscene : MonoBehaviour {
-public loadingscene()
-	{
-		
-	}
 }

@@ -1,10 +1,6 @@
 using UnityEngine;
 
 public class loadtext : MonoBehaviour {
-public loadtext()
-	{
-		
-	}
 	public bool tk2dtext;
 	public bool nGUItext;
 	public bool nGUISysFont;

@@ -7,10 +7,6 @@ public class movetoscene : MonoBehaviour {
 	public int priceType; // 1: 돈, 2: 루비, 8 : 사랑주머니 
 	public GameObject msg_obj;// 내용 표시 텍스트
 
-public movetoscene()
-	{
-		
-	}
 	public void ShowWin()
 	{
 		string iName = string.Empty;

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ngui_setString : MonoBehaviour {
 	public int stringID;
-	public ngui_setString()
-	{
-		
-	}
 	// Use this for initialization
 	void Start () {
 		// Needs a UILabel on the same object.

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class okbtn : MonoBehaviour {
 	public bool NGUI;
-public okbtn()
-	{
-		
-	}
 	// Use this for initialization
 		void Start () {
 		// With NGUI on, TouchOk must be invoked by message.

@@ -2,10 +2,6 @@ using UnityEngine;
 using OwlDataAssetComponent;
 
 public class privacy_win : MonoBehaviour {
-public privacy_win()
-	{
-		
-	}
 	void showPrivacy1 () {
 		Application.OpenURL(OwlDataAssetManager.Instance.FindData("setting","name","privacy_link1")[0]["value"]);
 	}
