@@ -7,7 +7,7 @@ public class flowerBuyPanel : MonoBehaviour {
 	public GameObject priceObj;
 	
 	int illustID;
-	int[] illustPirce;
+	int[] illustPrice;
 	
 	GameObject potObj;
 	GameObject flowerObject;
@@ -21,15 +21,15 @@ public class flowerBuyPanel : MonoBehaviour {
 		potObj = GameObject.Find(string.Format("pot{0}", pot_id)).gameObject;
 		flowerObject = flowerObj;
 		illustID = getid;
-		illustPirce = priceData;
+		illustPrice = priceData;
 		
-		if(illustPirce[0] == 1){
+		if(illustPrice[0] == 1){
 			priceiconObj.GetComponent<UISprite>().spriteName = "UI_coin_so";
 		}else{
 			priceiconObj.GetComponent<UISprite>().spriteName = "UI_eru_so";
 		}
 		
-		priceObj.GetComponent<UILabel>().text = illustPirce[1].ToString();
+		priceObj.GetComponent<UILabel>().text = illustPrice[1].ToString();
 	}
 	
 	void closeWin() {
@@ -42,7 +42,7 @@ public class flowerBuyPanel : MonoBehaviour {
 		// The currency code doubles as the index into the user data array, so 1 reads the coin
 		// balance and 2 the gem balance; a short balance sends the player to the shop for that
 		// currency.
-		if(msystem.LoadUserData()[illustPirce[0]]>=illustPirce[1])
+		if(msystem.LoadUserData()[illustPrice[0]]>=illustPrice[1])
 		{
 		GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysTouchSE();
 		// The connection overlay goes up before the request, and every result path below hides it
@@ -53,7 +53,7 @@ public class flowerBuyPanel : MonoBehaviour {
 		}
 		else{
 		GameObject.Find("soundControl").gameObject.GetComponent<soundControl>().SysAlertSE();
-		GameObject.Find("main").GetComponent<ingame>().GoShop(illustPirce[0]);
+		GameObject.Find("main").GetComponent<ingame>().GoShop(illustPrice[0]);
 		}
 		
 	}
@@ -78,11 +78,11 @@ public class flowerBuyPanel : MonoBehaviour {
 		
 		// Exactly one of money and star carries the price and the other is "0", matching the
 		// currency check in StartView.
-		if(illustPirce[0] == 1){
+		if(illustPrice[0] == 1){
 			postVars.Add("star","0");
-			postVars.Add("money",illustPirce[1].ToString());
+			postVars.Add("money",illustPrice[1].ToString());
 		}else{
-			postVars.Add("star",illustPirce[1].ToString());
+			postVars.Add("star",illustPrice[1].ToString());
 			postVars.Add("money","0");
 		}
 		

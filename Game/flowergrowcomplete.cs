@@ -1,12 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+/// <summary>
+/// Info window for a growing plant. It shows a live countdown and progress bar, and lets the
+/// player spend watering items or gems to shorten growth.
+/// </summary>
 public class flowergrowcomplete : MonoBehaviour
 {
-    /// <summary>
-    /// Info window for a growing plant. It shows a live countdown and progress bar, and lets the
-    /// player spend watering items or gems to shorten growth.
-    /// </summary>
     private tk2dSlicedSprite _gagebar;
     private UISysFontLabel _timeTxt;
 

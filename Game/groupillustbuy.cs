@@ -62,8 +62,7 @@ public class groupillustbuy : MonoBehaviour
 			{
 				GetComponent<tk2dBaseSprite>().spriteId = GetComponent<tk2dBaseSprite>().GetSpriteIdByName("illust_btn_buy_1");
 				
-				// Progress reads cleared/required, e.g. two of three filled event slots cleared
-				// gives "1/2" only when one slot is "null".
+				// Progress reads cleared/required.
 				illustPriceOBJ.GetComponent<tk2dTextMesh>().text = string.Format("{0}/{1}" , getUnLockCount() , getUnLockTotalCount());
 				illustPriceOBJ.GetComponent<tk2dTextMesh>().Commit();
 			}

@@ -41,8 +41,6 @@ public class house_room : MonoBehaviour
 			
 			if (LoadIllustData1["show"] == "0")
 			{
-				// Illustration flags are only set to true, never reset to false, so they depend on
-				// the room component starting cleared.
 				room1_script.illust1_show = false;
 			}
 			else
