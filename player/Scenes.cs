@@ -63,7 +63,7 @@ public static class Scenes
 				foreach (Type t in new[] { typeof(login_select_title), typeof(login_owlogin), typeof(login_findpass), typeof(login_answer), typeof(login_resetpass) }) fb.LoginSelectTitle.AddComponent(t);
 				fb.LoginSelectTitle.GetComponent<login_select_title>().alertWindow.AddComponent<alertWin>();
 				Root("Facebook_Result", typeof(Handler_Facebook_title));
-				// privacy_win.cs:22: the privacy window is asked until it was agreed.
+				// privacy_win.cs:17: the privacy window is asked until it was agreed.
 				if (PlayerPrefs.GetString("PrivacyAgreed") != "1") Root("privacy", typeof(privacy_win));
 				Root("Camera");
 				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
@@ -101,7 +101,7 @@ public static class Scenes
 					// potupgradeconfirm.cs:116: the upgrade window's list has a slot per flowerInfo row of a pot.
 					GameObject mList = potObj.GetComponent<potUpgradebtn>().upgradePanel.AddComponent<potupgradeconfirm>().mList;
 					for (int i = 0; i < OwlDataAssetComponent.OwlDataAssetManager.Instance.FindData("flowerInfo", "pot", "1").Count; i++) new GameObject("icon" + i).transform.parent = mList.transform;
-					// pot.cs:92 clones the buy sign of a pot not bought yet (named per pot, so each locked pot's sign can be touched); no flower is ready yet (pot.cs:126).
+					// pot.cs:94 clones the buy sign of a pot not bought yet (named per pot, so each locked pot's sign can be touched); no flower is ready yet (pot.cs:124).
 					pt.potbuypanel.name = "potbuypanel" + p;
 					pt.getFlowerId = new GameObject[4];
 				}
@@ -116,7 +116,7 @@ public static class Scenes
 				info.seedInvenWin.AddComponent<PlayMakerFSM>();
 				GameObject seedSlots = info.seedInvenWin.AddComponent<setseedinvenWin>().ListPanel;
 				for (int i = 1; i <= 6; i++) new GameObject("slot" + i).transform.parent = seedSlots.transform;
-				// The daily reward window's grid holds the seven day cells (daily_reward_main.cs:18).
+				// The daily reward window's grid holds the seven day cells (daily_reward_main.cs:19).
 				GameObject days = game.DailyRewardWindow.AddComponent<daily_reward_main>().grid;
 				for (int i = 1; i <= 7; i++) new GameObject("day" + i).transform.parent = days.transform;
 				main.AddComponent<ini_main>();
@@ -136,8 +136,8 @@ public static class Scenes
 				LadybugTimer(ladybug.GetComponent<PlayMakerFSM>());
 				Root("EscMenu", typeof(android_backkey)).GetComponent<android_backkey>().exitPanel.AddComponent<android_backwin>();
 				// Wild event: wild_main's button is the scene's wild_btn; its panel prefab is found as "wild_Panel(Clone)" (wild_kickwin.cs:29),
-				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:22-60),
-				// each icon grid holds three icons (wild_poticons.cs:25); the notice and banner are scene objects (wild_panel.cs:348-354).
+				// friend rows sit three levels under the panel (wild_friend.cs:17), help rows are named list_0..list_3 (wild_helplist.cs:25-63),
+				// each icon grid holds three icons (wild_poticons.cs:25); the notice and banner are scene objects (wild_panel.cs:363-369).
 				wild_main wm = GameObject.Find("wildmain").GetComponent<wild_main>();
 				UnityEngine.Object.DestroyImmediate(wm.wild_btn);
 				wm.wild_btn = Engine.FindByName("wild_btn");
@@ -160,9 +160,9 @@ public static class Scenes
 				Root("wild_banner", typeof(wild_banner));
 				// save_playtime.SaveTime: the play-time sync, on the main object; its FSM calls it each minute while the garden is open.
 				main.AddComponent<save_playtime>().StartCoroutine(EveryMinute(main, "SaveTime"));
-				// Mainmenu.cs:55: the content-update popup's button (go_update.GoUpdate).
+				// mainmenu.cs:55: the content-update popup's button (go_update.GoUpdate).
 				GameObject.Find("main_btn").GetComponent<mainmenu>().ContentVer.AddComponent<go_update>();
-				// optionWindow (app_start.cs:452, opened by mainmenu.touchOption): its scripts and the mail and achievement panels its buttons open.
+				// optionWindow (app_start.cs:457, opened by mainmenu.touchOption): its scripts and the mail and achievement panels its buttons open.
 				optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
 				option.GetComponent<PlayMakerFSM>();
 				option.mail_Panel.GetComponent<mail_main>();
@@ -172,8 +172,8 @@ public static class Scenes
 				// lib_Facebook.Login: the activity answers to Facebook_Result (Handler_Facebook_ingame -> optionmain.ResultFacebook).
 				Root("Facebook_Result", typeof(Handler_Facebook_ingame));
 				BuildBookHouseStory(main.GetComponent<ingame>());
-				// The friends prefab (app_start.cs:438): own card "0" and 30 friend cards in friendlist/grid (friendsmain.cs:141,187),
-				// its windows under the names their code finds (friend_delete.cs:50, friendinfo_setavata_icon.cs:58), the pull-to-refresh list (friendsmain.cs:266), the delete
+				// The friends prefab (app_start.cs:443): own card "0" and 30 friend cards in friendlist/grid (friendsmain.cs:150,206),
+				// its windows under the names their code finds (friend_delete.cs:50, friendinfo_setavata_icon.cs:58), the pull-to-refresh list (friendsmain.cs:294), the delete
 				// window's 30 rows, and the avatar and illustration pickers (one icon a table row) that friendinfo's FSM opens.
 				friendsmain fm = Memory.Instance.friendPanel.GetComponent<friendsmain>();
 				fm.DelPanel.name = "FriendDelPanel";
@@ -198,7 +198,7 @@ public static class Scenes
 	/// <summary>The shop, mail, achievement and help prefabs (issue 10): their scripts and the slots and rows they fill.</summary>
 	static void BuildShopMail()
 	{
-		// shopPanel (app_start.cs:429, mainmenu.ViewShop): billing and the ad wall answer it by name (PurchaseResult, result_AdPopcorn).
+		// shopPanel (app_start.cs:434, mainmenu.ViewShop): billing and the ad wall answer it by name (PurchaseResult, result_AdPopcorn).
 		GameObject panel = Memory.Instance.ShopPanel;
 		shopmain shop = panel.GetComponent<shopmain>();
 		foreach (Type t in new[] { typeof(PlayMakerFSM), typeof(PurchaseResult), typeof(result_AdPopcorn) }) panel.GetComponent(t);
@@ -207,7 +207,7 @@ public static class Scenes
 		for (int i = 0; i < 6; i++) shop.bankItemList.transform.FindChild("item" + i).gameObject.GetComponent<shopItemList>();
 		Transform seedGrid = shop.list_panel_2.transform.FindChild("itemList/grid");
 		for (int i = 0; i < 3; i++) { GameObject slot = seedGrid.FindChild(i.ToString()).gameObject; if (i > 0) slot.GetComponent<shop_monthseedslot>(); }
-		// shopcatemenu.cs:69: the tabs are indexed by shopCate 0..5 (mainmenu.touchShop opens tab 5).
+		// shopcatemenu.cs:34: the tabs are indexed by shopCate 0..5 (mainmenu.touchShop opens tab 5).
 		shopcatemenu cate = shop.CateMenu.GetComponent<shopcatemenu>();
 		cate.CetaMenu = new GameObject[6];
 		for (int i = 0; i < 6; i++) cate.CetaMenu[i] = cate.Grid.transform.FindChild("tab" + i).gameObject;
@@ -218,7 +218,7 @@ public static class Scenes
 		shop_detail detail = shop.seedDetailPanel.GetComponent<shop_detail>();
 		detail.GetComponent<PlayMakerFSM>();
 		for (int i = 0; i < 3; i++) { detail.mlist_normal.transform.FindChild("m" + i); detail.mlist_rare.transform.FindChild("m" + i); }
-		// The mail panel (app_start.cs:459, mainmenu.ShowMailPanel; and the options window's): a row (mail_list) per mail of a page.
+		// The mail panel (app_start.cs:464, mainmenu.ShowMailPanel; and the options window's): a row (mail_list) per mail of a page.
 		optionmain option = Memory.Instance.optionPanel.GetComponent<optionmain>();
 		foreach (GameObject mail in new[] { Memory.Instance.mailPanel, option.mail_Panel })
 		{
@@ -304,18 +304,18 @@ public static class Scenes
 	/// <summary>Events whose FSM state calls a method or loads a scene, each with the code line that sends it.</summary>
 	static readonly Dictionary<string, Action<PlayMakerFSM>> steps = new Dictionary<string, Action<PlayMakerFSM>>
 	{
-		// app_start.cs:432-461: each panel load sends the event of the next.
+		// app_start.cs:438-466: each panel load sends the event of the next.
 		{ "load_friend", f => f.SendMessage("LoadFriendPanel") },
 		{ "load_house", f => f.SendMessage("LoadHousePanel") },
 		{ "load_option", f => f.SendMessage("LoadOptionPanel") },
 		{ "load_mail", f => f.SendMessage("LoadMailPanel") },
-		// app_start.cs:459: the last panel is loaded; the FSM loads the title scene.
+		// app_start.cs:466: the last panel is loaded; the FSM loads the title scene.
 		{ "install_end", f => Application.LoadLevel(Title) },
-		// title_gamestart.cs:563: the login chain is done.
+		// title_gamestart.cs:574: the login chain is done.
 		{ "GameStart", f => f.SendMessage("LoadGameScene") },
-		// main.cs:571: the story button's FSM opens the story list.
+		// main_showEventList.cs:15: the story button's FSM opens the story list.
 		{ "loading", f => f.SendMessage("ShowListNext") },
-		// Mainmenu.cs:160: the house area's FSM builds the house.
+		// mainmenu.cs:160: the house area's FSM builds the house.
 		{ "view_house", f => f.SendMessage("ViewHouse") },
 		// groupviewbtn.cs:21: the room comes forward (z -250, where housemandrakechr.ViewMandrake answers) and the group detail shows, with its three
 		// mandrake cells made afresh (groupMandrakeView reads the group in Start).
@@ -328,52 +328,52 @@ public static class Scenes
 			foreach (Transform c in f.transform) c.SendMessage("SetGroupData", null, SendMessageOptions.DontRequireReceiver);
 		} },
 		// mandrakehousemain.cs:123: the group closes: the room goes back into its floor and its group button can drag again.
-		// Mainmenu.cs:69/:79: leaving the area closes the shop and options windows (each visit clones them anew).
+		// mainmenu.cs:69/:79: leaving the area closes the shop and options windows (each visit clones them anew).
 		{ "close", f => {
 			if (f.name == "shopPanel(Clone)" || f.name == "optionWindow(Clone)") UnityEngine.Object.Destroy(f.gameObject);
 			if (f.name != "room1" && f.name != "room2") return;
 			f.transform.localPosition = new Vector3(f.transform.localPosition.x, f.transform.localPosition.y, 0);
 			foreach (Transform c in f.transform) c.SendMessage("ResetDragPanel", null, SendMessageOptions.DontRequireReceiver);
 		} },
-		// shopmain.cs:467: the shop's close button leaves the shop for the garden (mainmenu.touchMain closes the shop).
-		// bug_ladybug.cs:24/:128: the ladybug did not land, or was caught: its timer goes on.
+		// shopmain.cs:466: the shop's close button leaves the shop for the garden (mainmenu.touchMain closes the shop).
+		// bug_ladybug.cs:24/:127: the ladybug did not land, or was caught: its timer goes on.
 		{ "hide", f => { if (f.name == "shopPanel(Clone)") GameObject.Find("main_btn").SendMessage("touchMain"); else LadybugTimer(f); } },
 		{ "back", LadybugTimer },
-		// illustscene.cs:67: the viewer's FSM saves the screen.
+		// illustscene.cs:66: the viewer's FSM saves the screen.
 		{ "screenshot", f => f.SendMessage("ScreenSave") },
 		// flowergrowcomplete.cs:101/:128: the info window closes (CloseWindow); shop_detail.cs:165/:250, wild_detail.cs:41/:119/:235, wild_helplist.cs:106,
-		// wild_poticons.cs:69, wild_aboutbonus.cs:11, get_mandrake_fx_close.cs:20: the other cloned windows go; wild_panel.cs:514/:628: the wild panel's own info window hides.
+		// wild_poticons.cs:69, wild_aboutbonus.cs:11, get_mandrake_fx_close.cs:20: the other cloned windows go; wild_panel.cs:529/:643: the wild panel's own info window hides.
 		{ "closeWin", f => {
 			f.gameObject.SendMessage("CloseWindow", SendMessageOptions.DontRequireReceiver);
 			if (f.name == "myInfoWin") f.gameObject.SetActiveRecursively(false);
 			else if (f.name.EndsWith("(Clone)")) UnityEngine.Object.Destroy(f.gameObject);
 		} },
-		// flowergrowcomplete.cs:352 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
+		// flowergrowcomplete.cs:351 (watered) and :198 (grown with stars): the flower in "sel_mand" shows its new time, the window closes.
 		{ "water", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("WaterFx"); m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } },
 		{ "use", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; if (m != null) { m.SendMessage("LoadFlower"); f.SendMessage("CloseWindow"); } else PotUsed(f); } },
-		// flowergrowcomplete.cs:376: the seed list opens and loads the seeds of the pot in "select_attr".
+		// flowergrowcomplete.cs:375: the seed list opens and loads the seeds of the pot in "select_attr".
 		{ "showWin", f => { if (f.FsmVariables.GetFsmGameObject("flowerInfoPanel").Value != null) f.SendMessage("LoadSeedItem", f.FsmVariables.GetFsmInt("select_attr").Value); } },
 		// setseedinvenBtn.cs:58/:65: the confirm (text 29/30) answered yes: the flower in "sel_mand" plants seed "shopItemID", bought or from the bag.
 		{ "buySeed", f => f.FsmVariables.GetFsmGameObject("sel_mand").Value.SendMessage("SeedFlowerBuy", f.FsmVariables.GetFsmInt("shopItemID").Value) },
 		{ "install", f => f.FsmVariables.GetFsmGameObject("sel_mand").Value.SendMessage("SeedFlowerItem", f.FsmVariables.GetFsmInt("shopItemID").Value) },
 		// flower_seed.cs:137: planted: the flower shows its new plant, the list and the info window close.
 		{ "seedcomplete", f => { GameObject m = f.FsmVariables.GetFsmGameObject("sel_mand").Value; m.SendMessage("SeedFx"); m.SendMessage("LoadFlower"); f.SendMessage("SeedEnd"); } },
-		// potUpgradebtn.cs:51 (collect all: each flower marked in check1..4 is harvested) and daily_reward_main.cs:53 (today's cell ticked: the window takes the reward).
+		// potUpgradebtn.cs:51 (collect all: each flower marked in check1..4 is harvested) and daily_reward_main.cs:54 (today's cell ticked: the window takes the reward).
 		{ "get", f => {
 			if (f.FsmVariables.GetFsmGameObject("flower1").Value == null) { f.transform.root.gameObject.SendMessage("SetDailyReward"); return; }
 			for (int i = 1; i <= 4; i++) if (f.FsmVariables.GetFsmInt("check" + i).Value == 1) f.FsmVariables.GetFsmGameObject("flower" + i).Value.SendMessage("GetMandrakeAll");
 		} },
-		// wild_main.cs:34: a wild mandrake is found; the find effect ends by calling MoveWildScene.
+		// wild_main.cs:35: a wild mandrake is found; the find effect ends by calling MoveWildScene.
 		{ "wildget", f => f.SendMessage("MoveWildScene") },
-		// wild_main.cs:156: the find is saved; the effect shows it and ends by calling closeFx.
+		// wild_main.cs:165: the find is saved; the effect shows it and ends by calling closeFx.
 		{ "set_ok", f => { if (f.name == "wildFxPanel") GameObject.Find("wildmain").SendMessage("closeFx"); } },
-		// title_notice.cs:37/:53: the notice window closes; wild_panel.cs:393: the wild panel's month-seed pass notice hides when the pass runs out.
+		// title_notice.cs:37/:53: the notice window closes; wild_panel.cs:408: the wild panel's month-seed pass notice hides when the pass runs out.
 		{ "CloseWin", f => { if (f.name == "notice_panel") UnityEngine.Object.Destroy(f.transform.parent.gameObject); else if (f.name == "shop_month_seed") f.gameObject.SetActiveRecursively(false); } },
 		// tutorial_scene.cs:178 (TargetFlower), :195 (TargetFlower), :202 (UI_BuyPotWin), :214 (main), :131 (tutoAlert3):
 		// when its part of a step is done, the object's FSM opens the next step's talk window (3, 4, 5, 6, 7).
 		{ "complete", f => Tutorial(3) },
-		// eventScene.cs:107: the story's start page opens the first page; bug_ladybug.cs:38: the ladybug has landed and can be caught;
-		// wild_helpresult.cs:6 / wild_main.cs:100: the help result window / the find effect closes.
+		// eventScene.cs:108: the story's start page opens the first page; bug_ladybug.cs:39: the ladybug has landed and can be caught;
+		// wild_helpresult.cs:6 / wild_main.cs:101: the help result window / the find effect closes.
 		{ "next", f => {
 			if (f.name == "startPage") f.transform.parent.SendMessage("ShowEventContent");
 			else if (f.name == "ladybug") f.SendMessage("ShowSpider");
@@ -381,25 +381,25 @@ public static class Scenes
 			else if (f.name == "wildFxPanel") f.gameObject.SetActiveRecursively(false);
 			else Tutorial(f.name == "TargetFlower" ? 4 : f.name == "UI_BuyPotWin" ? 5 : 6);
 		} },
-		// wild_panel.cs:519: the harvest or run-away effect window closes.
+		// wild_panel.cs:534: the harvest or run-away effect window closes.
 		{ "kill", f => { if (f.name == "Fx_mandrake") UnityEngine.Object.Destroy(f.transform.parent.gameObject); } },
-		// friendrequestmain.cs:193/:224: a request was answered: the window's rows and counts clear before the list is asked again (rows left show again).
+		// friendrequestmain.cs:193/:223: a request was answered: the window's rows and counts clear before the list is asked again (rows left show again).
 		{ "reset", f => {
 			if (f.name != "RequestFriendScene(Clone)") return;
 			friendrequestmain r = f.GetComponent<friendrequestmain>();
 			foreach (Transform row in r.ListWin.transform) row.gameObject.SetActiveRecursively(false);
 			foreach (GameObject l in new[] { r.requestCountObj, r.friendCountObj }) l.GetComponent<UISysFontLabel>().Text = "";
 		} },
-		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown. main.cs:454: the "you got" popup is shown, then goes.
+		// get_mandrake_fx.cs:36: the effect bundle is loaded; the lottery's win is shown. ingame.cs:460: the "you got" popup is shown, then goes.
 		{ "start", f => {
 			if (f.name == "tutoAlert3(Clone)") Tutorial(7);
 			else if (f.name == "Get_Fx(Clone)") f.SendMessage("ShowFx");
 			else if (f.name == "GetMailAlert(Clone)") f.StartCoroutine(After(2, () => UnityEngine.Object.Destroy(f.gameObject)));
 		} },
-		// friendinfo.cs:107 / :110: the FSM opens the avatar / illustration picker, which fills its icons.
+		// friendinfo.cs:108 / :111: the FSM opens the avatar / illustration picker, which fills its icons.
 		{ "ShowIconAvata", f => f.GetComponentInChildren<friendinfo_setavata_list>().SendMessage("StartIconShow") },
 		{ "ShowIconIllust", f => f.GetComponentInChildren<friendinfo_setavata_illust>().SendMessage("StartIconShow") },
-		// shopmain.cs:455-456: the confirm window holds the shop slot in "itemSlot"; its yes button ("confirm") buys it (shopmain.ConfirmItem) and it closes.
+		// shopmain.cs:454-455: the confirm window holds the shop slot in "itemSlot"; its yes button ("confirm") buys it (shopmain.ConfirmItem) and it closes.
 		{ "confirm", f => {
 			GameObject slot = f.FsmVariables.GetFsmGameObject("itemSlot").Value;
 			if (slot != null) { GameObject.Find("shopPanel(Clone)").GetComponent<shopmain>().ConfirmItem(slot); UnityEngine.Object.Destroy(f.gameObject); }
@@ -427,7 +427,7 @@ public static class Scenes
 		if (Engine.LoadedLevel == "tutorial") GameObject.Find("main").GetComponent<tutorial_scene>().ShowTutoWin(step);
 	}
 
-	// potbuybtn.cs:136 / potupgradeconfirm.cs:413: the pot in "pot" is bought or upgraded: it shows its level (its buy sign "pot_post" goes), the window closes.
+	// potbuybtn.cs:136 / potupgradeconfirm.cs:411: the pot in "pot" is bought or upgraded: it shows its level (its buy sign "pot_post" goes), the window closes.
 	static void PotUsed(PlayMakerFSM f)
 	{
 		GameObject pt = f.FsmVariables.GetFsmGameObject("pot").Value;

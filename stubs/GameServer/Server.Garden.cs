@@ -226,7 +226,7 @@ namespace GameServer
 			return Structured(r);
 		}
 
-		// Ini_InfoWindow: pays to end a cool-time now.
+		// ini_infowindow: pays to end a cool-time now.
 		Reply ajax_ReduceCoolTime(Form f)
 		{
 			Account a = Find(f["uuid"]);
@@ -241,7 +241,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Ini_InfoWindow (upgrade an install item: the next level's id and item, endtime 0) and
+		/// ini_infowindow (upgrade an install item: the next level's id and item, endtime 0) and
 		/// shop_detail (a month seed on cool-time 3 for endtime seconds). The cool-time takes item_id
 		/// and starts over with endtime seconds left.
 		/// </summary>
