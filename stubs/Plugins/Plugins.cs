@@ -1,5 +1,4 @@
 // Stand-ins for the native plug-ins: AdMob, Tapjoy, WebMediator (web view) and SmoothMoves. They record what is asked; no ad or web page is shown.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
